@@ -1,0 +1,7 @@
+using UnityEngine;
+public enum ABLoadType
+{
+	New = 0,
+	Loading,
+	Ok,
+}

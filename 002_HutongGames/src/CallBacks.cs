@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public delegate void Callback();
+public delegate void Callback<T>(T arg1);
+public delegate void Callback<T,U>(T arg1, U arg2);
+public delegate void Callback<T,U,V>(T arg1, U arg2, V arg3);
+public delegate void EndEvent(UnityEngine.Object obj);
+public delegate void ErrorEvent(int kind);

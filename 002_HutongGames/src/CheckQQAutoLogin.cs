@@ -1,0 +1,18 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
+
+[ActionCategory("Tencent")]
+[Tooltip("自動登入騰訊QQ")]
+public class CheckQQAutoLogin : FsmStateAction
+{
+    public override void OnEnter()
+    {
+        Debuger.Log("CheckQQAutoLogin");
+        Fsm.Event("Yes");
+    }
+   
+
+
+   
+}

@@ -1,0 +1,5 @@
+public enum Gender {
+	UNKNOW = 0,
+	MALE = 1,
+	FEMALE = 2,
+}

@@ -1,0 +1,133 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+using Holoville.HOTween;
+
+
+namespace HutongGames.PlayMaker.Actions
+{
+    [ActionCategory("HoTween")]
+    [Tooltip("使 用 HoTeewn 旋 轉 到")]
+    public class HotweenRotateTo : HoTweenFsmAction
+    {
+
+        public FsmOwnerDefault obj01;
+
+        public FsmGameObject transformRotate;
+
+        public FsmVector3 vector3Rotate;
+
+        public EaseType easeType = EaseType.Linear;
+
+        Vector3 myVector3;
+
+        float realtime;
+
+        [Tooltip("旋 動 的 時 間")]
+        public float duration = 0f;
+
+        [Tooltip("動 作 延 遲 的 時 間")]
+        public float delayTime;
+        public bool isLoop;
+        public Holoville.HOTween.LoopType loopType;
+
+        [Tooltip("循 環 的 次 數")]
+        public int LoopCount;
+        bool timeout = false;
+        bool local = false;
+
+        public float Duration
+        {
+            get
+            {
+                if (duration == 0)
+                {
+                    return 1.0f;
+                }
+                else
+                {
+                    return duration;
+                }
+            }
+            set
+            {
+                duration = value;
+            }
+        }
+
+        public override void Reset()
+        {
+            duration = 0f;
+            transformRotate = new FsmGameObject { UseVariable = true };
+            vector3Rotate = new FsmVector3 { UseVariable = true };
+            easeType = EaseType.Linear;
+            delayTime = 1f;
+            LoopCount = 1;
+        }
+
+        public override void OnEnter()
+        {
+            local = false;
+            timeout = true;
+            realtime = Time.realtimeSinceStartup;
+            OnEnterHoTween(obj01);
+            RotateItem();
+        }
+
+        public override void OnExit()
+        {
+            OnExitHoTween(obj01);
+        }
+
+        private void RotateItem()
+        {
+            myVector3 = vector3Rotate.IsNone ? Vector3.zero : vector3Rotate.Value;
+
+            if (!transformRotate.IsNone && transformRotate.Value)
+            {
+                myVector3 = transformRotate.Value.transform.eulerAngles + myVector3;
+            }
+
+            TweenParms parms = new TweenParms();
+
+            local = true;
+
+            parms.Prop("rotation", new Vector3(myVector3.x, myVector3.y, myVector3.z))
+                .OnComplete(CompleteCallBack);
+
+            parms.Ease(easeType);
+
+            if (isLoop)
+            {
+                parms.Loops(LoopCount, loopType);
+            }
+
+            parms.Delay(delayTime);
+
+            HOTween.To(obj01.GameObject.Value.transform, Duration, parms);
+        }
+
+        private void CompleteCallBack()
+        {
+            Fsm.Event(finishEvent);
+        }
+
+        public override void OnUpdate()
+        {
+            if ((Time.realtimeSinceStartup - realtime) >= 1.5f && timeout)
+            {
+                timeout = false;
+                Debuger.Log("TimeOut");
+                if (local)
+                {
+                    obj01.GameObject.Value.transform.localPosition = new Vector3(myVector3.x, myVector3.y, myVector3.z);
+                }
+                else
+                {
+                    obj01.GameObject.Value.transform.position = new Vector3((myVector3.x * ((float)Screen.width / (float)Screen.height)) - machineStyleDetective.fixHotweenValue, myVector3.y + machineStyleDetective.fixHotweenValue, myVector3.z);
+                }
+                local = false;
+                Fsm.Event(finishEvent);
+            }
+        }
+    }
+}

@@ -1,0 +1,101 @@
+using HutongGames.PlayMaker;
+using Holoville.HOTween;
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+    [ActionCategory("HoTween")]
+    [Tooltip("使 用 HoTeewn 縮 放 到")]
+    public class HotweenScaleTo : HoTweenFsmAction
+    {
+        public FsmOwnerDefault obj01;
+
+        public FsmGameObject transformScale;
+
+        public FsmVector3 vector3Scale;
+
+        public EaseType easeType = EaseType.Linear;
+
+        [Tooltip("移 動 的 時 間")]
+        public float duration = 0f;
+
+
+        public float Duration
+        {
+            get
+            {
+                if (duration == 0)
+                {
+                    return 1.0f;
+                }
+                else
+                {
+                    return duration;
+                }
+            }
+            set
+            {
+                duration = value;
+            }
+        }
+
+        [Tooltip("動 作 延 遲 的 時 間")]
+        public float delayTime;
+        public bool isLoop;
+        public Holoville.HOTween.LoopType loopType;
+
+        [Tooltip("循 環 的 次 數")]
+        public int LoopCount;
+
+        public override void Reset()
+        {
+            duration = 0f;
+            transformScale = new FsmGameObject { UseVariable = true };
+            vector3Scale = new FsmVector3 { UseVariable = true };
+            easeType = EaseType.Linear;
+            delayTime = 1f;
+            LoopCount = 1;
+        }
+
+        public override void OnEnter()
+        {
+            OnEnterHoTween(obj01);
+            ScaleItem();
+        }
+
+        public override void OnExit()
+        {
+            OnExitHoTween(obj01);
+        }
+
+        private void ScaleItem()
+        {
+            Vector3 pos = vector3Scale.IsNone ? Vector3.zero : vector3Scale.Value;
+
+            if (!transformScale.IsNone && transformScale.Value)
+            {
+                pos = transformScale.Value.transform.localScale + pos;
+            }
+
+            TweenParms parms = new TweenParms();
+
+            parms.Prop("localScale", new Vector3(pos.x, pos.y, pos.z))
+                .OnComplete(CompleteCallBack);
+            parms.Ease(easeType);
+
+            if (isLoop)
+            {
+                parms.Loops(LoopCount, loopType);
+            }
+
+            parms.Delay(delayTime);
+
+            HOTween.To(obj01.GameObject.Value.transform, Duration, parms);
+        }
+
+        private void CompleteCallBack()
+        {
+            Fsm.Event(finishEvent);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface INotification {
+	void OnNotify(Notification notify);
+}

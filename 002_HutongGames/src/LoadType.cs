@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum LoadType
+{
+	None = 0 ,
+	Res,
+	Ast
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
+
+[ActionCategory("Tencent")]
+[Tooltip("騰訊QQ登入")]
+public class QQLogin : FsmStateAction
+{
+    public override void OnEnter()
+    {
+        Debuger.Log("QQLogin");
+
+        Fsm.Event("Yes");
+
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+
+[ActionCategory("Other")]
+[Tooltip("設定語言選擇按鈕及預設語言")]
+public class SetDefaultLang : FsmStateAction
+{
+    GameObject obj;
+
+    public override void OnEnter()
+    {
+
+        obj = GameObject.Find("UI_Version");
+
+        PlayMakerHashTableProxy[] pmht = obj.GetComponents<PlayMakerHashTableProxy>();
+
+        foreach (PlayMakerHashTableProxy temPt in pmht)
+        {
+            if (temPt.referenceName == "Language")
+            {
+                string lang;
+
+                AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+
+                lang = jo.Call<string>("GetLanguage");
+
+                Debuger.Log("---------------------------------------------------取L");
+                Debuger.Log("lang= " + lang);
+
+                switch (lang)
+                {
+                    case "TW": temPt.hashTable["DefaultID"] = 2; break;
+                    case "HK": temPt.hashTable["DefaultID"] = 2; break;
+                    default: temPt.hashTable["DefaultID"] = 1; break;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using HutongGames.PlayMaker.Actions;
+using HutongGames.PlayMaker;
+
+
+[ActionCategory("LevelEditor")]
+[HutongGames.PlayMaker.Tooltip("停止錄製.上傳")]
+public class StopRecordingEditorLevel : FsmStateAction
+{
+    public override void OnEnter()
+    {
+        Fsm.Event("Yes");
+    }
+}

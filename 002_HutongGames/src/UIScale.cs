@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UIScale : MonoBehaviour
+{
+	private Camera mycamera;
+
+	private void Start()
+	{
+		mycamera = base.gameObject.GetComponent<Camera>();
+		suitScale();
+	}
+
+	private void suitScale()
+	{
+		mycamera.orthographicSize = machineStyleDetective.scaleRatioX;
+	}
+}

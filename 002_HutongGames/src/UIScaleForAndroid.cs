@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UIScaleForAndroid : MonoBehaviour
+{
+	private Camera mycamera;
+
+	private void Start()
+	{
+		mycamera = base.gameObject.GetComponent<Camera>();
+		suitScaleMethod();
+	}
+
+	private void suitScaleMethod()
+	{
+		mycamera.orthographicSize = AndoridDetective.scaleRatio;
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
+[ActionCategory("Task")]
+[Tooltip("更新每日任務進度")]
+public class UpdateTaskData : FsmStateAction
+{
+    [HideInInspector]
+    [RequiredField]
+    public FsmOwnerDefault gameObject;
+
+
+    public override void OnEnter()
+    {
+        Debuger.Log("UpdateTaskData");
+        Fsm.Event("Yes");
+    }
+}

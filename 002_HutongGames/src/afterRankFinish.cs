@@ -1,0 +1,47 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
+[ActionCategory("zentarenAction")]
+[Tooltip("判斷每關後顯示排名是否完成 ")]
+public class afterRankFinish : FsmStateAction
+{
+    const float waitTime = 8f;
+    float timeout;
+
+    public override void OnEnter()
+    {
+        timeout = Time.time + waitTime;
+        Debuger.Log("afterRank OnEnter01");
+        if (myLevelRecord.loginTypeNum == 0 || !FunctionExtension.CheckNet() || !TALRIVIAProtocol.isConnectServer)
+        {
+            Debuger.Log("afterRank OnEnter");
+            TableRank.isShowRank = false;
+            Fsm.Event("Yes");
+        }
+
+
+    }
+
+    public override void OnUpdate()
+    {
+        if (myLevelRecord.loginTypeNum == 1 && FunctionExtension.CheckNet())
+        {
+            var result = TableRank.isShowRank;
+
+            if (result && MonoSingleton<TALRIVIASocket>.Inst.ConnectError == 0)
+            {
+                TableRank.isShowRank = false;
+                TALRIVIAProtocol.isEntryInfoLevel = false;
+                Fsm.Event("Yes");
+                Debuger.Log("每關後顯示排名完成");
+            }
+            if (timeout < Time.time)
+            {
+                TableRank.isShowRank = false;
+                TALRIVIAProtocol.isEntryInfoLevel = false;
+                Fsm.Event("Not");
+                Debuger.Log("超過8秒無顯示後排名");
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class afterRankgetPower : MonoBehaviour 
+{
+  void OnClick(){ NotificationsManager.Instance.PostNotification(this,"SendPower");}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+
+[ActionCategory("zentarenAction"),Tooltip("判斷是否有角色 ")]
+public class isAssignRole : FsmStateAction
+{
+	public FsmEvent equalEvent;
+
+	public override void OnUpdate()
+	{
+		bool resusltbool = SetTurnRole.canUseRole;
+		
+		//is equal
+		if( resusltbool && equalEvent != null )
+		{
+			SetTurnRole.canUseRole = false;
+			Fsm.Event(equalEvent);
+			return;
+		}
+	}
+}

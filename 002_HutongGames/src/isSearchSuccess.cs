@@ -1,0 +1,19 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+
+
+[ActionCategory("zentarenAction"),Tooltip("判斷s搜尋好友失敗為yes ")]
+public class isSearchSuccess : FsmStateAction {
+	public FsmEvent equalEvent;
+	
+	public override void OnUpdate()
+	{
+		bool resusltbool = TALRIVIAProtocol.besure;
+		
+		//is equal
+		if( resusltbool && equalEvent != null )
+		{
+			Fsm.Event(equalEvent);
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+
+[ActionCategory("zentarenAction"),Tooltip("判斷s15-5是否完成, 01YJoin ")]
+public class loadingFinish1505 : FsmStateAction {
+	public FsmEvent equalEvent;
+	
+	public override void OnUpdate()
+	{
+		bool resusltbool = YJoin .isFinish1505;
+		
+		//is equal
+		if( resusltbool && equalEvent != null )
+		{
+			YJoin.isFinish1505 = false;
+			Fsm.Event(equalEvent);
+			return;
+		}
+	}
+}
