@@ -3,6 +3,9 @@ using UnityEngine;
 [System.Serializable]
 public partial class TextureScroller : MonoBehaviour
 {
+	public float SpeedX;
+	public float SpeedY;
+
 	public TextureScroller()
 	{
 		SpeedX = 0.5f;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 [ActionCategory("Task")]
 [Tooltip("檢查每日任務完成否")]

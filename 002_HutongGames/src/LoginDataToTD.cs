@@ -1,6 +1,5 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 [ActionCategory("Tencent")]
 [Tooltip("騰訊QQ登入並將登入資料傳入TD(統計分析)")]

@@ -3,6 +3,7 @@ using UnityEngine;
 public class MessageBox : MonoBehaviour
 {
 	public static bool HIDE_BUTTON = false;
+	public enum Keys { BONUS = 101, BUN_PIC = 102, BUY_FAILED = 103, ENTER = 104, NETWORK_NOT = 105, NOT_TODAY = 106, OFF_MAP = 107, ONLY_OK = 108, POWER = 109, STAR_BUY_FAILED = 110, STAR_BUY_OK = 111 }
 	
 	public static GameObject CreateMessageBox<T>(T value , string ScriptName = null)
 	{

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 [ActionCategory("Role")]
 [Tooltip("角色合成")]

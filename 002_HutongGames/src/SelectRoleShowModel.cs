@@ -1,6 +1,5 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 [ActionCategory("Role")]
 [Tooltip("通知SERVER選擇的造型")]

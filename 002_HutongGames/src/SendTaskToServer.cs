@@ -1,6 +1,5 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 [ActionCategory("Task")]
 [Tooltip("發送C6_20給SERVER更新每日任務進度")]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 /// <summary>
 /// 記 錄 使 用 者 暱 稱
 /// </summary>

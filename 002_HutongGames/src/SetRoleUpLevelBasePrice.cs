@@ -1,6 +1,5 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 [ActionCategory("Role")]
 [Tooltip("設定角色升級基礎價錢(角色LV1的價錢)")]

@@ -1553,10 +1553,10 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
         }
     }
 
-    public void Push<T>(object aObject)
+    public void Push<T>(T aValue)
     {
         // 把資料放入 send buffer
-
+        object aObject = aValue;
         try
         {
             if (typeof(T) == typeof(bool))

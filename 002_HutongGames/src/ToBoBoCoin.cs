@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 [ActionCategory("Role")]
 [Tooltip("驗證是否有使用轉蛋卷提供的所有角色")]

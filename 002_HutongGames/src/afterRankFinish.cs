@@ -1,6 +1,5 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
-using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 [ActionCategory("zentarenAction")]
 [Tooltip("判斷每關後顯示排名是否完成 ")]
 public class afterRankFinish : FsmStateAction

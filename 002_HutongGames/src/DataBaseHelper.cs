@@ -1,0 +1,6 @@
+/*
+ * Named only by SetFontTexSize's using alias.
+ */
+public static class DataBaseHelper
+{
+}
