@@ -2,7 +2,7 @@
  * Builds six parallel PlayMaker lists, one entry per player who sent an invitation, once the
  * invite data is ready. Start loads every texture under Resources/Textures into an index-keyed
  * table used for fallback avatars. Start also registers this component with NotificationsManager
- * under the name showInviteList. showInviteList clears the lists and then polls once per frame
+ * under the names showInviteList and requestInvited. showInviteList clears the lists and then polls once per frame
  * until four static readiness flags all hold. It then appends one entry per inviter to each list,
  * so index i describes the same inviter everywhere, and finally resets the shared flags and raises
  * isFinish1508.
@@ -47,6 +47,7 @@ public class AJoin : MonoBehaviour
 	void Start()
 	{
 		NotificationsManager.Instance.AddListener(this, "showInviteList");
+		NotificationsManager.Instance.AddListener(this, "requestInvited");
 		
 		UnityEngine.Object[] objAry = Resources.LoadAll("Textures");
 		Texture2D[] texArray=new Texture2D[objAry.Length];

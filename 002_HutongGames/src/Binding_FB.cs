@@ -33,6 +33,7 @@ public class Binding_FB : FsmStateAction {
 		MonoSingleton<TALRIVIASocket>.Inst.SendMsg(2, 8);
 		Debuger.Log("送FB 2-8");
 		isEntryBindingFB = true;
+		TALRIVIAProtocol.isBindingSuccess = 0;
 	}
 	
 	public override void OnUpdate ()

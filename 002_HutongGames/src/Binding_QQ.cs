@@ -30,6 +30,7 @@ public class Binding_QQ : FsmStateAction   {
         DebugManager.Inst.AddDebug("從直接登入轉QQ平台帳號綁定c2-8");
 
 		isEntryBinding = true;
+		TALRIVIAProtocol.isBindingSuccess = 0;
 
 		MonoSingleton<TALRIVIASocket>.Inst.Push<ushort>(Convert.ToUInt16(4));
 		MonoSingleton<TALRIVIASocket>.Inst.Push<string>(UnityEngine.PlayerPrefs.GetString("QQaccesstoken"));

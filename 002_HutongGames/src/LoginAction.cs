@@ -194,6 +194,8 @@ public class FBLoginAction : FsmStateAction
 			userName.Value = UserName;
 		}
 		Debuger.Log("我的名字是:----" + UserName + "我的FBID是: " + fbID);
+		if(!TALRIVIAProtocol.isGameLoginSuccess)
+			CoroutineManager.StartCoroutineEx(client_Login_FB.Login());
 	}
 
 }

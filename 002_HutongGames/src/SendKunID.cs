@@ -18,6 +18,9 @@ public class SendKunID : FsmStateAction
     public override void OnEnter()
     {
         Debuger.Log("SendKunID");
+        MonoSingleton<TALRIVIASocket>.Inst.Push((ushort)ConvertStringToInt(CurrentPlayLevel));
+        MonoSingleton<TALRIVIASocket>.Inst.Push((ushort)ConvertRoleNumToServerNum(CurrentRole));
+        MonoSingleton<TALRIVIASocket>.Inst.SendMsg(4, 2);
         TALRIVIAProtocol.CanBePlayLevel = 2;
         Fsm.Event("Yes");
     }

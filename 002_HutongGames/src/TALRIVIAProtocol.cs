@@ -2058,6 +2058,8 @@ public   class TALRIVIAProtocol  : MonoBehaviour
             {
 
                 FunMacro.AwardToMail(Convert.ToInt32(rewardKind[i]), Convert.ToInt32(propsID[i]), Convert.ToInt32(rewardnumber[i]), TitleID[i].ToString());
+                ValueSetting.GET_MAIL_AWARD_DATA.idx.Add(Convert.ToInt32(messageIndex[i]));
+                ValueSetting.GET_MAIL_AWARD_DATA.sn.Add(Convert.ToInt32(messageSN[i]));
             }
             else//服务器id为玩家
             {

@@ -395,6 +395,7 @@ public class requestInviteFriendList:MonoBehaviour
     MonoSingleton<TALRIVIASocket>.Inst.SendMsg(15,8);
     Debug.Log("要求 邀請名單列表 15-8");
     isOk = true;
+    NotificationsManager.Instance.PostNotification(this,"requestInvited");
   }
 }
 

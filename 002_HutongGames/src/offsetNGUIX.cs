@@ -1,7 +1,7 @@
 /*
  * Records obj's starting local position and then runs offset once in Start and ten times every
  * frame. On a 768- or 1536-pixel-wide screen, offset shifts x by an amount proportional to the
- * object's current x divided by 320. Otherwise it puts obj back at its recorded position.
+ * object's starting x divided by 320. Otherwise it puts obj back at its recorded position.
  */
 using UnityEngine;
 
@@ -35,7 +35,7 @@ public class offsetNGUIX : MonoBehaviour {
 		{ 
 			// At width 768 the factor is 384 - 337.92 = 46.08, so an object at x = 320 gets
 			// increaseX = 46.
-			increaseX = (int)Mathf.Round((Screen.width/2 - 337.92f) * (obj.transform.localPosition.x /320));
+			increaseX = (int)Mathf.Round((Screen.width/2 - 337.92f) * (vc3.x /320));
 			resultX = (int)Mathf.Round(vc3.x + increaseX);
 			if(0f < obj.transform.localPosition.x){
             	obj.transform.localPosition = new Vector3(resultX, vc3.y, vc3.z);
@@ -49,11 +49,11 @@ public class offsetNGUIX : MonoBehaviour {
         	}
 		}
 		//***offsetX_8192***
-		if(Screen.width == 1536 )
+		else if(Screen.width == 1536 )
 		{
 			// At width 1536 the factor is 768 - 341.12 = 426.88, so x = 160 gives round(213.44) =
 			// 213 added to the starting x.
-			increaseX = (int)Mathf.Round((Screen.width/2 - 341.12f) * (obj.transform.localPosition.x /320));
+			increaseX = (int)Mathf.Round((Screen.width/2 - 341.12f) * (vc3.x /320));
 			resultX = (int)Mathf.Round(vc3.x + increaseX);
 			if(0f < obj.transform.localPosition.x){
             	obj.transform.localPosition = new Vector3(resultX, vc3.y, vc3.z);

@@ -50,6 +50,7 @@ namespace GameServer
         public const byte DisconnectClientHandup = 0, DisconnectSomeoneElseLogin = 1;
         // s 2-8 answer codes the client reads (TALRIVIAProtocol.NetMsg_002_008).
         public const byte BindOk = 0, BindAlready = 1, BindUnverified = 2;
+        public const byte GradeOk = 1, GradeCouldNotJump = 2;               // s 4-2 (MyProtobuff.Error EN_GRADE_*)
         const ushort DataVer = 1, GroupId = 1, GsId = 1;
         const ushort GivePower = 0x7530, GiveTicket = 0x752F;          // c 15-9 kinds (YJoin.cs)
 
@@ -77,6 +78,8 @@ namespace GameServer
         public double HeartbeatSeconds { get; set; } = 20; // s 1-9 period; 0 = none
         public int ItemCount { get; set; }                 // u32 count in s 2-3 kind 1: rows of the game's item table
         public Action<string> Log { get; set; } = Console.WriteLine;
+        public TimeSpan ClockOffset { get; set; }          // the server's date (s 1-0) = now + this
+        DateTime Today => DateTime.Now + ClockOffset;
 
         public IReadOnlyList<Account> Accounts { get { lock (gate) return accounts.ToArray(); } }
         public IReadOnlyList<(byte Main, byte Sub)> Received { get { lock (gate) return received.ToArray(); } }
@@ -136,6 +139,21 @@ namespace GameServer
             }
         }
 
+        // s 6-19: the daily task the server assigns; its progress is what c 6-20 added up.
+        public void AssignTask(uint playerId, ushort taskId, byte type, uint max, byte score)
+        {
+            lock (gate)
+            {
+                Account a = Find(playerId);
+                uint done = a.Tasks.TryGetValue(taskId, out uint d) ? d : 0;
+                PushTo(a, 6, 19, new Packet().U8(1).U16(taskId).U8(type).U32(max).U32(done).U8(score).U8(done >= max ? 1 : 0).U16(Today.DayOfYear));
+            }
+        }
+
+        // s 16-0 kind 3: the lunch-energy field already taken today; s 16-1: an event's claim state (1 taken, 2 closed, 3 energy taken).
+        public void SendLunchTaken(uint playerId, byte field) { lock (gate) PushTo(Find(playerId), 16, 0, new Packet().U8(3).U8(field)); }
+        public void SendEventState(uint playerId, ushort actId, byte state) { lock (gate) PushTo(Find(playerId), 16, 1, new Packet().U8(state).U16(actId)); }
+
         static int ReadItemCount()
         {
             foreach (string start in new[] { AppContext.BaseDirectory, Environment.CurrentDirectory })
@@ -190,12 +208,12 @@ namespace GameServer
 
         void BeatLoop()
         {
-            DateTime next = DateTime.Now;
+            DateTime last = DateTime.Now;
             while (running)
             {
                 Thread.Sleep(50);
-                if (HeartbeatSeconds <= 0 || DateTime.Now < next) continue;
-                next = DateTime.Now.AddSeconds(HeartbeatSeconds);
+                if (HeartbeatSeconds <= 0 || DateTime.Now < last.AddSeconds(HeartbeatSeconds)) continue; // a new period counts at once
+                last = DateTime.Now;
                 lock (gate)
                 {
                     beat++;
@@ -281,6 +299,12 @@ namespace GameServer
                         Packet p = new Packet().U16(level).U32(me.Scores.TryGetValue(level, out uint mine) ? mine : 0).U8(rows.Count);
                         foreach (Account a in rows) p.U32(a.Id).U32(a.Scores[level]);
                         Send(s, 4, 1, p);
+                        break;
+                    }
+                case 0x0402:
+                    {
+                        ushort level = r.U16(), next = (ushort)(me.MaxKun % 100 >= 10 ? me.MaxKun / 100 * 100 + 101 : Math.Max(me.MaxKun + 1, 101));
+                        Send(s, 4, 2, new Packet().U8(level > next ? GradeCouldNotJump : GradeOk).U16(level));   // the role that follows is not checked
                         break;
                     }
                 case 0x0403:
@@ -484,7 +508,7 @@ namespace GameServer
                 return;
             }
             s.Acc = a;
-            DateTime now = DateTime.Now;
+            DateTime now = Today;
             Send(s, 1, 0, new Packet().U8(JoinOk).U32(a.Id).U16(DataVer).U16(GroupId).U16(GsId).U32((uint)Environment.TickCount)
                 .Str(a.AccountName).Str(a.Password).U8(0).U16(now.Year).U8(now.Month).U8(now.Day).U8(now.Hour).U8(now.Minute).U8(now.Second));
             if (a.Name == "") Send(s, 2, 1, new Packet().U8(1));

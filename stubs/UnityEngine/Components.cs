@@ -55,14 +55,14 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		float started = float.NegativeInfinity;
+		float started = float.NegativeInfinity, shotEnd = float.NegativeInfinity;
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public float volume { get; set; } = 1;
-		public bool isPlaying { get { return started > float.NegativeInfinity && (loop || Time.time < started + (clip == null ? 0 : clip.length)); } }
+		public bool isPlaying { get { return Time.time < shotEnd || started > float.NegativeInfinity && (loop || Time.time < started + (clip == null ? 0 : clip.length)); } }
 		public void Play() { started = Time.time; }
 		public void Stop() { started = float.NegativeInfinity; }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { shotEnd = Math.Max(shotEnd, Time.time + clip.length); }
 	}
 
 	public class ParticleSystem : Component

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's Debug, Time, Application, Screen, SystemInfo, Input, Event, GUI, Mathf and Random (engine not available here).
 using System;
 using System.IO;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -92,7 +93,13 @@ namespace UnityEngine
 		internal static bool Clicked(string text) { return UnityPlayer.clicksNow.Remove(text); }
 		public static bool Button(Rect position, string text) { return Clicked(text); }
 		public static string TextField(Rect position, string text, int maxLength) { return text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text; }
-		public static void DrawTexture(Rect position, Texture image) { }
+		public static readonly List<KeyValuePair<Rect, Texture>> Drawn = new List<KeyValuePair<Rect, Texture>>();
+		static int drawnFrame;
+		public static void DrawTexture(Rect position, Texture image)
+		{
+			if (drawnFrame != UnityPlayer.frameCount) { Drawn.Clear(); drawnFrame = UnityPlayer.frameCount; }
+			Drawn.Add(new KeyValuePair<Rect, Texture>(position, image));
+		}
 	}
 
 	public static class GUILayout

@@ -41,6 +41,7 @@ namespace UnityEngine
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
 		internal static readonly List<KeyValuePair<Object, float>> delayedDestroy = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<AsyncOperation> levelLoads = new List<AsyncOperation>();
+		internal static readonly List<KeyValuePair<GameObject, GameObject>> stays = new List<KeyValuePair<GameObject, GameObject>>();
 		internal static readonly HashSet<KeyCode> keysNow = new HashSet<KeyCode>(), keysNext = new HashSet<KeyCode>();
 		internal static readonly List<string> clicksNow = new List<string>(), clicksNext = new List<string>();
 		internal static bool controlNow, controlNext;
@@ -66,7 +67,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); delayedDestroy.Clear();
-			levelLoads.Clear(); keysNow.Clear(); keysNext.Clear(); clicksNow.Clear(); clicksNext.Clear(); Levels.Clear(); OpenedUrls.Clear();
+			levelLoads.Clear(); stays.Clear(); keysNow.Clear(); keysNext.Clear(); clicksNow.Clear(); clicksNext.Clear(); Levels.Clear(); OpenedUrls.Clear();
 			LoadedLevel = null; LevelLoaded = null; QuitRequested = false; Clipboard = ""; controlNow = controlNext = false;
 			offset = 0; frameTime = deltaTime = 0; frameCount = 0; clock.Restart();
 			Resources.cache.Clear();
@@ -87,6 +88,7 @@ namespace UnityEngine
 		public static void Trigger(GameObject a, GameObject b, bool exit = false)
 		{
 			string m = exit ? "OnTriggerExit" : "OnTriggerEnter";
+			if (exit) stays.RemoveAll(p => p.Key == a && p.Value == b); else stays.Add(new KeyValuePair<GameObject, GameObject>(a, b));
 			a.SendMessage(m, b.collider ?? b.AddComponent<BoxCollider>(), SendMessageOptions.DontRequireReceiver);
 			b.SendMessage(m, a.collider ?? a.AddComponent<BoxCollider>(), SendMessageOptions.DontRequireReceiver);
 		}
@@ -137,6 +139,7 @@ namespace UnityEngine
 					if (r is IEnumerator) mb.StartCoroutine((IEnumerator)r, "Start");
 				}
 			Phase(list, "FixedUpdate");
+			foreach (var p in stays.Where(p => !p.Key.destroyed && !p.Value.destroyed).ToList()) { p.Key.SendMessage("OnTriggerStay", p.Value.collider, SendMessageOptions.DontRequireReceiver); p.Value.SendMessage("OnTriggerStay", p.Key.collider, SendMessageOptions.DontRequireReceiver); }
 			Phase(list, "Update");
 			RunCoroutines(false);
 			foreach (Invocation i in invokes.Where(i => i.time <= frameTime).ToList())

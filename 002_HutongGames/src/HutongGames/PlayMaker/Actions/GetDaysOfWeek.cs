@@ -19,7 +19,7 @@ namespace HutongGames.PlayMaker.Actions
 		[Tooltip("計算基準日期")]
 		public int startDateNum;
 
-		private int dayNum = (int)DateTime.Now.DayOfWeek;
+		private int dayNum = ((int)DateTime.Now.DayOfWeek + 6) % 7 + 1;
 
 		private int tempNum;
 

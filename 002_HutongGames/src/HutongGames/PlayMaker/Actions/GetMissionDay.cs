@@ -32,7 +32,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		private int date = DateTime.Now.Day;
 
-		private int dayNum = (int)DateTime.Now.DayOfWeek;
+		private int dayNum = ((int)DateTime.Now.DayOfWeek + 6) % 7 + 1;
 
 		private int daysOfMonth = DateTime.DaysInMonth(2014, 8);
 

@@ -119,7 +119,7 @@ namespace HutongGames.PlayMaker.Actions
                 Debuger.Log("TimeOut");
                 if (local)
                 {
-                    obj01.GameObject.Value.transform.localPosition = new Vector3(myVector3.x, myVector3.y, myVector3.z);
+                    obj01.GameObject.Value.transform.eulerAngles = new Vector3(myVector3.x, myVector3.y, myVector3.z);
                 }
                 else
                 {

@@ -1,0 +1,239 @@
+using System;
+using System.IO;
+using System.Linq;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using Xunit;
+
+public class LoginTests
+{
+	// The tester's Facebook input: the user, the token and the Graph answers (profile, picture, friends).
+	static string FbUser(string name, string id = null)
+	{
+		id = id ?? "1" + Guid.NewGuid().ToString("N").Substring(0, 9);
+		string dir = Path.Combine(UnityPlayer.PersistentDataPath, "..", "fb");
+		Directory.CreateDirectory(dir);
+		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(dir, "me.png"), true);
+		FB.InputFile = Path.Combine(dir, "fb.json");
+		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\",\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{"
+			+ "\"/me\":{\"id\":\"" + id + "\",\"name\":\"" + name + "\"},\"/me/picture\":\"me.png\","
+			+ "\"/me/friends\":{\"data\":[{\"id\":\"2001\",\"name\":\"Bo\"},{\"id\":\"2002\",\"name\":\"Cy\"}]}}}");
+		return id;
+	}
+
+	// The FSM's Facebook login action, until it has the Facebook user.
+	static void FbUserAction(string name)
+	{
+		FBLoginAction fb = new FBLoginAction();
+		fb.userName = new FsmString("userName");
+		fb.myPic = new FsmTexture("myPic");
+		Assert.Equal("FINISHED", TestGame.RunAction(fb, 3f));
+		Assert.True(UnityPlayer.RunUntil(delegate { return fb.userName.Value == name; }, 2f));
+	}
+
+	// The FSM's Facebook login: FBLoginAction, then Checkclient; returns Checkclient's event.
+	static string FbLogin(string name, out Checkclient check)
+	{
+		FbUserAction(name);
+		check = new Checkclient();
+		check.InputName = new GameObject("InputName").AddComponent<UILabel>();
+		check.getAccountName = new FsmString("account");
+		check.equalEvent = FsmEvent.GetFsmEvent("Yes");
+		check.notEqualEvent = FsmEvent.GetFsmEvent("Not");
+		return TestGame.RunAction(check, 6f);
+	}
+
+	static GameServer.Account Account(string id)
+	{
+		return TestGame.Server.Accounts.Single(a => a.AccountName == id + "@fb");
+	}
+
+	[Fact]
+	public void L2_FacebookLoginConnectsAndLogsInToTheGameServer()
+	{
+		GameServer.Server server = TestGame.Server;
+		Assert.True(TestGame.Boot());
+		string id = FbUser("Ann");
+		Checkclient check;
+		Assert.Equal("Yes", FbLogin("Ann", out check));
+
+		GameServer.Account acc = Account(id);
+		Assert.Equal(id, acc.FBID);
+		Assert.True(TALRIVIAProtocol.isGameLoginSuccess);
+		Assert.Equal(acc.Id, TALRIVIAProtocol.playerID);
+		Assert.Equal(id + "@fb", PlayerPrefs.GetString("MyAccountName"));
+		Assert.Equal(acc.Password, PlayerPrefs.GetString("MyPassword"));
+		Assert.Equal(1, myLevelRecord.loginTypeNum);
+		Assert.Equal("Ann", check.InputName.text);
+		Assert.Equal("Ann", FunMacro.user.nickName);
+		Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.EnterGame; }, 3f));
+		Assert.True(TALRIVIAProtocol.canPlayGame);
+	}
+
+	static int Logins()
+	{
+		return TestGame.Server.Received.Count(r => r.Main == 1 && r.Sub == 1);
+	}
+
+	static GameServer.Account FbOnline(string name)
+	{
+		Assert.True(TestGame.Boot());
+		string id = FbUser(name);
+		Checkclient check;
+		Assert.Equal("Yes", FbLogin(name, out check));
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame; }, 3f));
+		return Account(id);
+	}
+
+	// A guest with a server account: connected and logged in with the saved (empty) account.
+	static GameServer.Account GuestOnline()
+	{
+		Assert.True(TestGame.Boot());
+		myLevelRecord.Current.ConnectGS();
+		Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.Connected; }, 3f));
+		myLevelRecord.Current.SendQuickLogin();
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame; }, 3f));
+		return TestGame.Server.Accounts.Single(a => a.Id == TALRIVIAProtocol.playerID);
+	}
+
+	[Fact]
+	public void L4_GateRedirectLogsInAgainOnTheNewAddress()
+	{
+		TestGame.Server.RedirectTo = "127.0.0.1";
+		try
+		{
+			Assert.True(TestGame.Boot());
+			string id = FbUser("Ann");
+			int logins = Logins();
+			Checkclient check;
+			Assert.Equal("Yes", FbLogin("Ann", out check));
+			Assert.True(Account(id).Redirected);
+			Assert.Equal(logins + 2, Logins());
+			Assert.Equal("127.0.0.1", TALRIVIAProtocol.ToGS_IP);
+			Assert.Equal(Account(id).Password, PlayerPrefs.GetString("MyPassword"));
+			Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.EnterGame; }, 3f));
+			Assert.False(TALRIVIAProtocol.isTransmitOtherGS);
+		}
+		finally
+		{
+			TestGame.Server.RedirectTo = null;
+		}
+	}
+
+	static string Status(FsmStateAction a)
+	{
+		return TestGame.RunAction(a, 0.5f);
+	}
+
+	static isLoginSuccess LoginSuccess()
+	{
+		isLoginSuccess a = new isLoginSuccess();
+		a.equalEvent = FsmEvent.GetFsmEvent("Yes");
+		a.notEqualEvent = FsmEvent.GetFsmEvent("Not");
+		return a;
+	}
+
+	[Fact]
+	public void L5_HeartbeatEchoWatchdogAndReconnectAfterAForcedDisconnect()
+	{
+		GameServer.Server server = TestGame.Server;
+		GameServer.Account acc = FbOnline("Ann");
+		server.HeartbeatSeconds = 0.2;
+		try
+		{
+			int echoes = server.HeartbeatEchoes;
+			Assert.True(UnityPlayer.RunUntil(delegate { return server.HeartbeatEchoes > echoes; }, 2f));
+			Assert.True(machineStyleDetective.current.WaitT > 30);
+			Assert.Equal("Yes", Status(new isNowConnected()));
+			Assert.Equal("Yes", Status(LoginSuccess()));
+
+			server.HeartbeatSeconds = 0;
+			server.Kick(acc.Id);
+			Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.forceDisconn; }, 2f));
+			Assert.Equal("帳號有人使用", TALRIVIAProtocol.disconnInfo);
+
+			// 40 s without a heartbeat: the watchdog drops the line, the game logs in again with the saved account.
+			int logins = Logins();
+			UnityPlayer.AdvanceTime(41);
+			Assert.True(UnityPlayer.RunUntil(delegate { return !TALRIVIAProtocol.canPlayGame; }, 1f));
+			Assert.Equal("Not", Status(new isNowConnected()));
+			Assert.Equal("Not", Status(LoginSuccess()));
+			Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame && server.IsOnline(acc.Id); }, 8f));
+			Assert.Equal(logins + 1, Logins());
+			Assert.Equal("Yes", Status(new isNowConnected()));
+			Assert.Equal("Yes", Status(new hadPlayerID()));
+			Assert.Equal(acc.Id, (uint)PlayerPrefs.GetInt("MyPlayID"));
+			UnityPlayer.InternetReachable = false;
+			Assert.Equal("Not", Status(new CheckNetWork()));
+		}
+		finally
+		{
+			server.HeartbeatSeconds = 20;
+		}
+	}
+
+	[Fact]
+	public void L5_ReloginWithAStalePasswordIsRefused()
+	{
+		GameServer.Account acc = FbOnline("Ann");
+		acc.Password = "changed";
+		TALRIVIASocket.Inst.DisConnect();
+		Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.Failed; }, 8f));
+		Assert.False(TALRIVIAProtocol.canPlayGame);
+		Assert.False(myLevelRecord.isOnline);
+		Assert.False(TestGame.Server.IsOnline(acc.Id));
+	}
+
+	[Fact]
+	public void L6_GuestBindsToFacebookOnceAndTakesItsName()
+	{
+		GameServer.Account guest = GuestOnline();
+		string id = FbUser("Ann");
+		FbUserAction("Ann");
+		Assert.Equal("Yes", TestGame.RunAction(new Binding_FB(), 3f));
+		Assert.Equal(guest.Id, TALRIVIAProtocol.playerID);
+		Assert.Contains("1:tok" + id, guest.Bound);
+		Assert.Equal(1, myLevelRecord.loginTypeNum);
+		Assert.True(PlayerPrefsX.GetBool("BindingPlatform"));
+		Assert.True(UnityPlayer.RunUntil(delegate { return guest.Name == "Ann"; }, 2f));
+
+		// Another guest: that Facebook user is bound already; then another one binds.
+		GameServer.Account other = GuestOnline();
+		FbUser("Ann", id);
+		FbUserAction("Ann");
+		Assert.Equal("Not", TestGame.RunAction(new Binding_FB(), 3f));
+		Assert.False(PlayerPrefsX.GetBool("BindingPlatform"));
+		string id2 = FbUser("Bo");
+		FbUserAction("Bo");
+		Assert.Equal("Yes", TestGame.RunAction(new Binding_FB(), 3f));
+		Assert.Contains("1:tok" + id2, other.Bound);
+	}
+
+	[Fact]
+	public void L7_SwitchAccountAndLogoutCloseTheSession()
+	{
+		GameServer.Account acc = FbOnline("Ann");
+		PlayerPrefs.SetString("USER_ID", "7");
+		Assert.Equal("Yes", TestGame.RunAction(new SwitchAccount()));
+		Assert.Equal("", PlayerPrefs.GetString("USER_ID"));
+		Assert.True(MyQQData.RUN_FRIST_LOGIN);
+
+		PlayMakerArrayListProxy reward = GameObject.Find("Table/Bag/J_Bag").GetComponent<PlayMakerArrayListProxy>();
+		reward.arrayList.Add(1001);
+		float start = Time.realtimeSinceStartup;
+		Assert.Equal("Yes", TestGame.RunAction(new Logout(), 2f));
+		Assert.True(Time.realtimeSinceStartup - start >= 0.5f);
+		Assert.Empty(reward.arrayList);
+		Assert.Equal(0, myLevelRecord.loginTypeNum);
+		Assert.Equal("", PlayerPrefs.GetString("MyAccountName"));
+		Assert.False(TALRIVIAProtocol.isGameLoginSuccess);
+		Assert.False(TALRIVIAProtocol.canPlayGame);
+		Assert.True(UnityPlayer.RunUntil(delegate { return !TestGame.Server.IsOnline(acc.Id); }, 2f));
+
+		// The next Facebook login starts over.
+		string id = FbUser("Bo");
+		Checkclient check;
+		Assert.Equal("Yes", FbLogin("Bo", out check));
+		Assert.Equal(Account(id).Id, TALRIVIAProtocol.playerID);
+	}
+}

@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The harness: a fresh scene Main per test, the boot, the shared server stand-in, one action run inside a real FSM.
+public static class TestGame
+{
+	static GameServer.Server server;
+
+	public static GameServer.Server Server
+	{
+		get
+		{
+			if (server == null)
+			{
+				server = new GameServer.Server(3168);
+				server.Log = delegate(string s) { };
+				server.Start();
+			}
+			return server;
+		}
+	}
+
+	// A new process: fresh data folder, engine, PlayerPrefs, globals and the game's statics; then scene Main.
+	public static void NewWorld()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"), "persistent");
+		Directory.CreateDirectory(dir);
+		UnityPlayer.PersistentDataPath = dir;
+		UnityPlayer.InternetReachable = true;
+		UnityPlayer.Reset();
+		PlayerPrefs.DeleteAll();
+		Restart();
+	}
+
+	// The game started again on the same device: the data folder and PlayerPrefs stay, the rest is new.
+	public static void Restart()
+	{
+		UnityPlayer.Reset();
+		FsmVariables.ResetGlobals();
+		ResetGameStatics();
+		MainScene.Build();
+	}
+
+	public static bool RunToBigMap(float timeoutSeconds = 10f)
+	{
+		return UnityPlayer.RunUntil(delegate { return MainScene.AtBigMap; }, timeoutSeconds);
+	}
+
+	static void ResetGameStatics()
+	{
+		FunMacro.user = null;
+		FunMacro.mail = null;
+		FunMacro.role = null;
+		FunMacro.task = null;
+		FunMacro.action = null;
+		FunMacro.compensatory = null;
+		myLevelRecord.Current = null;
+		myLevelRecord.loginTypeNum = 0;
+		LocalTest.lt = false;
+		ValueSetting.IS_LOADING_DATA = true;
+		ValueSetting.CHECK_VERSION = false;
+		ValueSetting.RUN_ReadData_Flag = true;
+		ValueSetting.LOCAL_GAME_FLAG = false;
+		ValueSetting.LOAD_LOCAL = false;
+		ValueSetting.SERVER_TO_LOCAL = false;
+		ValueSetting.SET_UIData_Flag = true;
+		TALRIVIAProtocol.isGameLoginSuccess = false;
+		TALRIVIAProtocol.canPlayGame = false;
+	}
+
+	// NewWorld, then frames until the boot reaches the big map as a guest.
+	public static bool Boot(float timeoutSeconds = 10f)
+	{
+		NewWorld();
+		return RunToBigMap(timeoutSeconds);
+	}
+
+	// Runs one action in a one-state FSM; returns the event it fired (FINISHED when it finished), or null on time-out.
+	public static string RunAction(FsmStateAction action, float seconds = 2f, params string[] events)
+	{
+		GameObject go = new GameObject("ActionHost");
+		PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
+		FsmState state = fsm.Fsm.AddState("Run", action);
+		string fired = null;
+		foreach (string e in new[] { "FINISHED", "Yes", "Not", "Equal", "NotEqual", "Success", "Failed" })
+		{
+			fsm.Fsm.AddState(e, new Mark(e, delegate(string name) { fired = name; }));
+			state.AddTransition(e, e);
+		}
+		foreach (string e in events)
+		{
+			fsm.Fsm.AddState(e, new Mark(e, delegate(string name) { fired = name; }));
+			state.AddTransition(e, e);
+		}
+		fsm.Fsm.StartState = "Run";
+		fsm.Fsm.Start();
+		UnityPlayer.RunUntil(delegate { return fired != null; }, seconds);
+		UnityEngine.Object.Destroy(go);
+		return fired;
+	}
+
+	class Mark : FsmStateAction
+	{
+		readonly string name;
+		readonly Action<string> seen;
+		public Mark(string name, Action<string> seen) { this.name = name; this.seen = seen; }
+		public override void OnEnter() { seen(name); }
+	}
+}
