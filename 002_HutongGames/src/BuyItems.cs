@@ -248,6 +248,10 @@ public class BuyItems : FsmStateAction{
 					}else if(itemid == 19||itemid == 20||itemid == 21){
 						FunMacro.user.limitEnergy += 5;
 						FsmVariables.GlobalVariables.GetFsmInt("Anima_Limit").Value = FunMacro.user.limitEnergy;
+					}else if(mClientNo.Value == 5001 || mClientNo.Value == 5002){
+						ValueSetting.PUMP_NO = mClientNo.Value;
+						System.Collections.Generic.List<int> alternate = FunMacro.PumpRoleAlternateOperate(ValueSetting.PUMP_NO);
+						FunMacro.PumpRole(ValueSetting.PUMP_NO, UnityEngine.Random.Range(0f, 100f), alternate[UnityEngine.Random.Range(0, alternate.Count)]);
 					}
 				}
 

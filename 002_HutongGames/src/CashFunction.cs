@@ -316,7 +316,7 @@ public class CashFunction : MonoBehaviour
             Debuger.Log("2.CallSave------------");
             int playerId = System.Convert.ToInt32(FunMacro.user.userId);
 
-            int v = System.Convert.ToInt32((float.Parse(ValueSetting.COST_NUMBER) * 100).ToString());
+            int v = System.Convert.ToInt32((float.Parse(ValueSetting.COST_NUMBER) * 100).ToString("G7"));
 
             Debuger.Log("playerId : " + playerId);
             Debuger.Log("v : " + v);

@@ -228,6 +228,7 @@ public class RMSData
 
 	public IEnumerator Load(bool ibLocal = false)
 	{
+		Load(Application.streamingAssetsPath + "/" + RMSGlobal.RESMAGDATA_PATH + RMSGlobal.DATA_EXT);
 		yield break;
 	}
 

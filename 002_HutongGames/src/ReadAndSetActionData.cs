@@ -171,9 +171,9 @@ public class ReadAndSetActionData : FsmStateAction
                                                                     ReadData.actiondataarray[i].Ed_mDate,
                     0);
 
-                    long nowDatetime = System.Convert.ToInt64(dateTimeSt.ToFileTime() * 0.0000001f);
-                    long endDatetime = System.Convert.ToInt64(dateTimeEd.ToFileTime() * 0.0000001f);
-                    long myDatetime = System.Convert.ToInt64(FunMacro.myDate.ToFileTime() * 0.0000001f);
+                    long nowDatetime = System.Convert.ToInt64(dateTimeSt.ToFileTime() * 0.0000001);
+                    long endDatetime = System.Convert.ToInt64(dateTimeEd.ToFileTime() * 0.0000001);
+                    long myDatetime = System.Convert.ToInt64(FunMacro.myDate.ToFileTime() * 0.0000001);
                     if (myDatetime >= nowDatetime && myDatetime < endDatetime)
                     {
                         switch (refName)

@@ -19,6 +19,8 @@ public class SetNickName : FsmStateAction
         string s = Application.persistentDataPath;//建立自當目錄路徑
 
         nickNamedata = setNickName.Value;//客戶端的暱稱
+        readWrite.Instance.deleteFile(s, "NickName");
+        readWrite.Instance.CreateFile<string>(s, "NickName", nickNamedata);
 
         if (FunMacro.user.nickName == string.Empty || FunMacro.user.nickName == null)
         {

@@ -116,6 +116,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
             {
                 // 解析失敗 
                 RecBuf.Size = 0;
+                RecBuf.Index = 0;
                 return false;
             }
         }

@@ -82,6 +82,8 @@ public class YJoin : MonoBehaviour {
                     readWrite.Instance.deleteFile(Application.persistentDataPath, SEND_POWER_FILE);
                     readWrite.Instance.deleteFile(Application.persistentDataPath, RESQUEST_POWER_FILE);
                     readWrite.Instance.deleteFile(Application.persistentDataPath, RESQUEST_GIFT_FILE);
+                    playID_True.Clear(); playID_True_requestPower.Clear(); playID_True_requestGift.Clear();
+                    hadSendPower = new bool[250]; hadRespusetPower = new bool[250]; hadRespuestGift = new bool[250];
                     isUpdate = false;
                     Debuger.Log("次日後全部歸零");
                 }

@@ -5,8 +5,8 @@ using System.Collections;
  * The Facebook login client: once FBLoginAction has the player's Facebook user and nobody is logged in
  * yet (a logged-in guest only binds, Binding_FB), Login connects to the game server and, when the
  * server's 1-1 has come, sends login 1-1 with the Facebook account and access token (the form testLogin
- * sends). isChangeIPSite is read by myLevelRecord.ConnectGS: when set, the
- * game server address is taken from the other site.
+ * sends). isChangeIPSite is read by myLevelRecord.ConnectGS: when set, the game server address is
+ * taken from the other site.
  */
 public class client_Login_FB
 {

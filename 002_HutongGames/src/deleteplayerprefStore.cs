@@ -1,5 +1,5 @@
 /*
- * Draws two debug buttons: one erases every saved PlayerPrefs key, the other calls
+ * Draws two debug buttons: one erases every saved PlayerPrefs key and the save files, the other calls
  * TALRIVIASocket.Inst.DisConnect to drop the server connection.
  */
 using UnityEngine;
@@ -11,6 +11,7 @@ public class deleteplayerprefStore : MonoBehaviour {
         if(GUILayout.Button("清除電腦存檔"))
         {
             PlayerPrefs.DeleteAll();
+            FunMacro.DeleteLocalFile();
         }
         if (GUI.Button(new Rect(Screen.width/2, Screen.height/2 + 120, 100, 100), "自動斷線"))
         {

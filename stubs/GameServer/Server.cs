@@ -246,8 +246,8 @@ namespace GameServer
             return a;
         }
 
-        // u32 id, str fbid, u16 model, u16 maxKun, u8 online (15-1, 15-2, 15-5, 15-6, 15-8)
-        Packet Brief(Packet p, Account a) => p.U32(a.Id).Str(a.FBID).U16(a.Role).U16(a.MaxKun).U8(Online(a) ? 1 : 0);
+        // u32 id, str fbid, u16 model, u16 maxKun, u8 sign: 0 playing, 1 offline (15-1, 15-2, 15-5, 15-6, 15-8; YJoin.showFriendsList)
+        Packet Brief(Packet p, Account a) => p.U32(a.Id).Str(a.FBID).U16(a.Role).U16(a.MaxKun).U8(Online(a) ? 0 : 1);
 
         void Befriend(Account a, Account b)
         {
@@ -466,6 +466,8 @@ namespace GameServer
                     r.U16(); // the count may disagree with the ids that follow (gaps: protocol.md §5.11)
                     me.PlatformFriends.Clear();
                     while (r.More) me.PlatformFriends.Add(r.Str());
+                    foreach (Account a in accounts.Where(a => a != me && a.FBID != "" && me.PlatformFriends.Contains(a.FBID) && !me.Friends.Contains(a.Id)))
+                    { me.Friends.Add(a.Id); a.Friends.Add(me.Id); }   // platform friends who play become friends (showFriends.getFBFriend)
                     break;
                 case 0x0F16:
                     {

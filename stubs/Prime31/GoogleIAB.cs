@@ -10,6 +10,9 @@ public static class GoogleIAB
 
 	public static void enableLogging(bool shouldEnable) { }
 
+	// A new process: the plugin's listeners, purchases and the test switch are gone.
+	public static void Reset() { TestPaid = false; Owned.Clear(); Prices.Clear(); GoogleIABManager.Clear(); }
+
 	public static void init(string publicKey) { SdkLoop.Post(GoogleIABManager.RaiseBillingSupported); }
 
 	public static void queryInventory(string[] skus)
@@ -55,6 +58,11 @@ public static class GoogleIABManager
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
+	internal static void Clear()
+	{
+		billingSupportedEvent = null; billingNotSupportedEvent = null; queryInventorySucceededEvent = null; queryInventoryFailedEvent = null; purchaseCompleteAwaitingVerificationEvent = null;
+		purchaseSucceededEvent = null; purchaseFailedEvent = null; consumePurchaseSucceededEvent = null; consumePurchaseFailedEvent = null;
+	}
 	internal static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
 	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> p, List<GoogleSkuInfo> s) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(p, s); }
 	internal static void RaisePurchaseSucceeded(GooglePurchase p) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(p); }

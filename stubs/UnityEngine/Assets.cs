@@ -79,7 +79,9 @@ namespace UnityEngine
 	public class Font : Object
 	{
 		public Material material { get; set; } = new Material();
-		public void RequestCharactersInTexture(string characters) { }
+		readonly HashSet<char> inTexture = new HashSet<char>();
+		public void RequestCharactersInTexture(string characters) { inTexture.UnionWith(characters); }
+		public bool HasCharacter(char c) { return inTexture.Contains(c); }
 	}
 
 	public static class Resources

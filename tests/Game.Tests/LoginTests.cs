@@ -7,6 +7,13 @@ using Xunit;
 
 public class LoginTests
 {
+	// The server stand-in is up, then the boot as a guest.
+	static void Boot()
+	{
+		Assert.NotNull(TestGame.Server);
+		Assert.True(TestGame.Boot());
+	}
+
 	// The tester's Facebook input: the user, the token and the Graph answers (profile, picture, friends).
 	static string FbUser(string name, string id = null)
 	{
@@ -16,7 +23,7 @@ public class LoginTests
 		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(dir, "me.png"), true);
 		FB.InputFile = Path.Combine(dir, "fb.json");
 		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\",\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{"
-			+ "\"/me\":{\"id\":\"" + id + "\",\"name\":\"" + name + "\"},\"/me/picture\":\"me.png\","
+			+ "\"/me\":{\"id\":\"" + id + "\",\"name\":\"" + name + "\"},\"/me/picture\":\"me.png\",\"/" + id + "/picture\":\"me.png\","
 			+ "\"/me/friends\":{\"data\":[{\"id\":\"2001\",\"name\":\"Bo\"},{\"id\":\"2002\",\"name\":\"Cy\"}]}}}");
 		return id;
 	}
@@ -51,8 +58,7 @@ public class LoginTests
 	[Fact]
 	public void L2_FacebookLoginConnectsAndLogsInToTheGameServer()
 	{
-		GameServer.Server server = TestGame.Server;
-		Assert.True(TestGame.Boot());
+		Boot();
 		string id = FbUser("Ann");
 		Checkclient check;
 		Assert.Equal("Yes", FbLogin("Ann", out check));
@@ -70,6 +76,48 @@ public class LoginTests
 		Assert.True(TALRIVIAProtocol.canPlayGame);
 	}
 
+	[Fact]
+	public void L2_FacebookComponentsLoadTheProfileFriendsAndPictures()
+	{
+		Boot();
+		string id = FbUser("Ann");
+		string dir = Path.GetDirectoryName(FB.InputFile);
+		foreach (string friend in new[] { "2001", "2002" })
+		{
+			Directory.CreateDirectory(Path.Combine(dir, friend));
+			File.Copy(Path.Combine(dir, "me.png"), Path.Combine(dir, friend, "picture?access_token=tok" + id), true);
+		}
+		UnityPlayer.HostMap["https://graph.facebook.com/"] = "file://" + dir + "/";
+		try
+		{
+			// FbManage wakes holding the game's handler, which loads everything once Facebook is logged in.
+			GameObject go = new GameObject("FB");
+			go.SetActive(false);
+			FbManage manage = go.AddComponent<FbManage>();
+			manage.OnLoginGame = delegate { manage.Load_AllInfo(); };
+			FBLogin demo = go.AddComponent<FBLogin>();
+			demo.myName = go.AddComponent<UILabel>();
+			demo.showMyPic = go.AddComponent<UITexture>();
+			go.SetActive(true);
+			Assert.True(UnityPlayer.RunUntil(delegate
+			{
+				return manage.FB_SelfInfo.Avatar != null && manage.FB_FriendInfo != null && manage.FB_FriendInfo.All(f => f.Avatar != null);
+			}, 3f));
+			Assert.Equal(id, manage.FB_SelfInfo.ID);
+			Assert.Equal("Ann", manage.FB_SelfInfo.Name);
+			Assert.Equal(new[] { "2001:Bo", "2002:Cy" }, manage.FB_FriendInfo.Select(f => f.ID + ":" + f.Name));
+
+			Assert.Equal("FB login", demo.myName.text);
+			go.SendMessage("OnClick");
+			Assert.True(UnityPlayer.RunUntil(delegate { return demo.myName.text == "Ann" && demo.showMyPic.material.mainTexture != null; }, 3f));
+			Assert.Equal(id, FBLogin.fbID);
+		}
+		finally
+		{
+			UnityPlayer.HostMap.Remove("https://graph.facebook.com/");
+		}
+	}
+
 	static int Logins()
 	{
 		return TestGame.Server.Received.Count(r => r.Main == 1 && r.Sub == 1);
@@ -77,7 +125,7 @@ public class LoginTests
 
 	static GameServer.Account FbOnline(string name)
 	{
-		Assert.True(TestGame.Boot());
+		Boot();
 		string id = FbUser(name);
 		Checkclient check;
 		Assert.Equal("Yes", FbLogin(name, out check));
@@ -88,7 +136,7 @@ public class LoginTests
 	// A guest with a server account: connected and logged in with the saved (empty) account.
 	static GameServer.Account GuestOnline()
 	{
-		Assert.True(TestGame.Boot());
+		Boot();
 		myLevelRecord.Current.ConnectGS();
 		Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.Connected; }, 3f));
 		myLevelRecord.Current.SendQuickLogin();
@@ -102,7 +150,7 @@ public class LoginTests
 		TestGame.Server.RedirectTo = "127.0.0.1";
 		try
 		{
-			Assert.True(TestGame.Boot());
+			Boot();
 			string id = FbUser("Ann");
 			int logins = Logins();
 			Checkclient check;

@@ -53,11 +53,13 @@ public class TaskTests
 	public static GameServer.Account FbLogin()
 	{
 		GameServer.Server server = TestGame.Server;
+		int asked = server.Received.Count(r => r.Main == 15 && r.Sub == 10);
 		Assert.True(TestGame.Boot());
 		string id = "1" + Guid.NewGuid().ToString("N").Substring(0, 9);
 		FB.InputFile = Path.Combine(UnityPlayer.PersistentDataPath, "fb.json");
+		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(UnityPlayer.PersistentDataPath, "me.png"));
 		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\",\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{\"/me\":{\"id\":\""
-			+ id + "\",\"name\":\"Ann\"},\"/me/friends\":{\"data\":[]}}}");
+			+ id + "\",\"name\":\"Ann\"},\"/me/picture\":\"me.png\",\"/me/friends\":{\"data\":[]}}}");
 		FBLoginAction fb = new FBLoginAction();
 		fb.userName = new FsmString("userName");
 		fb.myPic = new FsmTexture("myPic");
@@ -69,6 +71,8 @@ public class TaskTests
 		check.notEqualEvent = FsmEvent.GetFsmEvent("Not");
 		Assert.Equal("Yes", TestGame.RunAction(check, 6f));
 		Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.EnterGame; }, 3f));
+		Assert.True(UnityPlayer.RunUntil(delegate { return server.Received.Count(r => r.Main == 15 && r.Sub == 10) >= asked + 2; }, 3f));
+		UnityPlayer.RunFor(0.2f);                                              // the mailbox asked for at login (2-3 kinds 1, 2) has come
 		return server.Accounts.Single(a => a.AccountName == id + "@fb");
 	}
 
@@ -176,5 +180,241 @@ public class TaskTests
 		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.UPDATE_TASK_COMP_FLAG; }, 3f));
 		Assert.Equal(1, ValueSetting.EVERY_DAY_TASK_DATA.number);
 		Assert.Equal(1u, acc.Tasks[5]);
+	}
+
+	[Fact]
+	public void T2_LoginAwardIsMailedOnceADayAndAfterTheTwelfthDayTheNextTableFollows()
+	{
+		Assert.True(TestGame.Boot());
+		GameObject h = ValueSetting.H_BAG;
+		userData user = FunMacro.user;
+		int yesterday = Convert.ToInt32(DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
+		Assert.Equal(1, Hash(h, "EverDayReward")["TodayReceive"]);
+		Assert.Equal(12, List(h, "RewardID").Count);
+		Assert.Equal(1, List(h, "TodayCollection")[0]);
+		int mails = FunMacro.mail.kind.Count;
+		Assert.Equal("Yes", TestGame.RunAction(new LoginReceive()));
+		Assert.Equal(1, user.loginDay);
+		Assert.Equal("1/1/2/9", Mail(mails));                   // LoginAward01 day 1: 2 gold coins
+		Assert.Contains(FunctionExtension.GetStringMessage(53), Boxes());
+		Assert.Equal("Yes", TestGame.RunAction(new LoginReceive()));
+		Assert.Equal(mails + 1, FunMacro.mail.kind.Count);
+
+		user.loginTime = yesterday;
+		user.loginDay = 11;
+		Assert.Equal("Yes", TestGame.RunAction(new LoginReceive()));
+		Assert.Equal("1/7/1/9", Mail(mails + 1));
+		Assert.Equal(0, user.loginDay);
+		Assert.Equal(2, user.loginUpdateNo);
+		user.loginTime = yesterday;
+		FunMacro.GetLocalData();
+		Assert.Equal(4002, List(h, "RewardID")[0]);            // LoginAward02 day 1: 100 star coins
+		Assert.Equal(100, List(h, "RewardNub")[0]);
+
+		user.loginDay = 11;
+		user.loginUpdateNo = 3;
+		Assert.Equal("Yes", TestGame.RunAction(new LoginReceive()));
+		Assert.Equal(1, user.loginUpdateNo);
+	}
+
+	[Fact]
+	public void T2_EventLoginAwardIsShownFromTheServerDate()
+	{
+		DateTime now = DateTime.Now;
+		TestGame.Server.ClockOffset = new DateTime(now.Year + 1, 1, 3, now.Hour, now.Minute, now.Second) - now;
+		try
+		{
+			FbLogin();
+		}
+		finally
+		{
+			TestGame.Server.ClockOffset = TimeSpan.Zero;
+		}
+		GameObject h = ValueSetting.H_BAG;
+		Assert.True(UnityPlayer.RunUntil(delegate { return List(h, "TimeInfo").Count == 7; }, 2f));
+		Assert.Equal("1/01(四)", List(h, "TimeInfo")[0]);      // the event of 2026-01-01, a Thursday, for 7 days
+		Assert.Equal(new object[] { 4001, 4002, 1001, 4001, 5001, 1002, 5002 }, List(h, "RewardID").Cast<object>());
+		Assert.Equal(100, List(h, "RewardNub")[1]);
+		Assert.Equal(5002, Hash(h, "EverDayReward")["RewardID"]);
+		Assert.Equal(1, Hash(h, "EverDayReward")["RewardNub"]);
+
+		TALRIVIAProtocol.TodayMonth = 1;
+		TALRIVIAProtocol.TodayDay = 8;
+		List(h, "TimeInfo").Clear();
+		TALRIVIAProtocol.UPDATE_LOGIN_AWARD = true;
+		UnityPlayer.Step();
+		Assert.Empty(List(h, "TimeInfo"));                        // the day after the seventh
+		TALRIVIAProtocol.TodayDay = 7;
+		TALRIVIAProtocol.UPDATE_LOGIN_AWARD = true;
+		UnityPlayer.Step();
+		Assert.Equal(7, List(h, "TimeInfo").Count);
+	}
+
+	[Fact]
+	public void T2_NewPlayerGiftIsListedUntilItIsBought()
+	{
+		Assert.True(TestGame.Boot());
+		GameObject j = ValueSetting.J_Bag;
+		j.AddComponent<SetNewGift>();
+		UnityPlayer.Step();
+		Assert.Equal(new object[] { 5001, 3002, 3201 }, List(j, "RewardID").Cast<object>());   // 2 tickets, role 2, model 1
+		Assert.Equal(new object[] { 2, 1, 1 }, List(j, "RewardNub").Cast<object>());
+		TALRIVIAProtocol.RES_NEW_GIFT = true;
+		UnityPlayer.Step();
+		Assert.Empty(List(j, "RewardID"));
+
+		FunMacro.GetLocalData();
+		UnityPlayer.Step();
+		Assert.Equal(3, List(j, "RewardID").Count);
+		FunMacro.user.newGiftFlag = true;
+		FunMacro.GetLocalData();
+		UnityPlayer.Step();
+		Assert.Empty(List(j, "RewardID"));
+	}
+
+	[Fact]
+	public void T3_EventsAreListedSwitchedOnAndClaimed()
+	{
+		Assert.True(TestGame.Boot());
+		GameObject g = ValueSetting.G_BAG;
+		FunMacro.myDate = DateTime.Today.AddHours(12.5);
+		Assert.Equal("Yes", TestGame.RunAction(new ReadAndSetActionData()));
+		Assert.Equal(new object[] { 1, 2 }, List(g, "ActID").Cast<object>());
+		Assert.Equal("升級活動", List(g, "Name")[0]);
+		Assert.Equal("通過第1-5關即可領獎", List(g, "Explain")[0]);
+		Assert.Equal(new object[] { 4001, 4006 }, List(g, "RewardID").Cast<object>());
+		Assert.Equal("Yes", TestGame.RunAction(new CheckActionCarry()));
+		Assert.Equal("Yes", TestGame.RunAction(new UpdateActionState()));
+		Assert.Equal(new object[] { 1, 1 }, List(g, "OffOn").Cast<object>());
+		Assert.Equal(new object[] { 0, 1 }, List(g, "CarryOut").Cast<object>());   // level 100 has not reached 105
+
+		SendActiveProtocol claim = new SendActiveProtocol();
+		claim.ActId = 1;
+		Assert.Equal("Yes", TestGame.RunAction(claim));
+		Assert.Equal("1/1/5/8", Mail(FunMacro.mail.kind.Count - 1));
+		Assert.Equal(0, List(g, "ReceiveOut")[0]);
+		Assert.Equal(0, List(g, "PlayNub")[0]);
+
+		claim.ActId = 2;
+		Assert.Equal("Not", TestGame.RunAction(claim));                         // the energy is full
+		Assert.Contains(FunctionExtension.GetStringMessage(79), Boxes());
+		Assert.Equal(1, List(g, "ReceiveOut")[1]);
+		FunMacro.user.energy = 1;
+		FsmVariables.GlobalVariables.GetFsmInt("Anima_Nub").Value = 1;
+		Assert.Equal("Yes", TestGame.RunAction(claim));
+		Assert.Equal(5, FsmVariables.GlobalVariables.GetFsmInt("Anima_Nub").Value);
+		Assert.Equal(0, List(g, "ReceiveOut")[1]);
+
+		FunMacro.LoadLocalActionData();
+		Assert.Equal(1, FunMacro.action.receiveMealsId);
+		Assert.Equal(new[] { 1 }, FunMacro.action.actionReceiveFinish);
+	}
+
+	[Fact]
+	public void T3_EventWindowsOpenAtTheirStartAndCloseAtTheirEnd()
+	{
+		Assert.True(TestGame.Boot());
+		GameObject g = ValueSetting.G_BAG;
+		FunMacro.action.actionReceiveFinish.Add(1);
+		FunMacro.myDate = new DateTime(2023, 12, 31, 23, 59, 0);
+		Assert.Equal("Yes", TestGame.RunAction(new ReadAndSetActionData()));
+		Assert.Empty(List(g, "ActID"));
+		Assert.Empty(FunMacro.action.actionReceiveFinish);                      // a claim out of its event's time is forgotten
+		FunMacro.myDate = new DateTime(2099, 12, 31, 23, 59, 0);
+		Assert.Equal("Yes", TestGame.RunAction(new ReadAndSetActionData()));
+		Assert.Empty(List(g, "ActID"));
+		FunMacro.myDate = new DateTime(2024, 1, 1, 0, 0, 0);
+		Assert.Equal("Yes", TestGame.RunAction(new ReadAndSetActionData()));
+		Assert.Equal(new object[] { 1 }, List(g, "ActID").Cast<object>());      // the lunch event begins at 12:00
+
+		// lunch energy: from 12:00 for five hours
+		foreach (int[] hm in new[] { new[] { 11, 59, 0 }, new[] { 12, 0, 1 }, new[] { 16, 59, 1 }, new[] { 17, 0, 0 } })
+		{
+			FunMacro.myDate = DateTime.Today.AddHours(hm[0]).AddMinutes(hm[1]);
+			Assert.Equal("Yes", TestGame.RunAction(new UpdateActionState()));
+			Assert.Equal(hm[2], List(g, "OffOn")[1]);
+		}
+	}
+
+	[Fact]
+	public void T3_TheServerTellsWhichEventsAreTakenOrClosed()
+	{
+		GameServer.Account acc = FbLogin();
+		GameObject g = ValueSetting.G_BAG;
+		FunMacro.user.levelPro = "105";
+		FunMacro.myDate = DateTime.Today.AddHours(12.5);
+		Assert.Equal("Yes", TestGame.RunAction(new ReadAndSetActionData()));
+		Assert.Equal("Yes", TestGame.RunAction(new CheckActionCarry()));
+		Assert.Equal("Yes", TestGame.RunAction(new UpdateActionState()));
+		Assert.Equal(new object[] { 1, 1 }, List(g, "ReceiveOut").Cast<object>());
+		Assert.Equal(new object[] { 1, 1 }, List(g, "OffOn").Cast<object>());
+
+		TestGame.Server.SendEventState(acc.Id, 1, 1);
+		Assert.True(UnityPlayer.RunUntil(delegate { return 0.Equals(List(g, "ReceiveOut")[0]); }, 3f));
+		Assert.Equal(0, List(g, "PlayNub")[0]);
+		TestGame.Server.SendEventState(acc.Id, 2, 2);
+		Assert.True(UnityPlayer.RunUntil(delegate { return 0.Equals(List(g, "OffOn")[1]); }, 3f));
+		TestGame.Server.SendLunchTaken(acc.Id, 1);
+		Assert.True(UnityPlayer.RunUntil(delegate { return ReadData.actiondataarray.First(a => a.ActId == 2).Receive == 0; }, 3f));
+		Assert.Equal("Yes", TestGame.RunAction(new UpdateActionState()));
+		Assert.Equal(0, List(g, "ReceiveOut")[1]);
+	}
+
+	[Fact]
+	public void T3_DaysPlayedInARowAndMissionDays()
+	{
+		TestGame.NewWorld();
+		int today = ((int)DateTime.Now.DayOfWeek + 6) % 7 + 1;                // Monday 1 .. Sunday 7
+		PlayerPrefs.SetInt("baseDay", (today + 5) % 7 + 1);                     // first played yesterday
+		PlayerPrefs.SetInt("measureDay", (today + 5) % 7 + 1);
+		GetDaysOfWeek days = new GetDaysOfWeek();
+		days.DayNum = new FsmInt("day");
+		days.ContinueDaysNum = new FsmInt("row");
+		TestGame.RunAction(days, 0.05f);
+		Assert.Equal(today, days.DayNum.Value);
+		Assert.Equal(2, days.ContinueDaysNum.Value);
+		PlayerPrefs.SetInt("baseDay", (today + 4) % 7 + 1);                     // last played the day before yesterday
+		PlayerPrefs.SetInt("measureDay", (today + 4) % 7 + 1);
+		days = new GetDaysOfWeek();
+		days.DayNum = new FsmInt("day");
+		days.ContinueDaysNum = new FsmInt("row");
+		TestGame.RunAction(days, 0.05f);
+		Assert.Equal(1, days.ContinueDaysNum.Value);
+		Assert.Equal(today, PlayerPrefs.GetInt("baseDay"));
+
+		GetMissionDay mission = new GetMissionDay();
+		mission.BeginDate = "1/25/2014";
+		mission.EndDate = "2/5/2014";
+		mission.DurationDay = new FsmInt("days");
+		mission.CurrentDayNum = new FsmInt("weekday");
+		TestGame.RunAction(mission, 0.05f);
+		Assert.Equal(12, mission.DurationDay.Value);
+		Assert.Equal(today, mission.CurrentDayNum.Value);
+	}
+
+	[Fact]
+	public void T4_AchievementsListTheCompletedFirstAndTheLevelSetsTheTutorialFlags()
+	{
+		Assert.True(TestGame.Boot());
+		GameObject k = ValueSetting.K_Bag;
+		FunMacro.user.pumpNumber = 1;                                            // drew once: achievement 3
+		FunMacro.user.levelStar = Enumerable.Repeat(1, 10).ToList();             // 10 stars in area 1: achievement 4
+		Assert.Equal("Yes", TestGame.RunAction(new SetAchievements()));
+		Assert.Equal(new object[] { 3, 4, 1, 2 }, List(k, "ActID").Cast<object>());
+		Assert.Equal(new object[] { 1, 1, 0, 0 }, List(k, "CarryOut").Cast<object>());
+		Assert.Equal(new object[] { 1, 10, 0, 1 }, List(k, "TitleNub").Cast<object>());
+		Assert.Equal("試試手氣", List(k, "Name")[0]);
+		FunMacro.action.achievementsReceiveFinish.Add(3);
+		Assert.Equal("Yes", TestGame.RunAction(new SetAchievements()));
+		Assert.Equal(new object[] { 4, 1, 2 }, List(k, "ActID").Cast<object>());
+
+		FunMacro.user.levelPro = "108";
+		FunMacro.role.SecPumpRole_One = true;
+		Assert.Equal("Yes", TestGame.RunAction(new CheckActionCarry()));
+		Hashtable ut = Hash(ValueSetting.UT_Bag, "UT_Value");
+		foreach (string f in new[] { "UT10100", "UT10800", "UT11300", "UT11400", "UT12700", "UT11600", "UT12000" })
+			Assert.Equal(1, ut[f]);
+		foreach (string f in new[] { "UT12100", "UT11500", "UT12500", "UT11100" })
+			Assert.NotEqual<object>(1, ut[f]);
 	}
 }

@@ -17,9 +17,10 @@ public static class TestGame
 		{
 			if (server == null)
 			{
-				server = new GameServer.Server(3168);
-				server.Log = delegate(string s) { };
-				server.Start();
+				GameServer.Server s = new GameServer.Server(3168);
+				s.Log = delegate(string line) { };
+				s.Start();
+				server = s;
 			}
 			return server;
 		}
@@ -69,6 +70,7 @@ public static class TestGame
 		ValueSetting.LOAD_LOCAL = false;
 		ValueSetting.SERVER_TO_LOCAL = false;
 		ValueSetting.SET_UIData_Flag = true;
+		ValueSetting.IS_UPDATETIME = false;
 		TALRIVIAProtocol.isGameLoginSuccess = false;
 		TALRIVIAProtocol.canPlayGame = false;
 	}

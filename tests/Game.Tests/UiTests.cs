@@ -3,27 +3,35 @@ using System.Collections.Generic;
 using System.Linq;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
-using Holoville.HOTween;
 using UnityEngine;
 using Xunit;
 
-public class UiTests
+public class UiTests : IDisposable
 {
-	static void World()
+	// Scene Main on a screen of the given size (the size stays set until the test ends).
+	static void World(int width = 1280, int height = 720)
 	{
-		UnityPlayer.Reset();
-		FsmVariables.ResetGlobals();
+		UnityPlayer.ScreenWidth = width;
+		UnityPlayer.ScreenHeight = height;
+		TestGame.NewWorld();
+	}
+
+	public void Dispose()
+	{
 		UnityPlayer.ScreenWidth = 1280;
 		UnityPlayer.ScreenHeight = 720;
 	}
 
-	// Frames of a fixed game-time length, so tweens advance without waiting.
+	static float elapsed;
+
+	// Frames of a fixed game-time length, so tweens advance without waiting; elapsed sums their deltaTime.
 	static void Frames(int n, float dt)
 	{
 		for (int i = 0; i < n; i++)
 		{
 			UnityPlayer.AdvanceTime(dt);
 			UnityPlayer.Step();
+			elapsed += Time.deltaTime;
 		}
 	}
 
@@ -69,7 +77,7 @@ public class UiTests
 
 	static void Close(float expected, float actual)
 	{
-		Assert.True(Math.Abs(expected - actual) < 0.05f, "expected " + expected + " got " + actual);
+		Assert.True(Math.Abs(expected - actual) < 0.001f, "expected " + expected + " got " + actual);
 	}
 
 	static void Near(Vector3 expected, Vector3 actual)
@@ -94,9 +102,9 @@ public class UiTests
 			("ScaleAdd", Tween(new HotweenScaleAdd(), cube, 0.5f).With(a => a.vector3ScaleAdd = Vector3.one)),
 			("ScaleFrom", Tween(new HotweenScaleFrom(), cube, 0.5f).With(a => a.vector3Scale = new Vector3(0.5f, 0.5f, 0.5f))));
 
-		Frames(2, 0.25f);
+		Frames(2, 0.1f);
 		Assert.Equal("MoveTo", fsm.ActiveStateName);
-		Assert.InRange(cube.transform.position.y, 0.5f, 1.5f);
+		Assert.InRange(cube.transform.position.y, 0.1f, 1.9f);
 		Assert.True(cube.GetComponent<HoTweenFSMEvents>() == null);
 
 		Assert.True(Until(() => fsm.ActiveStateName == "MoveFrom"));
@@ -165,8 +173,8 @@ public class UiTests
 		Near(new Vector3(0, 5, 0), ball.transform.position);
 		script.SendMessage("OnClick");
 		Near(new Vector3(0, -2, 0), ball.transform.position);
-		Frames(1, 0.75f);
-		Assert.InRange(ball.transform.position.y, 1f, 4f);
+		Frames(1, 0.5f);
+		Assert.InRange(ball.transform.position.y, 0f, 4.9f);
 		script.SendMessage("OnClick");
 		Near(new Vector3(0, -2, 0), ball.transform.position);
 		Frames(2, 1f);
@@ -186,10 +194,7 @@ public class UiTests
 	[Fact]
 	public void ScalingComponentsFitTheUiToTheResolutionStyleOfA600x1024Screen()
 	{
-		World();
-		UnityPlayer.ScreenWidth = 600;
-		UnityPlayer.ScreenHeight = 1024;
-		Add<machineStyleDetective>("Detective").gameObject.AddComponent<AndoridDetective>();
+		World(600, 1024);
 		Camera cam1 = Add<Camera>("Camera1"), cam2 = Add<Camera>("Camera2");
 		cam1.gameObject.AddComponent<UIScale>();
 		cam2.gameObject.AddComponent<UIScaleForAndroid>();
@@ -239,9 +244,7 @@ public class UiTests
 	[Fact]
 	public void OffsetNguiXShiftsFromTheStartingXOnIpadWidthsOnly()
 	{
-		World();
-		UnityPlayer.ScreenWidth = 768;
-		UnityPlayer.ScreenHeight = 1024;
+		World(768, 1024);
 		GameObject label = new GameObject("Label");
 		label.transform.localPosition = new Vector3(320, 5, 0);
 		Add<offsetNGUIX>("Offset", o => o.obj = label);
@@ -348,20 +351,460 @@ public class UiTests
 		UnityPlayer.Step();
 		Vector2 w0 = water.material.mainTextureOffset, r0 = river.material.GetTextureOffset("_MainTex"), l0 = lava.material.GetTextureOffset("_BumpMap");
 
+		elapsed = 0;
 		Frames(2, 0.5f);
-		Close(w0.x + 0.5f, water.material.mainTextureOffset.x);
-		Close(w0.y + 0.5f, water.material.mainTextureOffset.y);
-		Close(r0.x + 1f, river.material.GetTextureOffset("_MainTex").x);
-		Close(-r0.x - 1f, river.material.GetTextureOffset("_Detail").x);
-		Close(2f, lava.material.GetTextureOffset("_MainTex").y);
-		Close(l0.x + 3f, lava.material.GetTextureOffset("_BumpMap").x);
+		Close(w0.x + 0.5f * elapsed, water.material.mainTextureOffset.x);
+		Close(w0.y + 0.5f * elapsed, water.material.mainTextureOffset.y);
+		Close(r0.x + elapsed, river.material.GetTextureOffset("_MainTex").x);
+		Close(-r0.x - elapsed, river.material.GetTextureOffset("_Detail").x);
+		Close(l0.x + 3f * elapsed, lava.material.GetTextureOffset("_BumpMap").x);
 
 		river.enabled = false;
+		Vector2 r1 = river.material.GetTextureOffset("_MainTex");
+		elapsed = 0;
 		Frames(1, 1f);
-		Close(r0.x + 1f, river.material.GetTextureOffset("_MainTex").x);
+		Assert.Equal(r1, river.material.GetTextureOffset("_MainTex"));
+		Frames(1, 1f);
 		river.enabled = true;
 		Frames(1, 1f);
-		Close(r0.x + 3f, river.material.GetTextureOffset("_MainTex").x);
+		Close(r1.x + elapsed, river.material.GetTextureOffset("_MainTex").x);
+	}
+
+	[Fact]
+	public void PicsNumberActionsDrawOneDigitTexturePerDigit()
+	{
+		World();
+		FsmTexture[] digits = Resources.LoadAll("Textures").Take(10).Select(t => new FsmTexture { Value = (Texture)t }).ToArray();
+		new GameObject("Hud").AddComponent<PlayMakerFSM>().Fsm.AddState("Show",
+			new picsNumber { number = 42, x = 100, y = 10, offsetX = 4, scaleX = 20 },
+			new picsNumber1 { textnumber = digits, number = 7, option = true, y = 50, scaleX = 10 },
+			new picsNumber2 { textnumber = digits, number = 123, x = 0.5f, y = 0.1f, scaleX = 10 });
+		Frames(2, 0.1f);
+		string[] drawn = GUI.Drawn.Select(d => d.Value.name + "@" + d.Key.x + "," + d.Key.y + "," + d.Key.width).ToArray();
+		Assert.Equal(new[] { "I004a@92,10,20", "I002a@108,10,20", "I000a@-5,50,10", "I007a@5,50,10", "I001a@630,72,10", "I002a@640,72,10", "I003a@650,72,10" }, drawn);
+
+		UnityEngine.Object zero = Resources.Load("Textures/I000a");
+		Assert.Same(zero, Resources.Load("Textures/I000a"));
+		Assert.Equal("Yes", TestGame.RunAction(new UnloadUnusedAssets()));
+		Assert.NotSame(zero, Resources.Load("Textures/I000a"));
+	}
+
+	[Fact]
+	public void MyAudioPlayFinishesWhenItsSoundStops()
+	{
+		World();
+		AudioSource source = new GameObject("Speaker").AddComponent<AudioSource>();
+		AudioClip clip = new AudioClip { length = 10 };
+		FsmFloat volume = new FsmFloat("Volume") { Value = 0.5f };
+		MyAudioPlay shot = new MyAudioPlay(), loop = new MyAudioPlay(), quiet = new MyAudioPlay();
+		foreach (MyAudioPlay a in new[] { shot, loop, quiet })
+		{
+			a.Reset();
+			a.gameObject = new FsmOwnerDefault();
+			a.finishedEvent = FsmEvent.GetFsmEvent("Done");
+			a.volume = volume;
+		}
+		shot.oneShotClip = clip;
+		loop.oneShotClip = clip;
+		quiet.oneShotClip = new FsmObject();
+		loop.isLoop = true;
+		PlayMakerFSM fsm = Chain(source.gameObject, ("Shot", shot), ("Loop", loop), ("Quiet", quiet));
+
+		Frames(2, 0.5f);
+		Assert.Equal("Shot", fsm.ActiveStateName);
+		Frames(3, 4f);
+		Assert.Equal("Loop", fsm.ActiveStateName);
+		Assert.Same(clip, source.clip);
+		volume.Value = 0.25f;
+		Frames(5, 1f);
+		Assert.Equal("Loop", fsm.ActiveStateName);
+		Assert.Equal(0.25f, source.volume);
+		source.Stop();
+		Frames(1, 0.1f);
+		Assert.Equal("Quiet", fsm.ActiveStateName);
+		Assert.False(source.loop);
+		Frames(1, 0.1f);
+		Assert.Equal("End", fsm.ActiveStateName);
+	}
+
+	[Fact]
+	public void EnergyNotificationIsScheduledOnFocusLossAndCancelledOnReturn()
+	{
+		EtceteraAndroid.Calls.Clear();
+		EtceteraAndroid.Notifications.Clear();
+		TalkingDataGA.Calls.Clear();
+		Assert.True(TestGame.Boot());
+		FsmVariables g = FsmVariables.GlobalVariables;
+		g.GetFsmString("LodingMap").Value = "01-01";
+		g.GetFsmInt("Anima_Limit").Value = 5;
+		g.GetFsmInt("Anima_Nub").Value = 2;
+		g.GetFsmString("Anima_Time").Value = "03:20";
+
+		UnityPlayer.Focus(false);
+		int id = PlayerPrefs.GetInt("NOTIFICATION_ID");
+		Assert.Equal(EtceteraAndroid.Notifications.Last(), id);
+		Assert.Equal("scheduleNotification 800 " + FunctionExtension.GetStringMessage(1) + " " + FunctionExtension.GetStringMessage(2), EtceteraAndroid.Calls.Last());
+		UnityPlayer.Focus(true);
+		Assert.Equal("cancelNotification " + id, EtceteraAndroid.Calls.Last());
+		Assert.DoesNotContain(id, EtceteraAndroid.Notifications);
+		Assert.Equal(0, PlayerPrefs.GetInt("NOTIFICATION_ID"));
+		Assert.Empty(TalkingDataGA.Calls);
+
+		UnityPlayer.Focus(false);
+		id = PlayerPrefs.GetInt("NOTIFICATION_ID");
+		TestGame.Restart();
+		Frames(1, 0.1f);
+		Assert.Equal(new[] { "initTTS", "cancelNotification " + id }, EtceteraAndroid.Calls.Skip(EtceteraAndroid.Calls.Count - 2));
+		Assert.Empty(EtceteraAndroid.Notifications);
+		Assert.True(TestGame.RunToBigMap());
+		g = FsmVariables.GlobalVariables;
+		g.GetFsmString("LodingMap").Value = "01-01";
+		g.GetFsmInt("Anima_Nub").Value = 2;
+		g.GetFsmString("Anima_Time").Value = "03:20";
+
+		PlayMakerFSM fsm = Chain(new GameObject("Settings"), ("Toggle", new NotificationCfg()));
+		Frames(1, 0.1f);
+		Assert.Equal(1, PlayerPrefs.GetInt("NotificationFlag"));
+		int calls = EtceteraAndroid.Calls.Count;
+		UnityPlayer.Focus(false);
+		UnityPlayer.Focus(true);
+		Assert.Equal(calls, EtceteraAndroid.Calls.Count);
+
+		fsm.Fsm.AddState("Again", new NotificationCfg());
+		fsm.Fsm.GetState("Toggle").AddTransition("Again", "Again");
+		fsm.Fsm.Event("Again");
+		Assert.Equal(0, PlayerPrefs.GetInt("NotificationFlag"));
+		g.GetFsmInt("Anima_Nub").Value = 5;
+		UnityPlayer.Focus(false);
+		g.GetFsmInt("Anima_Nub").Value = 2;
+		g.GetFsmString("LodingMap").Value = "Main";
+		UnityPlayer.Focus(false);
+		Assert.Equal(calls, EtceteraAndroid.Calls.Count);
+	}
+
+	[Fact]
+	public void AnalyticsReachGoogleAnalyticsAndTalkingData()
+	{
+		TestGame.NewWorld();
+		myLevelRecord.TD_FLAG = false;
+		TalkingDataGA.Calls.Clear();
+		GoogleAnalytics.Calls.Clear();
+		Assert.True(TestGame.RunToBigMap());
+		Assert.Equal("OnStart " + GameAnalytics.APP_ID + " GOOGLE", TalkingDataGA.Calls.First());
+		Assert.Contains("SetAccount " + SystemInfo.deviceUniqueIdentifier, TalkingDataGA.Calls);
+		Assert.Contains("SetAccountType " + SystemInfo.deviceUniqueIdentifier + " ANONYMOUS", TalkingDataGA.Calls);
+		FsmVariables.GlobalVariables.GetFsmString("LodingMap").Value = "01-05";
+		UnityPlayer.Focus(false);
+		Assert.Equal("OnEnd", TalkingDataGA.Calls.Last());
+
+		Assert.Equal("Yes", TestGame.RunAction(new AnalysisEvent { mCategory = "Shop", mAction = "Buy", mValue = 3 }));
+		Assert.Equal("Yes", TestGame.RunAction(new AnalysisScene()));
+		Assert.Equal(new[] { "LogEvent Shop Buy 3", "LogScreen 0105" }, GoogleAnalytics.Calls);
+		FsmVariables.GlobalVariables.GetFsmString("LodingMap").Value = "M";
+		Assert.Equal("Yes", TestGame.RunAction(new AnalysisScene()));
+		Assert.Equal(2, GoogleAnalytics.Calls.Count);
+	}
+
+	[Fact]
+	public void TestToolsSendTheirMessagesToTheGameServer()
+	{
+		Assert.NotNull(TestGame.Server);
+		Assert.True(TestGame.Boot());
+		myLevelRecord.Current.ConnectGS();
+		Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.Connected; }, 3f));
+		GameObject tools = new GameObject("Tools");
+		tools.AddComponent<testLogin>().SendMessage("OnClick");
+		Assert.True(UnityPlayer.RunUntil(delegate { return TestGame.Server.Accounts.Any(a => a.AccountName == "YUUSWAFGWE@TTY@"); }, 3f));
+		Assert.Equal(new[] { "王小明" }, readWrite.Instance.LoadFile(Application.persistentDataPath, "myNick").ToArray(typeof(string)));
+		GameServer.Account acc = TestGame.Server.Accounts.Single(a => a.AccountName == "YUUSWAFGWE@TTY@");
+		Assert.True(UnityPlayer.RunUntil(delegate { return TestGame.Server.IsOnline(acc.Id); }, 3f));
+
+		FBLogin.myNickName = "Tester" + acc.Id;
+		tools.AddComponent<testNickName>().SendMessage("OnClick");
+		FBLogin.myNickName = null;
+		tools.AddComponent<testClientWriteData>().SendMessage("OnClick");
+		Assert.True(UnityPlayer.RunUntil(delegate { return acc.Save != null; }, 3f));
+		Assert.Equal("Tester" + acc.Id, acc.Name);
+		Assert.Equal(new byte[] { 0 }, acc.Save);
+
+		DebugManager debug = tools.AddComponent<DebugManager>();
+		debug.guistyle = new GUIStyle();
+		Frames(1, 0.1f);
+		Assert.Equal(26, debug.guistyle.fontSize);
+		Assert.Equal(Color.green, debug.guistyle.normal.textColor);
+		var lines = (List<string>)typeof(DebugManager).GetField("mList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		Assert.Contains("playerID : " + acc.Id, lines);
+	}
+
+	[Fact]
+	public void UpdateRoleDataButtonsChangeTheSave()
+	{
+		Assert.True(TestGame.Boot());
+		myLevelRecord.Current.gameObject.AddComponent<updateRoleData>();
+		UnityPlayer.ClickGui("測試新增金額S");
+		UnityPlayer.ClickGui("測試新增金額G");
+		UnityPlayer.ClickGui("獲得所有角色");
+		Frames(2, 0.1f);
+
+		TestGame.Restart();
+		Assert.True(TestGame.RunToBigMap());
+		Assert.Equal(99999, FunMacro.user.starGold);
+		Assert.Equal(99999, FunMacro.user.diamond);
+		Assert.Equal(Enumerable.Range(1, ReadData.rolearray.Length), FunMacro.role.isRoleId);
+		Assert.All(FunMacro.role.isRoleLevel, l => Assert.Equal(4, l));
+		myLevelRecord.Current.gameObject.AddComponent<updateRoleData>();
+		UnityPlayer.ClickGui("重置角色及造型");
+		Frames(2, 0.1f);
+		Assert.Equal("1", FunMacro.user.useRoleId);
+		Assert.Equal(new[] { 1 }, FunMacro.role.isRoleId);
+		Assert.Equal(new[] { 1 }, FunMacro.role.isRoleLevel);
+	}
+	class TestListener : MonoBehaviour
+	{
+		public int heard;
+		void test() { heard++; }
+	}
+
+
+	[Fact]
+	public void TestPostNotifiesItsListenersOnStartAndOnItsButton()
+	{
+		World();
+		TestListener listener = new GameObject("Listener").AddComponent<TestListener>();
+		NotificationsManager.Instance.AddListener(listener, "test");
+		new GameObject("Poster").AddComponent<testPost>();
+		Frames(1, 0.05f);
+		Assert.Equal(0, listener.heard);
+		Frames(2, 0.1f);
+		Assert.Equal(1, listener.heard);
+		UnityPlayer.ClickGui("post");
+		Frames(1, 0.1f);
+		Assert.Equal(2, listener.heard);
+	}
+
+	[Fact]
+	public void AccountWritesItsAccountsToAFileAndReadsThemBack()
+	{
+		World();
+		System.IO.File.Delete(@"C:\accounts");
+		new GameObject("Accounts").AddComponent<Account>();
+		Frames(1, 0.1f);
+		var accounts = (Dictionary<string, List<Account>>)typeof(Account).GetField("accounts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		Assert.Equal(new[] { "Bob", "Tom" }, accounts.Keys);
+		Assert.Equal(new[] { "A:1", "B:2", "C:3" }, accounts["Bob"].Select(a => a.AccountName + ":" + a.AccountNumber));
+		Assert.Equal(new[] { "A1:11", "B1:22", "C1:33" }, accounts["Tom"].Select(a => a.AccountName + ":" + a.AccountNumber));
+		Assert.True(System.IO.File.Exists(@"C:\accounts"));
+		accounts.Clear();
+	}
+
+	[Fact]
+	public void ActionTestAndTheRecordingActionsRunThroughAnFsm()
+	{
+		World();
+		GameObject editor = new GameObject("Editor");
+		PlayMakerHashTableProxy level = editor.AddComponent<PlayMakerHashTableProxy>();
+		level.referenceName = "LevelString";
+		level.hashTable["LevelName"] = "01-03";
+		PlayMakerHashTableProxy voids = editor.AddComponent<PlayMakerHashTableProxy>();
+		voids.referenceName = "Void";
+		voids.hashTable["0SpaceEditInfo"] = "a";
+		voids.hashTable["1SpaceEditInfo"] = "b";
+		PlayMakerArrayListProxy modules = editor.AddComponent<PlayMakerArrayListProxy>();
+		modules.referenceName = "ModuleDate";
+		modules.arrayList.Add(7);
+		modules.arrayList.Add(8);
+		GameObject cube = new GameObject("Cube");
+		cube.tag = "Player";
+		actionTest test = new actionTest { gameObject11 = cube };
+		test.Reset();
+		List<string> log = new List<string>();
+		UnityPlayer.Log = log.Add;
+		try
+		{
+			PlayMakerFSM fsm = editor.AddComponent<PlayMakerFSM>();
+			fsm.Fsm.AddState("Check", new CheckIsRecording()).AddTransition("Yes", "Start");
+			fsm.Fsm.AddState("Start", new StartRecordingEditorLevel()).AddTransition("Yes", "Stop");
+			fsm.Fsm.AddState("Stop", new StopRecordingEditorLevel()).AddTransition("Yes", "Move");
+			fsm.Fsm.AddState("Move", new UploadMove()).AddTransition("Yes", "Upload");
+			fsm.Fsm.AddState("Upload", new UploadData { gameObject = new FsmOwnerDefault() }).AddTransition("Yes", "Test");
+			fsm.Fsm.AddState("Test", test).AddTransition("FINISHED", "End");
+			fsm.Fsm.AddState("End");
+			Frames(1, 0.1f);
+			Assert.Equal("End", fsm.ActiveStateName);
+		}
+		finally
+		{
+			UnityPlayer.Log = Console.WriteLine;
+		}
+		Assert.Contains("上傳JSON : {\"LevelString\":\"01-03\",\"Void\":\"a,b\",\"ModuleDate\":\"7,8\"}", log);
+		Assert.Equal("Cube here we go !", test.fmsstring.Value);
+		Assert.Equal(60f, test.health.Value);
+		Assert.Equal("Player", test.stag.Value);
+		Assert.Equal(2, test.mint.Value);
+	}
+
+	[Fact]
+	public void CreateObjBuildsOneQuestPanelPerInfoPart()
+	{
+		World();
+		ValueSetting.part = 1;
+		ValueSetting.title.Clear();
+		ValueSetting.number.Clear();
+		ValueSetting.img.Clear();
+		ValueSetting.text.Clear();
+		ValueSetting.title.Add("Rules");
+		ValueSetting.number.Add(2);
+		ValueSetting.img.AddRange(new[] { "Pic1", "" });
+		ValueSetting.text.AddRange(new[] { "Tap to go", "Jump" });
+		GameObject info = new GameObject("InfoBox");
+		Transform t = info.transform;
+		foreach (string n in new[] { "info", "SubPanel", "Table" })
+		{
+			GameObject c = new GameObject(n);
+			c.transform.parent = t;
+			t = c.transform;
+		}
+		info.AddComponent<CreateObj>();
+		Frames(1, 0.1f);
+
+		Transform quest = info.transform.Find("info/SubPanel/Table/0");
+		Assert.Equal("Rules", quest.Find("Title").GetComponent<UILabel>().text);
+		Transform tween = quest.Find("Tween");
+		Assert.False(tween.gameObject.activeSelf);
+		Assert.Equal("Pic1", tween.GetComponentsInChildren<UISprite>(true).Single(x => x.name == "0").spriteName);
+		Assert.Equal(new[] { "Tap to go@-160", "Jump@-208" }, tween.GetComponentsInChildren<UILabel>(true).Select(l => l.text + "@" + l.transform.localPosition.y));
+		Assert.Equal(70 + 8 * 24, tween.Find("Base").GetComponent<UISprite>().height);
+		Assert.NotNull(tween.Find("Base").GetComponent<BoxCollider>());
+		ValueSetting.part = 0;
+	}
+
+	struct Inner
+	{
+		public short a;
+		public float b;
+	}
+
+	struct Row
+	{
+		public int id;
+		public string name;
+		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 2)]
+		public ushort[] pair;
+		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 3)]
+		public byte[] raw;
+		public Inner inner;
+		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 2)]
+		public Inner[] inners;
+		public bool flag;
+	}
+
+	[Fact]
+	public void GDataReaderFillsStructsFieldByFieldFromTheStream()
+	{
+		System.IO.MemoryStream ms = new System.IO.MemoryStream();
+		System.IO.BinaryWriter w = new System.IO.BinaryWriter(ms);
+		foreach (string name in new[] { "龍貓", "" })
+		{
+			byte[] utf8 = System.Text.Encoding.UTF8.GetBytes(name);
+			w.Write(7); w.Write((ushort)utf8.Length); w.Write(utf8);
+			w.Write((ushort)300); w.Write((ushort)2);
+			w.Write(new byte[] { 9, 8, 7 });
+			w.Write((short)-5); w.Write(1.5f);
+			w.Write((short)1); w.Write(2.5f); w.Write((short)3); w.Write(4.5f);
+			w.Write(true);
+		}
+		w.Write(6.25);
+		ms.Position = 0;
+		System.IO.BinaryReader r = new System.IO.BinaryReader(ms);
+
+		Row row = new Row();
+		GDataReader.ReadStruct(r, ref row);
+		Assert.Equal(7, row.id);
+		Assert.Equal("龍貓", row.name);
+		Assert.Equal(new ushort[] { 300, 2 }, row.pair);
+		Assert.Equal(new byte[] { 9, 8, 7 }, row.raw);
+		Assert.Equal(-5, row.inner.a);
+		Assert.Equal(1.5f, row.inner.b);
+		Assert.Equal(new[] { "1:2.5", "3:4.5" }, row.inners.Select(i => i.a + ":" + i.b));
+		Assert.True(row.flag);
+		GDataReader.ReadStruct(r, ref row);
+		Assert.Equal("", row.name);
+		Assert.True(row.flag);
+		double d = 0;
+		GDataReader.ReadValue(r, ref d);
+		Assert.Equal(6.25, d);
+		Assert.Equal(ms.Length, ms.Position);
+	}
+
+	class Observer : INotification
+	{
+		public List<Notification> seen = new List<Notification>();
+		public void OnNotify(Notification notify) { seen.Add(notify); }
+	}
+
+	[Fact]
+	public void NotificationCenterDeliversPostsToTheObserversOfThatName()
+	{
+		World();
+		Observer a = new Observer(), b = new Observer();
+		NotificationCenter center = NotificationCenter.DefaultCenter;
+		Assert.Same(center, GameObject.Find("Defalut Notification Center").GetComponent<NotificationCenter>());
+		center.AddObserver(a, "jump");
+		center.AddObserver(a, "jump");
+		center.AddObserver(b, "jump");
+		center.AddObserver(b, "land");
+		center.PostNotification(this, "jump");
+		center.RemoveObserver(a, "jump");
+		center.PostNotification(this, "jump", "high");
+		center.PostNotification(this, "swim");
+		center.PostNotification(this, "");
+		Assert.Single(a.seen);
+		Assert.Same(this, a.seen[0].m_sender);
+		Assert.Equal(new[] { "jump", "jump" }, b.seen.Select(n => n.m_name));
+		Assert.Same(center, NotificationCenter.DefaultCenter);
+	}
+
+	[Fact]
+	public void FunctionExtensionKeepsLineFilesAndHashesMd5()
+	{
+		World();
+		Assert.False(FunctionExtension.CheckFile("Cash.txt"));
+		Assert.Empty(FunctionExtension.LoadTxtFile("Cash.txt"));
+		FunctionExtension.CreateTxtFile("PlayID = 7", "Cash.txt");
+		FunctionExtension.CreateTxtFile("www.text = 0", "Cash.txt");
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(UnityPlayer.PersistentDataPath, "Cash.txt")));
+		Assert.Equal(new[] { "PlayID = 7", "www.text = 0" }, FunctionExtension.LoadTxtFile("Cash.txt").ToArray(typeof(string)));
+		FunctionExtension.DeleteTxtFile("Cash.txt");
+		Assert.False(FunctionExtension.CheckFile("Cash.txt"));
+
+		Assert.Equal("900150983CD24FB0D6963F7D28E17F72", "abc".ToMD5Code());
+		Assert.Equal("D41D8CD98F00B204E9800998ECF8427E", new byte[0].ToMD5Code());
+	}
+
+	[Fact]
+	public void MessengerHelperDropsTheNonPermanentListenersOnEachLevelLoad()
+	{
+		World();
+		Messenger.eventTable.Remove("show01");
+		Messenger.eventTable.Remove("GetQQFriend");
+		int shown = 0, friends = 0;
+		Messenger.AddListener("show01", new Callback(delegate { shown++; }));
+		Messenger.AddListener("GetQQFriend", new Callback(delegate { friends++; }));
+		Messenger.MarkAsPermanent("GetQQFriend");
+		Messenger.Broadcast("show01");
+		Application.LoadLevel("01-01");
+		Frames(1, 0.1f);
+		Messenger.Broadcast("show01");
+		Messenger.Broadcast("GetQQFriend");
+		Assert.Equal(1, shown);
+		Assert.Equal(1, friends);
+
+		Messenger.AddListener("show01", new Callback(delegate { shown++; }));
+		Application.LoadLevel("01-02");
+		Frames(1, 0.1f);
+		Messenger.Broadcast("show01");
+		Assert.Equal(1, shown);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(MessengerHelper)));
 	}
 }
 

@@ -1,0 +1,453 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Reflection.Emit;
+using GameServer;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using Xunit;
+
+public class FriendTests
+{
+	// The statics of the friend screens and their protocol, back to a fresh process's values.
+	static readonly Type[] Fresh = { typeof(TALRIVIAProtocol), typeof(ValueSetting), typeof(FriendsInfo), typeof(showFriends), typeof(Load_Pic),
+		typeof(YJoin), typeof(AJoin), typeof(SJoin_1), typeof(SJoin_2), typeof(MJoin), typeof(recommendFriendsList), typeof(requestInviteFriendList),
+		typeof(queryPersonInfo), typeof(isAgreePromote), typeof(isAgreeSelectedToBeFriend), typeof(isAgreeToBeFriend), typeof(isDeleInvtieFriend),
+		typeof(isDeleAllInvtied), typeof(InviteFBFriend), typeof(FriendsMail), typeof(limitedTime), typeof(GetScreenShots), typeof(FBLoginAction) };
+
+	static string fbDir;
+	static YJoin friends;
+	static AJoin invites;
+	static SJoin_1 promoted;
+	static SJoin_2 searched;
+	static MJoin gifts;
+	static showFriends fbFriends;
+
+	// Boot, then the friend screens of scene Main as the engine would load them, with their list proxies.
+	static void Boot()
+	{
+		foreach (Type t in Fresh)
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+			if (t.TypeInitializer == null) continue;
+			DynamicMethod init = new DynamicMethod("init", null, Type.EmptyTypes, t.Module, true);
+			init.GetILGenerator().Emit(OpCodes.Call, t.TypeInitializer);
+			init.GetILGenerator().Emit(OpCodes.Ret);
+			init.Invoke(null, null);
+		}
+		Assert.True(TestGame.Boot());
+		fbDir = Path.Combine(UnityPlayer.PersistentDataPath, "..", "fb");
+		Directory.CreateDirectory(Path.Combine(fbDir, "graph"));
+		UnityPlayer.HostMap["https://graph.facebook.com/"] = "file://" + Path.GetFullPath(Path.Combine(fbDir, "graph")) + "/";
+		UnityPlayer.HostMap["https://fbcdn.example/"] = "file://" + Path.GetFullPath(fbDir) + "/";
+		fbFriends = Panel<showFriends>("FbFriends");
+		fbFriends.gameObject.AddComponent<Load_Pic>();
+		friends = Panel<YJoin>("01YJoin");
+		invites = Panel<AJoin>("03AJoin");
+		promoted = Panel<SJoin_1>("05SJoin1");
+		searched = Panel<SJoin_2>("05SJoin2");
+		gifts = Panel<MJoin>("04MJoin");
+		friends.PMAL_agreeBeFriendID = friends.PMAL_Del_applicationBeFriendID = invites.PMAL_FriendID;
+		friends.PMAL_applicationBeFriendID = promoted.PMAL_OtherID;
+		friends.gameObject.AddComponent<limitedTime>();
+	}
+
+	static T Panel<T>(string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		T c = go.AddComponent<T>();
+		foreach (FieldInfo f in typeof(T).GetFields())
+			if (typeof(PlayMakerCollectionProxy).IsAssignableFrom(f.FieldType))
+			{
+				PlayMakerCollectionProxy p = (PlayMakerCollectionProxy)go.AddComponent(f.FieldType);
+				p.referenceName = f.Name;
+				f.SetValue(c, p);
+			}
+		return c;
+	}
+
+	static string NewId()
+	{
+		return "1" + Guid.NewGuid().ToString("N").Substring(0, 9);
+	}
+
+	// A player's server account as its client left it (its Facebook id gives the account name).
+	static GameServer.Account Player(string name, string fbId = null)
+	{
+		return TestGame.Server.AddAccount((fbId ?? NewId()) + "@fb", "", name);
+	}
+
+	// The player signs in with Facebook as the game does (the FB stand-in's input, FBLoginAction, Checkclient), until the game is entered.
+	static GameServer.Account FbLogin(string id, string name, string appFriends = "", string invitable = "")
+	{
+		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(fbDir, "me.png"), true);
+		FB.InputFile = Path.Combine(fbDir, "fb.json");
+		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\",\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{\"/me\":{\"id\":\"" + id + "\",\"name\":\"" + name
+			+ "\"},\"/me/picture\":\"me.png\",\"/me/friends\":{\"data\":[" + appFriends + "]},\"/me/invitable_friends?limit=150\":{\"data\":[" + invitable
+			+ "]},\"me/photos\":{\"id\":\"5\"}}}");
+		FBLoginAction fb = new FBLoginAction();
+		fb.userName = new FsmString("userName");
+		fb.myPic = new FsmTexture("myPic");
+		Assert.Equal("FINISHED", TestGame.RunAction(fb, 3f));
+		Checkclient check = new Checkclient();
+		check.InputName = new GameObject("InputName").AddComponent<UILabel>();
+		check.getAccountName = new FsmString("account");
+		check.equalEvent = FsmEvent.GetFsmEvent("Yes");
+		Assert.Equal("Yes", TestGame.RunAction(check, 6f));
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame; }, 3f));
+		return TestGame.Server.Accounts.Single(a => a.AccountName == id + "@fb");
+	}
+
+	static string AppFriend(GameServer.Account a)
+	{
+		return "{\"id\":\"" + a.FBID + "\",\"name\":\"" + a.Name + "\"}";
+	}
+
+	// Runs one of the screens' waiting actions; returns the event it fired.
+	static string Wait(FsmStateAction action, float seconds = 4f)
+	{
+		action.GetType().GetField("equalEvent").SetValue(action, FsmEvent.GetFsmEvent("Yes"));
+		return TestGame.RunAction(action, seconds);
+	}
+
+	// Game time goes by, frame after frame (waits that follow one another elapse too).
+	static void Pass(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 0.25f)
+		{
+			UnityPlayer.AdvanceTime(0.25f);
+			UnityPlayer.Step();
+		}
+	}
+
+	static void Click(Component c, string message = "OnClick")
+	{
+		c.SendMessage(message);
+	}
+
+	static T Button<T>() where T : Component
+	{
+		return new GameObject(typeof(T).Name).AddComponent<T>();
+	}
+
+	static List<object> Items(PlayMakerArrayListProxy p)
+	{
+		return p.arrayList.Cast<object>().ToList();
+	}
+
+	// A second player's client on the server stand-in, in the game's frame format: the other side of a friendship.
+	class Peer : IDisposable
+	{
+		readonly TcpClient tcp = new TcpClient("127.0.0.1", TestGame.Server.Port);
+		readonly FrameDecoder dec = new FrameDecoder();
+		readonly List<(byte Main, byte Sub, byte[] Payload)> got = new List<(byte, byte, byte[])>();
+		public readonly GameServer.Account Acc;
+
+		public Peer(GameServer.Account a)
+		{
+			Acc = a;
+			tcp.GetStream().ReadTimeout = 5000;
+			Send(1, 1, new Packet().I32(0).I32(0).Str(a.AccountName).Str(a.Password).U8(1).U8(0).U8(0).Str(""));
+			Wait(2, 3);
+		}
+
+		public void Send(byte main, byte sub, Packet p)
+		{
+			tcp.GetStream().Write(Frame.Encode(main, sub, p.ToArray()));
+		}
+
+		public PacketReader Wait(byte main, byte sub)
+		{
+			byte[] buf = new byte[65536];
+			while (true)
+			{
+				int i = got.FindIndex(f => f.Main == main && f.Sub == sub);
+				if (i >= 0)
+				{
+					byte[] payload = got[i].Payload;
+					got.RemoveAt(i);
+					return new PacketReader(payload);
+				}
+				got.AddRange(dec.Feed(buf, tcp.GetStream().Read(buf, 0, buf.Length)));
+			}
+		}
+
+		public void Dispose()
+		{
+			tcp.Close();
+		}
+	}
+
+	// Two players become friends through their clients: one applies (c 15-2), the other accepts (c 15-3).
+	static void Befriend(GameServer.Account a, GameServer.Account b)
+	{
+		using (Peer pa = new Peer(a))
+		using (Peer pb = new Peer(b))
+		{
+			pa.Send(15, 2, new Packet().U32(b.Id));
+			pb.Wait(3, 0);
+			pb.Send(15, 3, new Packet().U8(1).U32(a.Id));
+			pb.Wait(15, 3);
+		}
+	}
+
+	[Fact]
+	public void F1_FacebookFriendsWhoPlayBecomeTheFriendList()
+	{
+		Boot();
+		GameServer.Account bo = Player("Bo");
+		string id = NewId();
+		GameServer.Account me = FbLogin(id, "Ann", AppFriend(bo));
+
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.Contains(bo.Id, me.Friends);
+		Assert.Contains(bo.FBID, me.PlatformFriends);
+		Assert.Equal(new object[] { bo.Id.ToString() }, Items(friends.PMAL_FriendID));
+		Assert.Equal(new object[] { "Bo" }, Items(friends.PMAL_FriendName));
+		Assert.Equal(new object[] { "離線.." }, Items(friends.PMAL_FriendStatus));
+		Assert.Same(showFriends.dictPic[bo.FBID], friends.PMAL_FriendPhoto.arrayList[0]);
+	}
+
+	[Fact]
+	public void F5_DeletingAFriendEmptiesTheListAndKeepsHimFromTheImport()
+	{
+		Boot();
+		GameServer.Account bo = Player("Bo");
+		GameServer.Account me = FbLogin(NewId(), "Ann", AppFriend(bo));
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+
+		friends.PMAL_DeleteFriendID.arrayList.Add(bo.Id.ToString());
+		Click(Button<deleFriends>());
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.DoesNotContain(bo.Id, me.Friends);
+		Assert.DoesNotContain(me.Id, bo.Friends);
+		Assert.Empty(friends.PMAL_FriendID.arrayList);
+		Assert.Contains(bo.FBID, readWrite.Instance.LoadFile(Application.persistentDataPath, TALRIVIAProtocol.DontFBID_File).Cast<string>());
+
+		// No friends: the list button still shows the (empty) list.
+		Click(Button<requestFriendList>());
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.Empty(friends.PMAL_FriendName.arrayList);
+	}
+
+	static queryPersonInfo Search(string text)
+	{
+		queryPersonInfo q = Button<queryPersonInfo>();
+		q.friendID = q.gameObject.AddComponent<UIInput>();
+		q.friendID.text = text;
+		UnityPlayer.Step();
+		Click(q);
+		UnityPlayer.RunUntil(delegate { return queryPersonInfo.isStart || TALRIVIAProtocol.besure; }, 2f);
+		Pass(1.5f);
+		return q;
+	}
+
+	[Fact]
+	public void F2_SearchByPlayerIdShowsThePlayerOrNothing()
+	{
+		Boot();
+		GameServer.Account cy = Player("Cy");
+		FbLogin(NewId(), "Ann");
+
+		Search(cy.Id.ToString());
+		Assert.Equal("Yes", Wait(new loadingFinish1500()));
+		Assert.Equal(new object[] { "Cy" }, Items(searched.PMAL_OtherName));
+		Assert.Equal(new object[] { 3000 }, Items(searched.PMAL_OtherModel));
+		Assert.Equal(new object[] { "離線.." }, Items(searched.PMAL_OtherOfflineStatus));
+		Assert.Single(searched.PMAL_OtherPhoto.arrayList);
+
+		// A miss: the search says so and the lists are emptied.
+		Search("999999999");
+		Assert.Equal("Yes", Wait(new isSearchSuccess()));
+		Assert.Equal("Yes", Wait(new loadingFinish1500()));
+		Assert.Empty(searched.PMAL_OtherModel.arrayList);
+		Assert.Empty(searched.PMAL_OtherPhoto.arrayList);
+	}
+
+	[Fact]
+	public void F3_RecommendedPlayersAndApplyingToOne()
+	{
+		Boot();
+		Player("Dee");
+		GameServer.Account me = FbLogin(NewId(), "Ann");
+
+		Click(Button<recommendFriendsList>());
+		Assert.True(UnityPlayer.RunUntil(delegate { return recommendFriendsList.isOk; }, 2f));
+		Pass(2f);
+		Assert.Equal("Yes", Wait(new loadingFinish1506()));
+		List<uint> ids = Items(promoted.PMAL_OtherID).Select(o => uint.Parse((string)o)).ToList();
+		Assert.InRange(ids.Count, 1, 3);
+		Assert.Equal(ids.Count, promoted.PMAL_OtherName.arrayList.Count);
+		Assert.Equal(ids.Count, promoted.PMAL_OtherPhoto.arrayList.Count);
+		GameServer.Account first = TestGame.Server.Accounts.Single(a => a.Id == ids[0]);
+		Assert.Equal(first.Name, promoted.PMAL_OtherName.arrayList[0]);
+
+		Click(Button<isAgreePromote>());
+		Assert.True(UnityPlayer.RunUntil(delegate { return first.Invites.Contains(me.Id); }, 2f));
+	}
+
+	// The invitation screen's buttons: a row's tick (IconDecide) or cross (IconClose), then the box's Confirm.
+	static void Decide(string sprite, Type row)
+	{
+		GameObject pick = new GameObject("Pick");
+		new GameObject("Base").transform.parent = pick.transform;
+		pick.transform.Find("Base").gameObject.AddComponent<UISprite>().spriteName = sprite;
+		pick.AddComponent(row);
+		GameObject ok = new GameObject("OK");
+		new GameObject("L1").transform.parent = ok.transform;
+		ok.transform.Find("L1").gameObject.AddComponent<UILabel>().text = "Confirm";
+		ok.AddComponent<isAgreeToBeFriend>();
+		UnityPlayer.Step();
+		pick.SendMessage("OnClick");
+		ok.SendMessage("OnPress");
+		Pass(1f);
+	}
+
+	static void OpenInvites()
+	{
+		Click(Button<requestInviteFriendList>());
+		Pass(1.5f);
+		Assert.Equal("Yes", Wait(new loadingFinish1508()));
+	}
+
+	[Fact]
+	public void F4_InvitationsAreListedAcceptedAndRefused()
+	{
+		Boot();
+		GameServer.Account cy = Player("Cy"), dee = Player("Dee");
+		GameServer.Account me = FbLogin(NewId(), "Ann");
+		OpenInvites();
+		Assert.Empty(invites.PMAL_FriendID.arrayList);
+
+		// Cy applies: the game hears of it and fetches the invitations; the player opens them.
+		using (Peer p = new Peer(cy)) p.Send(15, 2, new Packet().U32(me.Id));
+		Assert.Equal("Yes", Wait(new loadingFinish1508()));
+		OpenInvites();
+		Assert.Equal(new object[] { cy.Id.ToString() }, Items(invites.PMAL_FriendID));
+		Assert.Equal(new object[] { "Cy" }, Items(invites.PMAL_FriendName));
+
+		Decide("IconDecide", typeof(isAgreeSelectedToBeFriend));
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.Contains(cy.Id, me.Friends);
+		Assert.Contains(cy.Id.ToString(), Items(friends.PMAL_FriendID));
+
+		using (Peer p = new Peer(dee)) p.Send(15, 2, new Packet().U32(me.Id));
+		Assert.Equal("Yes", Wait(new loadingFinish1508()));
+		OpenInvites();
+		Assert.Equal(new object[] { dee.Id.ToString() }, Items(invites.PMAL_FriendID));
+		Decide("IconClose", typeof(isDeleInvtieFriend));
+		Assert.True(UnityPlayer.RunUntil(delegate { return me.Invites.Count == 0; }, 2f));
+		Assert.DoesNotContain(dee.Id, me.Friends);
+	}
+
+	static void Sent(GameServer.Account to, GameServer.Account from, int kind, int count = 1)
+	{
+		Pass(1.5f);
+		Assert.True(UnityPlayer.RunUntil(delegate { return to.Mails.Count(m => m.From == from.Id && m.PropsId == kind) == count; }, 2f));
+	}
+
+	static List<object> ShowList()
+	{
+		Click(Button<requestFriendList>());
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		return Items(friends.PMAL_getPowerValue);
+	}
+
+	[Fact]
+	public void F6_PowerOncePerDayAskingForPowerAndTicketsAndTheBag()
+	{
+		Boot();
+		GameServer.Account bo = Player("Bo");
+		string id = NewId();
+		Player("Ann", id).Items = Enumerable.Range(0, TestGame.Server.ItemCount).Select(i => (uint)i * 10).ToArray();
+		GameServer.Account me = FbLogin(id, "Ann", AppFriend(bo));
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.Equal(new object[] { false }, Items(friends.PMAL_getPowerValue));
+
+		friends.PMAL_sendPowerValue.arrayList.Add(bo.Id.ToString());
+		Click(Button<givePower>());
+		Sent(bo, me, 0x7530);
+		Assert.Equal(new object[] { true }, ShowList());
+		Assert.Equal(new object[] { bo.Id.ToString() }, readWrite.Instance.LoadFile(Application.persistentDataPath, me.Id + "_boolValue").Cast<object>());
+		int known = YJoin.playID_True.Count;
+		Click(Button<saveGetPowerList>());
+		Assert.Equal(known + 1, YJoin.playID_True.Count);
+
+		friends.PMAL_requestPowerValueID.arrayList.Add(bo.Id.ToString());
+		Click(Button<AskPower>());
+		Sent(bo, me, 0xFFFF);
+		friends.PMAL_requestTicketID.arrayList.Add(bo.Id.ToString());
+		Click(Button<AskTicket>());
+		Sent(bo, me, 0xFFFE);
+
+		// The next day the lists start over; power goes again, from the rank screen.
+		PlayerPrefs.SetString("today", "00");
+		Assert.True(UnityPlayer.RunUntil(delegate { return readWrite.Instance.LoadFile(Application.persistentDataPath, me.Id + "_boolValue") == null; }, 2f));
+		Assert.Equal(new object[] { false }, ShowList());
+		friends.PMAL_sendPowerValue.arrayList.Add(bo.Id.ToString());
+		Click(Button<afterRankgetPower>());
+		Sent(bo, me, 0x7530, 2);
+
+		// The bag's items as the server sent them, on request; the order flag is taken once.
+		GameObject bag = GameObject.Find("Table/Bag/A_Bag");
+		readHashtable_Abag read = bag.AddComponent<readHashtable_Abag>();
+		read.proxy = bag.GetComponent<PlayMakerHashTableProxy>();
+		Click(Button<loadInitItem>());
+		Click(Button<sendIfOrderItem>());
+		UnityPlayer.Step();
+		Assert.Equal(90, read.proxy.hashTable["1001"]);
+		Assert.Equal(140, read.proxy.hashTable["1006"]);
+		Assert.False(sendIfOrderItem.hasUpdateA);
+	}
+
+	// The mail screen's row: which friend mail the player tapped.
+	static void Pick(int index)
+	{
+		GetFriendMessageIndex pick = new GetFriendMessageIndex();
+		pick.mMessageIndex = new FsmInt("index");
+		pick.mMessageIndex.Value = index;
+		Assert.Equal("Yes", TestGame.RunAction(pick));
+	}
+
+	[Fact]
+	public void F7_FriendGiftsInTheMailAreTakenAndTicketsGiven()
+	{
+		Boot();
+		GameServer.Account bo = Player("Bo");
+		GameServer.Account me = FbLogin(NewId(), "Ann", AppFriend(bo));
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		int energy = FunMacro.user.energy;
+
+		// Bo gives power: the mail comes in, with Bo as its sender.
+		using (Peer p = new Peer(bo)) p.Send(15, 9, new Packet().U8(0).U32(me.Id).U16(0x7530).U16(0));
+		Assert.Equal("Yes", Wait(new loadingFinish1510()));
+		Assert.Equal(new object[] { bo.Id.ToString() }, Items(gifts.PMAL_FriendID));
+		Assert.Equal(new object[] { "Bo" }, Items(gifts.PMAL_FriendName));
+		Assert.Equal(new object[] { 0x7530 }, Items(gifts.PMAL_sendGoods));
+
+		Pick(0);
+		Assert.Equal("Yes", TestGame.RunAction(new FriendsMail()));
+		Pass(2.5f);
+		Assert.True(UnityPlayer.RunUntil(delegate { return me.Mails.Count == 0 && TALRIVIAProtocol.GET_MAIL_OBJECT_STATE == 1; }, 2f));
+		isTakeMessageSuccess took = new isTakeMessageSuccess();
+		took.equalEvent = FsmEvent.GetFsmEvent("Yes");
+		took.notEqualEvent = FsmEvent.GetFsmEvent("Not");
+		took.message = new FsmString("message");
+		Assert.Equal("Yes", TestGame.RunAction(took));
+		Assert.Equal(energy + 1, FunMacro.user.energy);
+
+		// Bo asks for a ticket of chapter 1: the player gives it and the request leaves the mail.
+		using (Peer p = new Peer(bo)) p.Send(15, 9, new Packet().U8(0).U32(me.Id).U16(0xFFFE).U16(1));
+		Assert.Equal("Yes", Wait(new loadingFinish1510()));
+		Assert.Equal(new object[] { 0xFFFE }, Items(gifts.PMAL_sendGoods));
+		Pick(0);
+		friends.PMAL_sendTicketID.arrayList.Add(bo.Id.ToString());
+		Click(Button<givePower>());
+		Pass(2f);
+		Assert.True(UnityPlayer.RunUntil(delegate { return bo.Tickets.ContainsKey(1) && bo.Tickets[1].Contains(me.Id) && me.Mails.Count == 0; }, 2f));
+	}
+}
