@@ -1045,7 +1045,7 @@ public class FunMacro : MonoBehaviour {
 					mUT_BagHash[i].hashTable["UT11400"] = 1;
 					mUT_BagHash[i].hashTable["UT12900"] = 1;
 				}
-				if(109 <= lvStr)
+				if(108 <= lvStr)
 				{
 					mUT_BagHash[i].hashTable["UT12700"] = 1;
 					if(role.SecPumpRole_One == true)

@@ -212,7 +212,7 @@ public class MyQQData : MonoBehaviour
             Debuger.Log("15,21的好友人數 :" + QQFriendNum);
             DebugManager.Inst.AddDebug("15,21的好友人數 :" + QQFriendNum);
         }
-        for (int i = 0; i < QQFriendNum; i++)
+        for (int i = 0; i < QQFriendList.Count; i++)
         {
             if (delFBID.Length>0)
             {

@@ -1043,7 +1043,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
 
         if (AllManBestScore == 0)
         {
-            ValueSetting.RUN_LOCAL_RANK = false;
+            ValueSetting.RUN_LOCAL_RANK = true;
             if (FunMacro.user.levelscore.Count - 10 > 0)
             {
                 FunMacro.MendUpdateLevelScore(FunMacro.user.levelscore.Count - 10);

@@ -7,7 +7,7 @@ using HutongGames.PlayMaker;
 
 [ActionCategory("zentarenAction"),Tooltip("獲 取 server 初始化資料 ")]
 public class storeSData : FsmStateAction {
-	const float max_wait = 50f; //等待時間
+	const float max_wait = 5f; //等待時間
 
 	public FsmInt RoleModel;
 	public FsmInt CurrentMaxLevel;

@@ -35,6 +35,7 @@ namespace GameServer
         public ushort TitleId;
         public byte RewardKind;
         public DateTime Date;
+        public bool Sent;
     }
 
     public class Purchase
@@ -434,10 +435,12 @@ namespace GameServer
                     }
                 case 0x0F0A:
                     {
-                        Packet p = new Packet().U16(me.Mails.Count);
-                        for (int i = 0; i < me.Mails.Count; i++)
+                        var list = me.Mails.Where(m => m.From != 0 || !m.Sent).ToList();   // a system mail goes into the client's own mailbox once
+                        Packet p = new Packet().U16(list.Count);
+                        for (int i = 0; i < list.Count; i++)
                         {
-                            Mail m = me.Mails[i];
+                            Mail m = list[i];
+                            m.Sent = true;
                             p.U16(i).U32(m.Sn).U32(m.From).U16(m.TitleId).U8(m.RewardKind).U32(m.PropsId).U32(m.Number)
                                 .U8(m.Date.Year - 2000).U8(m.Date.Month).U8(m.Date.Day);
                         }

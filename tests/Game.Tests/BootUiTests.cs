@@ -27,7 +27,7 @@ public class BootUiTests : IDisposable
 
 	static string Label(GameObject box, string path) { return box.transform.Find(path).GetComponent<UILabel>().text; }
 
-	static void Screen(int width, int height)
+	static void World(int width, int height)
 	{
 		UnityPlayer.ScreenWidth = width;
 		UnityPlayer.ScreenHeight = height;
@@ -37,28 +37,28 @@ public class BootUiTests : IDisposable
 	[Fact]
 	public void B2_DetectorsMapTheScreenToAResolutionStyleAndScale()
 	{
-		Screen(480, 800);
+		World(480, 800);
 		Assert.Equal(1, machineStyleDetective.myResolutionStyle);
 		Assert.Equal(1.33f, machineStyleDetective.scaleRatioX);
 		Assert.Equal(1.2f, machineStyleDetective.scaleRatioY);
 		Assert.Equal(1, AndoridDetective.myResolutionStyle);
 		Assert.Equal(1.33f, AndoridDetective.scaleRatio);
 
-		Screen(1080, 1920);
+		World(1080, 1920);
 		Assert.Equal(6, machineStyleDetective.myResolutionStyle);
 		Assert.Equal(0.59f, machineStyleDetective.scaleRatioX);
 		Assert.Equal(0.5f, machineStyleDetective.scaleRatioY);
 		Assert.Equal(0.61f, AndoridDetective.scaleRatio);
 
 		// 720x1280 has scales of its own but keeps the style it had.
-		Screen(720, 1280);
+		World(720, 1280);
 		Assert.Equal(6, machineStyleDetective.myResolutionStyle);
 		Assert.Equal(0.92f, machineStyleDetective.scaleRatioX);
 		Assert.Equal(0.75f, machineStyleDetective.scaleRatioY);
 		Assert.Equal(4, AndoridDetective.myResolutionStyle);
 
 		// Unlisted screens fall back to 1:1; AndoridDetective maps the screen again at Start.
-		Screen(768, 1024);
+		World(768, 1024);
 		Assert.Equal(9, machineStyleDetective.myResolutionStyle);
 		Assert.Equal(1f, machineStyleDetective.scaleRatioX);
 		Assert.Equal(8, AndoridDetective.myResolutionStyle);

@@ -40,6 +40,7 @@ public class FriendTests
 			init.Invoke(null, null);
 		}
 		Assert.True(TestGame.Boot());
+		TestGame.Server.ItemCount = ReadData.itemarray.Length;
 		fbDir = Path.Combine(UnityPlayer.PersistentDataPath, "..", "fb");
 		Directory.CreateDirectory(Path.Combine(fbDir, "graph"));
 		UnityPlayer.HostMap["https://graph.facebook.com/"] = "file://" + Path.GetFullPath(Path.Combine(fbDir, "graph")) + "/";
@@ -81,7 +82,7 @@ public class FriendTests
 		return TestGame.Server.AddAccount((fbId ?? NewId()) + "@fb", "", name);
 	}
 
-	// The player signs in with Facebook as the game does (the FB stand-in's input, FBLoginAction, Checkclient), until the game is entered.
+	// The player signs in with Facebook as the game does (the FB stand-in's input, FBLoginAction, Checkclient), until his Facebook friends are imported.
 	static GameServer.Account FbLogin(string id, string name, string appFriends = "", string invitable = "")
 	{
 		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(fbDir, "me.png"), true);
@@ -99,6 +100,9 @@ public class FriendTests
 		check.equalEvent = FsmEvent.GetFsmEvent("Yes");
 		Assert.Equal("Yes", TestGame.RunAction(check, 6f));
 		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame; }, 3f));
+		UnityPlayer.RunFor(0.1f);
+		Pass(1.5f);
+		Assert.True(UnityPlayer.RunUntil(delegate { return showFriends.hasFinishYjoin; }, 2f));
 		return TestGame.Server.Accounts.Single(a => a.AccountName == id + "@fb");
 	}
 
@@ -449,5 +453,120 @@ public class FriendTests
 		Click(Button<givePower>());
 		Pass(2f);
 		Assert.True(UnityPlayer.RunUntil(delegate { return bo.Tickets.ContainsKey(1) && bo.Tickets[1].Contains(me.Id) && me.Mails.Count == 0; }, 2f));
+	}
+
+	[Fact]
+	public void F8_FriendAvatarsAreFetchedByFacebookId()
+	{
+		Boot();
+		GameServer.Account bo = Player("Bo");
+		string id = NewId();
+		Befriend(Player("Ann", id), bo);
+		Directory.CreateDirectory(Path.Combine(fbDir, "graph", bo.FBID));
+		File.WriteAllBytes(Path.Combine(fbDir, "graph", bo.FBID, "picture?type=large"), new Texture2D(7, 5).EncodeToPNG());
+		FbLogin(id, "Ann");
+
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Texture2D pic = Load_Pic.myDict[bo.FBID];
+		Assert.Equal(7, pic.width);
+		Assert.Equal(5, pic.height);
+		Assert.Same(pic, friends.PMAL_FriendPhoto.arrayList[0]);
+		Assert.Equal(new object[] { bo.Id.ToString() }, Items(friends.PMAL_FriendID));
+	}
+
+	// An invitable Facebook friend; the game keys him by a part of his picture's address and his name.
+	static string Invitable(string name, string key)
+	{
+		return "{\"id\":\"9" + key + "\",\"name\":\"" + name + "\",\"picture\":{\"data\":{\"url\":\"https://fbcdn.example/" + new string('p', 69) + key + ".png\"}}}";
+	}
+
+	[Fact]
+	public void F9_InvitingFacebookFriendsCountsThemAndWaitsAWeek()
+	{
+		Boot();
+		GameServer.Account me = FbLogin(NewId(), "Ann", "", Invitable("Eve", "E000000001") + "," + Invitable("Fay", "F000000002"));
+		Click(Button<requestInvitedRecord>());
+		Assert.Equal(new object[] { "E0000000014565", "F0000000024679" }, Items(fbFriends.PMAL_OtherFBID));
+		Assert.Equal(new object[] { "Eve", "Fay" }, Items(fbFriends.PMAL_FriendName));
+
+		int diamond = FunMacro.user.diamond, feeds = FB.Feeds.Count;
+		fbFriends.PMAL_SendOtherFBID.arrayList.Add("E0000000014565");
+		Click(Button<InviteFBFriend>());
+		Assert.True(UnityPlayer.RunUntil(delegate { return PlayerPrefs.GetInt("SumInvited") == 1; }, 2f));
+		Assert.True(me.InvitedFb.ContainsKey("E0000000014565"));
+		Assert.Equal(diamond + 1, FunMacro.user.diamond);
+		ShowSumofInvited sum = new ShowSumofInvited();
+		sum.SumInvited = new FsmInt("sum");
+		Assert.Equal("FINISHED", TestGame.RunAction(sum));
+		Assert.Equal(1, sum.SumInvited.Value);
+		Pass(8f);
+		Assert.Equal(feeds + 1, FB.Feeds.Count);
+		Assert.Equal("BoBo venture", FB.Feeds.Last()["linkName"]);
+		Assert.Equal(1, fbFriends.PMHT_InviteNub.hashTable["InviteNub"]);
+
+		// Eve was invited: for a week she is no longer offered.
+		Click(Button<requestInvitedRecord>());
+		Assert.True(UnityPlayer.RunUntil(delegate { return fbFriends.PMAL_OtherFBID.arrayList.Count == 1; }, 2f));
+		Assert.Equal(new object[] { "Fay" }, Items(fbFriends.PMAL_FriendName));
+	}
+
+	[Fact]
+	public void F9_SharingOnFacebookAndTheScreenshot()
+	{
+		Boot();
+		FbLogin(NewId(), "Ann");
+		int requests = FB.AppRequests.Count, photos = FB.ApiCalls.Count(c => c == "POST me/photos");
+
+		ShareTofriend share = Button<ShareTofriend>();
+		share.FriendSelectorMessage = "Come and play";
+		Click(share);
+		UnityPlayer.Step();
+		Assert.Equal(requests + 1, FB.AppRequests.Count);
+		Assert.Equal("Come and play", FB.AppRequests.Last()["message"]);
+		Assert.StartsWith("成功回應", share.lastResponse);
+
+		Click(Button<likeButton>());
+		Assert.StartsWith("http://www.facebook.com/plugins/like.php?href=", UnityPlayer.OpenedUrls.Last());
+
+		CopyPasteText copy = Button<CopyPasteText>();
+		copy.uilabel = copy.gameObject.AddComponent<UILabel>();
+		copy.uilabel.text = "1234";
+		copy.myPaste = new GameObject("Paste").AddComponent<UILabel>();
+		Click(copy);
+		Assert.Equal("1234", copy.myPaste.text);
+		Assert.Equal("1234", UnityPlayer.Clipboard);
+
+		// The screenshot the player takes, shown by the FSM.
+		Click(Button<GetScreenShots>());
+		GetMyScreenShot shot = new GetMyScreenShot();
+		shot.fsmTexture = new FsmTexture("shot");
+		shot.fsmobj = new FsmGameObject("photo");
+		shot.fsmobj.Value = new GameObject("Photo");
+		UITexture photo = shot.fsmobj.Value.AddComponent<UITexture>();
+		TestGame.RunAction(shot, 0.2f);
+		Assert.Equal(1280, shot.fsmTexture.Value.width);
+		Assert.Same(shot.fsmTexture.Value, photo.mainTexture);
+
+		// Posting a part of the screen with the player's words; the victory screen's share button.
+		PostScreenShot post = Button<PostScreenShot>();
+		post.rect = new Rect(0, 0, 320, 480);
+		post.uiinput = post.gameObject.AddComponent<UIInput>();
+		post.uiinput.text = "Look";
+		post.button01 = new GameObject("Button01");
+		post.button01.SetActive(false);
+		post.Panel02 = new GameObject("Panel02");
+		Click(post);
+		Pass(1f);
+		Assert.Equal(photos + 1, FB.ApiCalls.Count(c => c == "POST me/photos"));
+		Assert.True(post.button01.activeSelf);
+		Assert.False(post.Panel02.activeSelf);
+
+		GameObject victory = new GameObject("10Victory_A");
+		ShareUploadFB upload = Button<ShareUploadFB>();
+		upload.transform.parent = victory.transform;
+		Click(upload);
+		Pass(0.5f);
+		Assert.Equal(photos + 2, FB.ApiCalls.Count(c => c == "POST me/photos"));
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == FunctionExtension.GetStringMessage(43));
 	}
 }

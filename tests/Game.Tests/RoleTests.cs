@@ -62,6 +62,9 @@ public class RoleTests
 			GameObject go = new GameObject("MyQQData");
 			go.AddComponent<MyQQData>();
 			UnityPlayer.Step();
+			Assert.Equal("Yes", TestGame.RunAction(new CheckQQAutoLogin()));
+			Assert.Equal("Yes", TestGame.RunAction(new QQLogin()));
+			// The QQ plugin answers the login with the player's data, then the friends.
 			go.SendMessage("ShowMyJsonSt", "{\"nickName\":\"Qi\",\"accessToken\":\"qtok\",\"open_id\":\"ME1\",\"gender\":\"f\",\"picture\":\"p\"}");
 			Assert.Equal("Qi", ValueSetting.MyQQ.nickName);
 			Assert.Equal("qtok", ValueSetting.MyQQ.accessToken);
@@ -83,6 +86,31 @@ public class RoleTests
 		{
 			UnityPlayer.HostMap.Remove(MyQQData.QQ_Base_URL);
 		}
+	}
+
+	[Fact]
+	public void L3_QQBindingImportsTheQQFriendsWhoPlayButNotARemovedOne()
+	{
+		GameServer.Account acc = FbOnline();
+		GameServer.Account fa = TestGame.Server.AddAccount("qq" + acc.FBID, "pw", "Fa");
+		fa.FBID = "Q" + acc.FBID;
+		Messenger.eventTable.Remove("GetQQFriend");   // listeners of earlier worlds' MyQQData
+		new GameObject("MyQQData").AddComponent<MyQQData>();
+		UnityPlayer.Step();
+		GameObject qq = MyQQData.current.gameObject;
+		qq.SendMessage("ShowMyJsonSt", "{\"nickName\":\"Qi\",\"accessToken\":\"qtok\",\"open_id\":\"ME1\",\"gender\":\"f\",\"picture\":\"p\"}");
+		qq.SendMessage("ShowFriendJsonSt", "[{\"nickName\":\"Gone\",\"openId\":\"QX\",\"picture\":\"\"},{\"nickName\":\"Fa\",\"openId\":\"" + fa.FBID + "\",\"picture\":\"\"}]");
+		readWrite.Instance.CreateFile<string>(Application.persistentDataPath, TALRIVIAProtocol.DontFBID_File, "QX");
+
+		TALRIVIAProtocol.isResponse1505 = false;
+		Assert.Equal("Yes", TestGame.RunAction(new Binding_QQ(), 3f));
+		Assert.Equal(4, myLevelRecord.loginTypeNum);
+		UnityPlayer.AdvanceTime(2.5f);
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.isResponse1505; }, 3f));
+		Assert.Equal(new[] { fa.FBID }, acc.PlatformFriends);
+		Assert.Contains(fa.Id, acc.Friends);
+		Assert.Equal(new[] { fa.FBID }, FriendsInfo.friendsDataList.Select(f => f.Friend_FBID));
+		Assert.True(MyQQData.hasOnlyQQFriend);
 	}
 
 	[Fact]

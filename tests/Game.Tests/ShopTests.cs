@@ -4,8 +4,10 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 
-public class ShopTests
+public class ShopTests : System.IDisposable
 {
+	public void Dispose() { GoogleIAB.Reset(); }
+
 	static FsmInt Global(string name) { return FsmVariables.GlobalVariables.GetFsmInt(name); }
 
 	// The boot as a guest with money to spend; the billing plugin as a new process finds it.
@@ -52,7 +54,7 @@ public class ShopTests
 	public void S1_BuyItemsSpendsTheMoneyOfEachKindAndSaves()
 	{
 		BootWithMoney(200, 300);
-		Assert.Equal(10, Convert(GameObject.Find("Table/Shop").GetComponents<PlayMakerHashTableProxy>()[0].hashTable["5001"]));
+		Assert.Equal(10, System.Convert.ToInt32(GameObject.Find("Table/Shop").GetComponents<PlayMakerHashTableProxy>()[0].hashTable["5001"]));
 		Assert.Equal("Yes", Buy(5001));
 		Assert.Equal(190, FunMacro.user.diamond);
 		Assert.Equal("Yes", Buy(1001));
@@ -81,8 +83,6 @@ public class ShopTests
 		Assert.True(saved.firstBuyEnergy);
 		Assert.Contains(1, FunMacro.role.isModelId.Cast<object>().Select(System.Convert.ToInt32));
 	}
-
-	static int Convert(object o) { return System.Convert.ToInt32(o); }
 
 	[Fact]
 	public void S1_StarExchangeAsksFirstAndOnlyYesTradesDiamondsForStars()

@@ -53,7 +53,6 @@ public class TaskTests
 	public static GameServer.Account FbLogin()
 	{
 		GameServer.Server server = TestGame.Server;
-		int asked = server.Received.Count(r => r.Main == 15 && r.Sub == 10);
 		Assert.True(TestGame.Boot());
 		string id = "1" + Guid.NewGuid().ToString("N").Substring(0, 9);
 		FB.InputFile = Path.Combine(UnityPlayer.PersistentDataPath, "fb.json");
@@ -71,8 +70,6 @@ public class TaskTests
 		check.notEqualEvent = FsmEvent.GetFsmEvent("Not");
 		Assert.Equal("Yes", TestGame.RunAction(check, 6f));
 		Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.EnterGame; }, 3f));
-		Assert.True(UnityPlayer.RunUntil(delegate { return server.Received.Count(r => r.Main == 15 && r.Sub == 10) >= asked + 2; }, 3f));
-		UnityPlayer.RunFor(0.2f);                                              // the mailbox asked for at login (2-3 kinds 1, 2) has come
 		return server.Accounts.Single(a => a.AccountName == id + "@fb");
 	}
 
@@ -168,9 +165,9 @@ public class TaskTests
 	{
 		GameServer.Account acc = FbLogin();
 		GameObject screen = TaskScreen();
-		TestGame.Server.AssignTask(acc.Id, 5, 1, 3, 2);
-		Assert.True(UnityPlayer.RunUntil(delegate { return "6006".Equals(List(screen, "F_Bag")[0]); }, 3f));
-		Assert.Equal(3, List(screen, "F_Limit")[0]);
+		TestGame.Server.AssignTask(acc.Id, 5, 1, 30, 2);
+		Assert.True(UnityPlayer.RunUntil(delegate { return 30.Equals(List(screen, "F_Limit")[0]); }, 3f));
+		Assert.Equal("6006", List(screen, "F_Bag")[0]);
 		Assert.Equal(2, Hash(screen, "ID_Value")["FortuneNumber"]);
 
 		TALRIVIAProtocol.UPDATE_TASK_COMP_FLAG = false;

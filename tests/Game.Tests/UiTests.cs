@@ -512,22 +512,21 @@ public class UiTests : IDisposable
 		Assert.True(TestGame.Boot());
 		myLevelRecord.Current.ConnectGS();
 		Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.Connected; }, 3f));
-		GameObject tools = new GameObject("Tools");
-		tools.AddComponent<testLogin>().SendMessage("OnClick");
+		new GameObject("Login").AddComponent<testLogin>().SendMessage("OnClick");
 		Assert.True(UnityPlayer.RunUntil(delegate { return TestGame.Server.Accounts.Any(a => a.AccountName == "YUUSWAFGWE@TTY@"); }, 3f));
 		Assert.Equal(new[] { "王小明" }, readWrite.Instance.LoadFile(Application.persistentDataPath, "myNick").ToArray(typeof(string)));
 		GameServer.Account acc = TestGame.Server.Accounts.Single(a => a.AccountName == "YUUSWAFGWE@TTY@");
 		Assert.True(UnityPlayer.RunUntil(delegate { return TestGame.Server.IsOnline(acc.Id); }, 3f));
 
 		FBLogin.myNickName = "Tester" + acc.Id;
-		tools.AddComponent<testNickName>().SendMessage("OnClick");
+		new GameObject("NickName").AddComponent<testNickName>().SendMessage("OnClick");
 		FBLogin.myNickName = null;
-		tools.AddComponent<testClientWriteData>().SendMessage("OnClick");
+		new GameObject("WriteData").AddComponent<testClientWriteData>().SendMessage("OnClick");
 		Assert.True(UnityPlayer.RunUntil(delegate { return acc.Save != null; }, 3f));
 		Assert.Equal("Tester" + acc.Id, acc.Name);
 		Assert.Equal(new byte[] { 0 }, acc.Save);
 
-		DebugManager debug = tools.AddComponent<DebugManager>();
+		DebugManager debug = new GameObject("Debug").AddComponent<DebugManager>();
 		debug.guistyle = new GUIStyle();
 		Frames(1, 0.1f);
 		Assert.Equal(26, debug.guistyle.fontSize);
