@@ -587,6 +587,7 @@ public class showFriends : MonoBehaviour
     {
         if (isSecond)
         {
+            TALRIVIAProtocol.finish1522 = false;
             MonoSingleton<TALRIVIASocket>.Inst.SendMsg(15, 22);
             Debuger.Log("送好友能量不可再邀請紀錄 15-22");
             timeout = Time.time + GapTime;

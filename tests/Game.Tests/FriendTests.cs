@@ -33,7 +33,7 @@ public class FriendTests
 		{
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
-			if (t.TypeInitializer == null) continue;
+			if (t.TypeInitializer == null) continue;   // the type initializer runs again
 			DynamicMethod init = new DynamicMethod("init", null, Type.EmptyTypes, t.Module, true);
 			init.GetILGenerator().Emit(OpCodes.Call, t.TypeInitializer);
 			init.GetILGenerator().Emit(OpCodes.Ret);
@@ -128,9 +128,9 @@ public class FriendTests
 		}
 	}
 
-	static void Click(Component c, string message = "OnClick")
+	static void Click(Component c)
 	{
-		c.SendMessage(message);
+		c.SendMessage("OnClick");
 	}
 
 	static T Button<T>() where T : Component
@@ -149,11 +149,8 @@ public class FriendTests
 		readonly TcpClient tcp = new TcpClient("127.0.0.1", TestGame.Server.Port);
 		readonly FrameDecoder dec = new FrameDecoder();
 		readonly List<(byte Main, byte Sub, byte[] Payload)> got = new List<(byte, byte, byte[])>();
-		public readonly GameServer.Account Acc;
-
 		public Peer(GameServer.Account a)
 		{
-			Acc = a;
 			tcp.GetStream().ReadTimeout = 5000;
 			Send(1, 1, new Packet().I32(0).I32(0).Str(a.AccountName).Str(a.Password).U8(1).U8(0).U8(0).Str(""));
 			Wait(2, 3);
@@ -164,7 +161,7 @@ public class FriendTests
 			tcp.GetStream().Write(Frame.Encode(main, sub, p.ToArray()));
 		}
 
-		public PacketReader Wait(byte main, byte sub)
+		public void Wait(byte main, byte sub)
 		{
 			byte[] buf = new byte[65536];
 			while (true)
@@ -172,9 +169,8 @@ public class FriendTests
 				int i = got.FindIndex(f => f.Main == main && f.Sub == sub);
 				if (i >= 0)
 				{
-					byte[] payload = got[i].Payload;
 					got.RemoveAt(i);
-					return new PacketReader(payload);
+					return;
 				}
 				got.AddRange(dec.Feed(buf, tcp.GetStream().Read(buf, 0, buf.Length)));
 			}
@@ -238,7 +234,7 @@ public class FriendTests
 		Assert.Empty(friends.PMAL_FriendName.arrayList);
 	}
 
-	static queryPersonInfo Search(string text)
+	static void Search(string text)
 	{
 		queryPersonInfo q = Button<queryPersonInfo>();
 		q.friendID = q.gameObject.AddComponent<UIInput>();
@@ -247,7 +243,6 @@ public class FriendTests
 		Click(q);
 		UnityPlayer.RunUntil(delegate { return queryPersonInfo.isStart || TALRIVIAProtocol.besure; }, 2f);
 		Pass(1.5f);
-		return q;
 	}
 
 	[Fact]

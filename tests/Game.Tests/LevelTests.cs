@@ -273,6 +273,7 @@ public class LevelTests
 		s = cam.WorldToScreenPoint(target.transform.position);
 		Assert.Equal(new Vector3((s.x - Screen.width / 2) * machineStyleDetective.scaleRatioX, (s.y - Screen.height / 2) * machineStyleDetective.scaleRatioY, 0), tip.transform.localPosition);
 	}
+
 	[Fact]
 	public void P3_ResultAsAGuestKeepsBestScoresStarsAndPaysStarGold()
 	{
@@ -361,6 +362,7 @@ public class LevelTests
 		Assert.Equal(7003u, acc.Scores[101]);
 		Assert.Empty(FunMacro.user.updateServerLevel);
 	}
+
 	[Fact]
 	public void P2_StoreSDataOnlineAsksTheChapterForItsTicketGiversAndStars()
 	{
@@ -395,11 +397,11 @@ public class LevelTests
 		SetBunsFriendsPic pics = buns.AddComponent<SetBunsFriendsPic>();
 		pics.mBunsFriendsPic = buns.AddComponent<PlayMakerArrayListProxy>();
 		FunMacro.user.stageBunNum = new List<int> { 11, 12 };
-		ValueSetting.SET_LOCAL_BUNS01 = ValueSetting.SET_LOCAL_BUNS02 = TALRIVIAProtocol.SHOW_BUNS_FRIEND = false;
+		ValueSetting.SET_LOCAL_BUNS01 = ValueSetting.SET_LOCAL_BUNS02 = TALRIVIAProtocol.SHOW_BUNS_FRIEND = TALRIVIAProtocol.TO_BUNS_FRIEND = false;
 		FsmVariables.GlobalVariables.GetFsmBool("LinkServer").Value = true;
 		FsmVariables.GlobalVariables.GetFsmBool("MapOrLevel").Value = false;
 		Assert.Equal("Yes", TestGame.RunAction(new showbigMapPhoto()));
-		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.SHOW_BUNS_FRIEND; }, 2f));
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.SHOW_BUNS_FRIEND && !showbigMapPhoto.wantShowBigMapPhoto; }, 2f));
 		Assert.Equal(2, pics.mBunsFriendsPic.arrayList.Count);
 		Assert.All(Items(pics.mBunsFriendsPic), t => Assert.IsType<Texture2D>(t));
 		Assert.Equal("Yes", TestGame.RunAction(new Ticket()));

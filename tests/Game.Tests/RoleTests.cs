@@ -44,6 +44,14 @@ public class RoleTests
 		return FunMacro.role.isRoleLevel[FunMacro.role.isRoleId.IndexOf(roleId)];
 	}
 
+	// The object the QQ plugin talks to (a scene singleton), awake and started.
+	static GameObject QQData()
+	{
+		if (MyQQData.current == null) new GameObject("MyQQData").AddComponent<MyQQData>();
+		UnityPlayer.Step();
+		return MyQQData.current.gameObject;
+	}
+
 	[Fact]
 	public void L3_QQPluginDataFillsTheQQPlayerFriendsAndAvatars()
 	{
@@ -59,9 +67,7 @@ public class RoleTests
 		UnityPlayer.HostMap[MyQQData.QQ_Base_URL] = "file://" + dir + "/";
 		try
 		{
-			GameObject go = new GameObject("MyQQData");
-			go.AddComponent<MyQQData>();
-			UnityPlayer.Step();
+			GameObject go = QQData();
 			Assert.Equal("Yes", TestGame.RunAction(new CheckQQAutoLogin()));
 			Assert.Equal("Yes", TestGame.RunAction(new QQLogin()));
 			// The QQ plugin answers the login with the player's data, then the friends.
@@ -91,18 +97,17 @@ public class RoleTests
 	[Fact]
 	public void L3_QQBindingImportsTheQQFriendsWhoPlayButNotARemovedOne()
 	{
+		Messenger.eventTable.Remove("GetQQFriend");   // listeners of earlier worlds' MyQQData
 		GameServer.Account acc = FbOnline();
 		GameServer.Account fa = TestGame.Server.AddAccount("qq" + acc.FBID, "pw", "Fa");
 		fa.FBID = "Q" + acc.FBID;
-		Messenger.eventTable.Remove("GetQQFriend");   // listeners of earlier worlds' MyQQData
-		new GameObject("MyQQData").AddComponent<MyQQData>();
-		UnityPlayer.Step();
-		GameObject qq = MyQQData.current.gameObject;
+		GameObject qq = QQData();
 		qq.SendMessage("ShowMyJsonSt", "{\"nickName\":\"Qi\",\"accessToken\":\"qtok\",\"open_id\":\"ME1\",\"gender\":\"f\",\"picture\":\"p\"}");
 		qq.SendMessage("ShowFriendJsonSt", "[{\"nickName\":\"Gone\",\"openId\":\"QX\",\"picture\":\"\"},{\"nickName\":\"Fa\",\"openId\":\"" + fa.FBID + "\",\"picture\":\"\"}]");
 		readWrite.Instance.CreateFile<string>(Application.persistentDataPath, TALRIVIAProtocol.DontFBID_File, "QX");
 
 		TALRIVIAProtocol.isResponse1505 = false;
+		MyQQData.hasOnlyQQFriend = false;
 		Assert.Equal("Yes", TestGame.RunAction(new Binding_QQ(), 3f));
 		Assert.Equal(4, myLevelRecord.loginTypeNum);
 		UnityPlayer.AdvanceTime(2.5f);
@@ -199,10 +204,10 @@ public class RoleTests
 	public void L10_RoleUpgradeStopsAtLevelFiveAndSynthesisMergesTwoRoles()
 	{
 		Assert.True(TestGame.Boot());
+		ValueSetting.PUMP = false;   // no draw before this upgrade
 		Assert.Equal("Yes", TestGame.RunAction(new SetRoleUpLevelBasePrice()));
 		PlayMakerArrayListProxy prices = GameObject.Find("Table/Bag/C_Bag").GetComponents<PlayMakerArrayListProxy>().Single(p => p.referenceName == "AddLevelPrice_S");
-		RoleUpLevelPrice first = ReadData.roleuparray[0];
-		Assert.Equal(new object[] { first.copper, first.silver, first.gold, first.diamond }, prices.arrayList.ToArray());
+		Assert.Equal(new object[] { 100, 200, 300, 500 }, prices.arrayList.ToArray());   // BUpLvPrice row 1 (RoleUpLevelPrice)
 
 		FunMacro.user.starGold = 1000;
 		Assert.Equal("Yes", UpLevel("3001", 100));
@@ -264,6 +269,7 @@ public class RoleTests
 		Assert.Equal("Yes", Buy(5001));
 		Assert.Equal(5, Level(3));
 		Assert.Equal(5, Level(2));
+		UpLevel("3003", 10);
 		Assert.Equal("Yes", TestGame.RunAction(new ToBoBoCoin()));
 		Assert.Equal(80 + 2 * 10, FunMacro.user.diamond);
 		Assert.Equal(0, Convert.ToInt32(FunMacro.user.item["5001"]));

@@ -73,6 +73,14 @@ public static class TestGame
 		ValueSetting.IS_UPDATETIME = false;
 		TALRIVIAProtocol.isGameLoginSuccess = false;
 		TALRIVIAProtocol.canPlayGame = false;
+		TALRIVIAProtocol.isConnectServer = false;
+		TALRIVIAProtocol.UPDATE_NEW_GIFT = false;
+		TALRIVIAProtocol.RES_NEW_GIFT = false;
+		ValueSetting.MoneyConfig_INDEX = 0;
+		CashFunction.mIsBillingSupport = false;
+		GoogleIAB.Reset();
+		Binding_FB.isEntryBindingFB = false;
+		Binding_QQ.isEntryBinding = false;
 	}
 
 	// NewWorld, then frames until the boot reaches the big map as a guest.
