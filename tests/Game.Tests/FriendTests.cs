@@ -85,25 +85,12 @@ public class FriendTests
 	// The player signs in with Facebook as the game does (the FB stand-in's input, FBLoginAction, Checkclient), until his Facebook friends are imported.
 	static GameServer.Account FbLogin(string id, string name, string appFriends = "", string invitable = "")
 	{
-		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(fbDir, "me.png"), true);
-		FB.InputFile = Path.Combine(fbDir, "fb.json");
-		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\",\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{\"/me\":{\"id\":\"" + id + "\",\"name\":\"" + name
-			+ "\"},\"/me/picture\":\"me.png\",\"/me/friends\":{\"data\":[" + appFriends + "]},\"/me/invitable_friends?limit=150\":{\"data\":[" + invitable
-			+ "]},\"me/photos\":{\"id\":\"5\"}}}");
-		FBLoginAction fb = new FBLoginAction();
-		fb.userName = new FsmString("userName");
-		fb.myPic = new FsmTexture("myPic");
-		Assert.Equal("FINISHED", TestGame.RunAction(fb, 3f));
-		Checkclient check = new Checkclient();
-		check.InputName = new GameObject("InputName").AddComponent<UILabel>();
-		check.getAccountName = new FsmString("account");
-		check.equalEvent = FsmEvent.GetFsmEvent("Yes");
-		Assert.Equal("Yes", TestGame.RunAction(check, 6f));
-		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame; }, 3f));
+		GameServer.Account me = TestGame.FacebookLogin(id, name, ",\"/me/friends\":{\"data\":[" + appFriends + "]},\"/me/invitable_friends?limit=150\":{\"data\":["
+			+ invitable + "]},\"me/photos\":{\"id\":\"5\"}");
 		UnityPlayer.RunFor(0.1f);
 		Pass(1.5f);
 		Assert.True(UnityPlayer.RunUntil(delegate { return showFriends.hasFinishYjoin; }, 2f));
-		return TestGame.Server.Accounts.Single(a => a.AccountName == id + "@fb");
+		return me;
 	}
 
 	static string AppFriend(GameServer.Account a)

@@ -92,26 +92,8 @@ public class LevelTests
 	// Boot, then the game's own Facebook login (the tester's FB input, FBLoginAction, Checkclient) to the server stand-in.
 	static GameServer.Account FbOnline(string fbId)
 	{
-		GameServer.Server server = TestGame.Server;
 		Assert.True(TestGame.Boot());
-		string dir = Path.Combine(UnityPlayer.PersistentDataPath, "..", "fb");
-		Directory.CreateDirectory(dir);
-		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(dir, "me.png"), true);
-		FB.InputFile = Path.Combine(dir, "fb.json");
-		File.WriteAllText(FB.InputFile, "{\"access_token\":\"token" + fbId + "\",\"user_id\":\"" + fbId + "\",\"graph\":{\"/me\":{\"id\":\""
-			+ fbId + "\",\"name\":\"P" + fbId + "\"},\"/me/picture\":\"me.png\",\"/me/friends\":{\"data\":[]}}}");
-		FBLoginAction fb = new FBLoginAction();
-		fb.userName = new FsmString("userName");
-		fb.myPic = new FsmTexture("myPic");
-		Assert.Equal("FINISHED", TestGame.RunAction(fb, 3f));
-		Checkclient check = new Checkclient();
-		check.InputName = new GameObject("InputName").AddComponent<UILabel>();
-		check.getAccountName = new FsmString("account");
-		check.equalEvent = Ev("Yes");
-		check.notEqualEvent = Ev("Not");
-		Assert.Equal("Yes", TestGame.RunAction(check, 6f));
-		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame; }, 3f));
-		return server.Accounts.Single(a => a.AccountName == fbId + "@fb");
+		return TestGame.FacebookLogin(fbId, "P" + fbId);
 	}
 
 	static string NewFbId() { return "7" + Guid.NewGuid().ToString("N").Substring(0, 9); }

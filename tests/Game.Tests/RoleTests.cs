@@ -10,28 +10,9 @@ public class RoleTests
 	// A new Facebook user (unique name) logged in through the FSM's Facebook login and Checkclient.
 	static GameServer.Account FbOnline(string name = null)
 	{
-		GameServer.Server server = TestGame.Server;
 		Assert.True(TestGame.Boot());
 		string id = "5" + Guid.NewGuid().ToString("N").Substring(0, 9);
-		name = name ?? "N" + id;
-		string dir = Path.Combine(UnityPlayer.PersistentDataPath, "..", "fb");
-		Directory.CreateDirectory(dir);
-		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(dir, "me.png"), true);
-		FB.InputFile = Path.Combine(dir, "fb.json");
-		File.WriteAllText(FB.InputFile, "{\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{\"/me\":{\"id\":\"" + id
-			+ "\",\"name\":\"" + name + "\"},\"/me/picture\":\"me.png\",\"/me/friends\":{\"data\":[]}}}");
-		FBLoginAction fb = new FBLoginAction();
-		fb.userName = new FsmString("userName");
-		fb.myPic = new FsmTexture("myPic");
-		Assert.Equal("FINISHED", TestGame.RunAction(fb, 3f));
-		Checkclient check = new Checkclient();
-		check.InputName = new GameObject("InputName").AddComponent<UILabel>();
-		check.getAccountName = new FsmString("account");
-		check.equalEvent = FsmEvent.GetFsmEvent("Yes");
-		check.notEqualEvent = FsmEvent.GetFsmEvent("Not");
-		Assert.Equal("Yes", TestGame.RunAction(check, 6f));
-		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame; }, 3f));
-		return server.Accounts.Single(a => a.AccountName == id + "@fb");
+		return TestGame.FacebookLogin(id, name ?? "N" + id);
 	}
 
 	static PlayMakerHashTableProxy Hash(string path, string reference)

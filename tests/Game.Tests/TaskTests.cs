@@ -52,25 +52,8 @@ public class TaskTests
 	// The boot, then the FSM's Facebook login (FBLoginAction, Checkclient) to the server stand-in, into the game.
 	public static GameServer.Account FbLogin()
 	{
-		GameServer.Server server = TestGame.Server;
 		Assert.True(TestGame.Boot());
-		string id = "1" + Guid.NewGuid().ToString("N").Substring(0, 9);
-		FB.InputFile = Path.Combine(UnityPlayer.PersistentDataPath, "fb.json");
-		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(UnityPlayer.PersistentDataPath, "me.png"));
-		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\",\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{\"/me\":{\"id\":\""
-			+ id + "\",\"name\":\"Ann\"},\"/me/picture\":\"me.png\",\"/me/friends\":{\"data\":[]}}}");
-		FBLoginAction fb = new FBLoginAction();
-		fb.userName = new FsmString("userName");
-		fb.myPic = new FsmTexture("myPic");
-		Assert.Equal("FINISHED", TestGame.RunAction(fb, 3f));
-		Checkclient check = new Checkclient();
-		check.InputName = new GameObject("InputName").AddComponent<UILabel>();
-		check.getAccountName = new FsmString("account");
-		check.equalEvent = FsmEvent.GetFsmEvent("Yes");
-		check.notEqualEvent = FsmEvent.GetFsmEvent("Not");
-		Assert.Equal("Yes", TestGame.RunAction(check, 6f));
-		Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.EnterGame; }, 3f));
-		return server.Accounts.Single(a => a.AccountName == id + "@fb");
+		return TestGame.FacebookLogin("1" + Guid.NewGuid().ToString("N").Substring(0, 9), "Ann");
 	}
 
 	// The daily task screen: SetEveryDayTask with the lists and hashes it shows.

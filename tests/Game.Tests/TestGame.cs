@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
@@ -88,6 +89,30 @@ public static class TestGame
 	{
 		NewWorld();
 		return RunToBigMap(timeoutSeconds);
+	}
+
+	// The game's own Facebook login: the tester's FB input (user, token, Graph answers), FBLoginAction, then Checkclient.
+	public static GameServer.Account FacebookLogin(string id, string name, string graph = ",\"/me/friends\":{\"data\":[]}")
+	{
+		GameServer.Server server = Server;
+		string dir = Path.Combine(UnityPlayer.PersistentDataPath, "..", "fb");
+		Directory.CreateDirectory(dir);
+		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(dir, "me.png"), true);
+		FB.InputFile = Path.Combine(dir, "fb.json");
+		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\",\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{\"/me\":{\"id\":\"" + id
+			+ "\",\"name\":\"" + name + "\"},\"/me/picture\":\"me.png\"" + graph + "}}");
+		FBLoginAction fb = new FBLoginAction();
+		fb.userName = new FsmString("userName");
+		fb.myPic = new FsmTexture("myPic");
+		Assert.Equal("FINISHED", RunAction(fb, 3f));
+		Checkclient check = new Checkclient();
+		check.InputName = new GameObject("InputName").AddComponent<UILabel>();
+		check.getAccountName = new FsmString("account");
+		check.equalEvent = FsmEvent.GetFsmEvent("Yes");
+		check.notEqualEvent = FsmEvent.GetFsmEvent("Not");
+		Assert.Equal("Yes", RunAction(check, 6f));
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame; }, 3f));
+		return server.Accounts.Single(a => a.AccountName == id + "@fb");
 	}
 
 	// Runs one action in a one-state FSM; returns the event it fired (FINISHED when it finished), or null on time-out.
