@@ -59,16 +59,7 @@ public class FriendTests
 
 	static T Panel<T>(string name) where T : Component
 	{
-		GameObject go = new GameObject(name);
-		T c = go.AddComponent<T>();
-		foreach (FieldInfo f in typeof(T).GetFields())
-			if (typeof(PlayMakerCollectionProxy).IsAssignableFrom(f.FieldType))
-			{
-				PlayMakerCollectionProxy p = (PlayMakerCollectionProxy)go.AddComponent(f.FieldType);
-				p.referenceName = f.Name;
-				f.SetValue(c, p);
-			}
-		return c;
+		return TestGame.Proxied<T>(new GameObject(name));
 	}
 
 	static string NewId()

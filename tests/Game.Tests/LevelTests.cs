@@ -28,16 +28,7 @@ public class LevelTests
 	// A screen of the scene as the engine loads it: the component with a list/hash proxy for each of its proxy fields.
 	static T Ui<T>(string name, GameObject parent = null) where T : Component
 	{
-		GameObject go = parent == null ? new GameObject(name) : Child(parent, name);
-		T c = go.AddComponent<T>();
-		foreach (FieldInfo f in typeof(T).GetFields())
-			if (typeof(PlayMakerCollectionProxy).IsAssignableFrom(f.FieldType))
-			{
-				PlayMakerCollectionProxy p = (PlayMakerCollectionProxy)go.AddComponent(f.FieldType);
-				p.referenceName = f.Name;
-				f.SetValue(c, p);
-			}
-		return c;
+		return TestGame.Proxied<T>(parent == null ? new GameObject(name) : Child(parent, name));
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -115,6 +115,20 @@ public static class TestGame
 		return server.Accounts.Single(a => a.AccountName == id + "@fb");
 	}
 
+	// A screen as its scene holds it: the component on go, with a list/hash proxy named after each of its proxy fields.
+	public static T Proxied<T>(GameObject go) where T : Component
+	{
+		T c = go.AddComponent<T>();
+		foreach (System.Reflection.FieldInfo f in typeof(T).GetFields())
+			if (typeof(PlayMakerCollectionProxy).IsAssignableFrom(f.FieldType))
+			{
+				PlayMakerCollectionProxy p = (PlayMakerCollectionProxy)go.AddComponent(f.FieldType);
+				p.referenceName = f.Name;
+				f.SetValue(c, p);
+			}
+		return c;
+	}
+
 	// Runs one action in a one-state FSM; returns the event it fired (FINISHED when it finished), or null on time-out.
 	public static string RunAction(FsmStateAction action, float seconds = 2f, params string[] events)
 	{
