@@ -156,12 +156,24 @@ public static class MainScene
 		fsm.AddState("PCRunLocal", new PCRunLocal()).AddTransition("Yes", "Version").AddTransition("Not", "LocalGame");
 		fsm.AddState("Version", new Version(), Verified()).AddTransition("FINISHED", "LoadXmlMessage");
 		fsm.AddState("LocalGame", new LocalGame(), Verified()).AddTransition("FINISHED", "LoadXmlMessage");
-		fsm.AddState("LoadXmlMessage", new LoadXmlMessage()).AddTransition("Yes", "Checkclient");
+		bool facebook = !string.IsNullOrEmpty(FB.InputFile) && File.Exists(FB.InputFile);
+		fsm.AddState("LoadXmlMessage", new LoadXmlMessage()).AddTransition("Yes", facebook ? "FBLoginAction" : "Checkclient");
 		Checkclient check = new Checkclient();
 		check.getAccountName = FsmVariables.GlobalVariables.GetFsmString("_UserAccount");
 		check.equalEvent = FsmEvent.GetFsmEvent("Yes");
 		check.notEqualEvent = FsmEvent.GetFsmEvent("Not");
 		fsm.AddState("Checkclient", check).AddTransition("Yes", "BigMap").AddTransition("Not", "BigMap");
+		if (facebook)
+		{
+			// The tester's Facebook input: the login screen's Facebook button, then Checkclient fills its name label.
+			FBLoginAction fb = new FBLoginAction();
+			fb.userName = new FsmString("userName");
+			fb.myPic = new FsmTexture("myPic");
+			fsm.AddState("FBLoginAction", fb).AddTransition("FINISHED", "Checkclient").AddTransition("Not", "Checkclient");
+			check.InputName = Child(ui, "InputName").AddComponent<UILabel>();
+			// Friends' avatars: <folder of the input file>/<facebook id>/picture...
+			UnityPlayer.HostMap["https://graph.facebook.com/"] = "file://" + Path.GetDirectoryName(Path.GetFullPath(FB.InputFile)) + "/";
+		}
 		fsm.AddState("BigMap", new LogState("big map"));
 		fsm.StartState = "PCRunLocal";
 

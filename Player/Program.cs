@@ -11,6 +11,7 @@ public static class Program
 		for (int i = 0; i < args.Length - 1; i++)
 		{
 			if (args[i] == "--seconds") seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
+			if (args[i] == "--fb") FB.InputFile = args[i + 1];
 		}
 		MainScene.Build();
 		UnityPlayer.RunFor(seconds);

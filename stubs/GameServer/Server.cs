@@ -19,7 +19,8 @@ namespace GameServer
         public byte[] Save;                                               // last c 2-10 blob
         public Dictionary<ushort, uint> Scores = new Dictionary<ushort, uint>();   // level -> score*10+stars
         public Dictionary<ushort, byte> Roles = new Dictionary<ushort, byte>();    // role id -> level
-        public Dictionary<ushort, uint> Tasks = new Dictionary<ushort, uint>();    // task id -> progress
+        public Dictionary<ushort, uint> Tasks = new Dictionary<ushort, uint>();    // task id -> progress on TaskDay
+        public DateTime TaskDay;
         public Dictionary<ushort, List<uint>> Tickets = new Dictionary<ushort, List<uint>>(); // chapter -> ids that gave a ticket
         public Dictionary<string, DateTime> InvitedFb = new Dictionary<string, DateTime>();   // c 15-23
         public List<uint> Friends = new List<uint>(), Invites = new List<uint>(), Greeted = new List<uint>();
@@ -75,6 +76,7 @@ namespace GameServer
         public Server(int port) { Port = port; ItemCount = ReadItemCount(); }
 
         public int Port { get; private set; }
+        public IPAddress Bind { get; set; } = IPAddress.Loopback;   // the address it listens on
         public string RedirectTo { get; set; }            // when set, each account's first login is sent there (JOIN_Offset)
         public double HeartbeatSeconds { get; set; } = 20; // s 1-9 period; 0 = none
         public int ItemCount { get; set; }                 // u32 count in s 2-3 kind 1: rows of the game's item table
@@ -91,13 +93,13 @@ namespace GameServer
 
         public void Start()
         {
-            listener = new TcpListener(IPAddress.Loopback, Port);
+            listener = new TcpListener(Bind, Port);
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             running = true;
             new Thread(AcceptLoop) { IsBackground = true }.Start();
             new Thread(BeatLoop) { IsBackground = true }.Start();
-            Log("game server listening on 127.0.0.1:" + Port);
+            Log("game server listening on " + Bind + ":" + Port);
         }
 
         public void Stop()
@@ -146,7 +148,7 @@ namespace GameServer
             lock (gate)
             {
                 Account a = Find(playerId);
-                uint done = a.Tasks.TryGetValue(taskId, out uint d) ? d : 0;
+                uint done = TasksToday(a).TryGetValue(taskId, out uint d) ? d : 0;
                 PushTo(a, 6, 19, new Packet().U8(1).U16(taskId).U8(type).U32(max).U32(done).U8(score).U8(done >= max ? 1 : 0).U16(Today.DayOfYear));
             }
         }
@@ -235,7 +237,14 @@ namespace GameServer
             foreach (Session s in sessions.Where(x => x.Acc == a).ToArray()) Send(s, main, sub, p);
         }
 
-        Account Find(uint id) => accounts.Find(a => a.Id == id);
+        public Account Find(uint id) { lock (gate) return accounts.Find(a => a.Id == id); }
+
+        // A task's progress counts from the start of the server's day.
+        Dictionary<ushort, uint> TasksToday(Account a)
+        {
+            if (a.TaskDay != Today.Date) { a.Tasks.Clear(); a.TaskDay = Today.Date; }
+            return a.Tasks;
+        }
         bool Online(Account a) => sessions.Exists(s => s.Acc == a);
 
         Account NewAccount(string accountName)
@@ -272,6 +281,7 @@ namespace GameServer
                         bool bad = n == "" || accounts.Exists(a => a != me && a.Name == n);
                         if (!bad) me.Name = n;
                         Send(s, 2, 2, new Packet().U8(bad ? 2 : 1));
+                        if (!bad) SendPlayer(s, me);
                         break;
                     }
                 case 0x0204: me.ShowModel = r.U16(); Send(s, 2, 4, new Packet().U8(1)); break;
@@ -337,7 +347,7 @@ namespace GameServer
                 case 0x0614:
                     {
                         ushort id = r.U16();
-                        me.Tasks[id] = (me.Tasks.TryGetValue(id, out uint done) ? done : 0) + r.U32();
+                        me.Tasks[id] = (TasksToday(me).TryGetValue(id, out uint done) ? done : 0) + r.U32();
                         Send(s, 6, 20, new Packet().U16(id).U32(me.Tasks[id]));
                         break;
                     }
@@ -512,12 +522,23 @@ namespace GameServer
                 Send(s, 1, 0, new Packet().U8(JoinOffset).U32(a.Id).U16(GsId).Str(a.AccountName).Str(a.Password).Str(RedirectTo));
                 return;
             }
+            foreach (Session old in sessions.Where(x => x != s && x.Acc == a).ToArray())
+            {
+                Send(old, 1, 10, new Packet().U8(DisconnectSomeoneElseLogin));   // the older session ends
+                old.Tcp.Close();
+            }
             s.Acc = a;
             DateTime now = Today;
             Send(s, 1, 0, new Packet().U8(JoinOk).U32(a.Id).U16(DataVer).U16(GroupId).U16(GsId).U32((uint)Environment.TickCount)
                 .Str(a.AccountName).Str(a.Password).U8(0).U16(now.Year).U8(now.Month).U8(now.Day).U8(now.Hour).U8(now.Minute).U8(now.Second));
             if (a.Name == "") Send(s, 2, 1, new Packet().U8(1));
+            if (a.Name != "" || !byToken) SendPlayer(s, a);          // a Facebook/QQ client creates its role (c 2-2) first
+        }
 
+        // s 2-3: player data, role levels, saved data, then kind 0 (the client may play).
+        void SendPlayer(Session s, Account a)
+        {
+            DateTime now = Today;
             Packet p = new Packet().U8(1).U16(a.ShowModel + 200).U16(a.Role).Str(a.Name).U16(a.MaxKun).U16(0).U8(a.MaxPower)
                 .U8(a.Invites.Count).U16(a.Mails.Count(m => m.From != 0)).U16(a.Mails.Count(m => m.From == 0)).Str(a.Id.ToString("X8"));
             for (int i = 0; i < ItemCount; i++) p.U32(i < a.Items.Length ? a.Items[i] : 0);

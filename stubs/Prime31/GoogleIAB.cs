@@ -21,8 +21,7 @@ public static class GoogleIAB
 		foreach (string sku in skus)
 		{
 			string price;
-			Prices.TryGetValue(sku, out price);
-			infos.Add(new GoogleSkuInfo { productId = sku, price = price ?? "" });
+			if (Prices.TryGetValue(sku, out price)) infos.Add(new GoogleSkuInfo { productId = sku, price = price });   // only the products the store has
 		}
 		List<GooglePurchase> purchases = Owned.ConvertAll(id => new GooglePurchase { productId = id });
 		SdkLoop.Post(() => GoogleIABManager.RaiseQueryInventorySucceeded(purchases, infos));

@@ -48,7 +48,7 @@ namespace UnityEngine
 		{
 			get { return UnityPlayer.InternetReachable ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
 		}
-		public static void LoadLevel(string name) { LoadLevelAsync(name); }
+		public static void LoadLevel(string name) { LoadLevelAsync(name).prog = 0.9f; }
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			var op = new AsyncOperation { level = name };

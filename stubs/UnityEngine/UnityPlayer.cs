@@ -132,7 +132,7 @@ namespace UnityEngine
 
 			List<MonoBehaviour> list = behaviours.Where(Runs).ToList();
 			foreach (MonoBehaviour mb in list)
-				if (!mb.started && Runs(mb))
+				if (!mb.started && Runs(mb) && !Doomed(mb))
 				{
 					mb.started = true;
 					object r = Invoke(mb, "Start", null);
@@ -164,11 +164,18 @@ namespace UnityEngine
 			objects.RemoveAll(g => g.destroyed);
 			foreach (AsyncOperation op in levelLoads.ToList())
 			{
-				op.prog = 0.9f;
-				if (op.allowSceneActivation) { levelLoads.Remove(op); LoadLevelNow(op.level); op.prog = 1; op.done = true; }
+				op.prog = Math.Min(0.9f, op.prog + 0.3f);   // loads over three frames, then waits for activation at 0.9
+				if (op.prog >= 0.9f && op.allowSceneActivation) { levelLoads.Remove(op); LoadLevelNow(op.level); op.prog = 1; op.done = true; }
 			}
 		}
 
+		// Destroyed in Awake: Start never runs.
+		static bool Doomed(MonoBehaviour mb)
+		{
+			for (Transform t = mb.transform; t != null; t = t.parent)
+				if (pendingDestroy.Exists(o => ReferenceEquals(o, t.gameObject))) return true;
+			return pendingDestroy.Exists(o => ReferenceEquals(o, mb));
+		}
 		static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.enabledFlag && mb.awoken && mb.go.Live; }
 		static void Phase(List<MonoBehaviour> list, string method)
 		{

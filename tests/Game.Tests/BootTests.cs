@@ -21,6 +21,18 @@ public class BootTests
 		Assert.Equal("messageBaseInf_TW", ValueSetting.XML_MSG_FILE_NAME);
 		Assert.Equal("127.0.0.1", PlayerPrefs.GetString("serverip"));
 		Assert.Equal(1000, FsmVariables.GlobalVariables.GetFsmInt("_UserID").Value);
+
+		// Started again with the tester's Facebook input: the Facebook button's path, logged in to the server.
+		GameServer.Server server = TestGame.Server;
+		string id = "1" + Guid.NewGuid().ToString("N").Substring(0, 9);
+		TestGame.FacebookInput(id, "Ann");
+		TestGame.Restart();
+		Assert.True(TestGame.RunToBigMap());
+		GameServer.Account acc = server.Accounts.Single(a => a.AccountName == id + "@fb");
+		Assert.True(TALRIVIAProtocol.isGameLoginSuccess);
+		Assert.Equal(1, FunMacro.user.bindPlat);
+		Assert.Equal(acc.Id.ToString(), FunMacro.user.userId);
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame && acc.Name == "Ann"; }, 3f));
 	}
 
 	[Fact]

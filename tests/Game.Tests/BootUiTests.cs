@@ -94,6 +94,13 @@ public class BootUiTests : IDisposable
 		Assert.Equal(10001, myLevelRecord.appVer);
 		Assert.NotNull(GameObject.Find("HOTween"));
 
+		// A second record, as a scene load makes, removes itself in Awake and never starts.
+		GameObject copy = new GameObject("myLevelRecord");
+		copy.AddComponent<myLevelRecord>().App_Area_ID = myLevelRecord.App_Version.ChinaVersion;
+		UnityPlayer.Step();
+		Assert.True(copy == null);
+		Assert.Equal(10001, myLevelRecord.appVer);
+
 		MainScene.ApkVersion = "1.2.3";
 		MainScene.RunLocal = true;
 		MainScene.DeviceLanguage = "HK";

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using GameServer;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
@@ -147,7 +149,9 @@ public class LoginTests
 	[Fact]
 	public void L4_GateRedirectLogsInAgainOnTheNewAddress()
 	{
-		TestGame.Server.RedirectTo = "127.0.0.1";
+		GameServer.Server other = new GameServer.Server(3168) { Bind = System.Net.IPAddress.Parse("127.0.0.2"), Log = delegate(string line) { } };
+		other.Start();
+		TestGame.Server.RedirectTo = "127.0.0.2";
 		try
 		{
 			Boot();
@@ -156,15 +160,17 @@ public class LoginTests
 			Checkclient check;
 			Assert.Equal("Yes", FbLogin("Ann", out check));
 			Assert.True(Account(id).Redirected);
-			Assert.Equal(logins + 2, Logins());
-			Assert.Equal("127.0.0.1", TALRIVIAProtocol.ToGS_IP);
-			Assert.Equal(Account(id).Password, PlayerPrefs.GetString("MyPassword"));
-			Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.EnterGame; }, 3f));
+			Assert.Equal(logins + 1, Logins());
+			Assert.Equal("127.0.0.2", TALRIVIAProtocol.ToGS_IP);
+			GameServer.Account moved = other.Accounts.Single(a => a.AccountName == id + "@fb");
+			Assert.Equal(moved.Password, PlayerPrefs.GetString("MyPassword"));
+			Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.loginStatus == myLevelRecord.LoginStatus.EnterGame && other.IsOnline(moved.Id); }, 3f));
 			Assert.False(TALRIVIAProtocol.isTransmitOtherGS);
 		}
 		finally
 		{
 			TestGame.Server.RedirectTo = null;
+			other.Stop();
 		}
 	}
 
@@ -195,8 +201,10 @@ public class LoginTests
 			Assert.Equal("Yes", Status(new isNowConnected()));
 			Assert.Equal("Yes", Status(LoginSuccess()));
 
+			// The same account logs in from another phone: this session is ended.
 			server.HeartbeatSeconds = 0;
-			server.Kick(acc.Id);
+			using (TcpClient phone = new TcpClient("127.0.0.1", server.Port))
+				phone.GetStream().Write(Frame.Encode(1, 1, new Packet().I32(0).I32(0).Str(acc.AccountName).Str(acc.Password).U8(1).U8(0).U8(0).Str("").ToArray()));
 			Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.forceDisconn; }, 2f));
 			Assert.Equal("帳號有人使用", TALRIVIAProtocol.disconnInfo);
 

@@ -146,6 +146,8 @@ public class MapTests
 
 		UnityPlayer.Step();
 		Assert.Equal("0", p.uilabel.text);
+		UnityPlayer.Step();
+		Assert.Equal("33", p.uilabel.text);
 		UnityPlayer.RunFor(0.1f);
 		Assert.Equal(Vector3.one, p.uicheckbox.transform.localScale);
 		Assert.Null(UnityPlayer.LoadedLevel);

@@ -107,10 +107,18 @@ public class RoleTests
 		Assert.True(UnityPlayer.RunUntil(delegate { return acc.Name == name && myLevelRecord.Current.nowStatus == myLevelRecord.GameStatus.BigMap; }, 2f));
 		Assert.False(TALRIVIAProtocol.isNeedCreateRole);
 
-		// Another new Facebook user with the same name: s 2-2 refuses it.
-		GameServer.Account other = FbOnline(name);
+		Assert.Equal(name, TALRIVIAProtocol.MyName);          // the player data came after the role
+		Assert.Equal(name, TALRIVIAProtocol.Rank_Name_Dict[acc.Id]);
+
+		// Another new Facebook user with the same name, at a start with his input: s 2-2 refuses it, no player data follows.
+		Assert.True(TestGame.Boot());
+		string id = "5" + Guid.NewGuid().ToString("N").Substring(0, 9);
+		TestGame.FacebookInput(id, name);
+		TestGame.Restart();
+		Assert.True(TestGame.RunToBigMap());
 		Assert.True(UnityPlayer.RunUntil(delegate { return myLevelRecord.Current.nowStatus == myLevelRecord.GameStatus.InvalidName; }, 2f));
-		Assert.Equal("", other.Name);
+		Assert.Equal("", TestGame.Server.Accounts.Single(a => a.FBID == id).Name);
+		Assert.False(TALRIVIAProtocol.canPlayGame);
 	}
 
 	[Fact]
@@ -160,6 +168,7 @@ public class RoleTests
 		Assert.Equal(3202, Hash("Table/Bag/C_Bag", "C_Bag").hashTable["NowAdorn"]);
 
 		// Started again as a guest: the choice is in the save; a new choice stays on the device.
+		FB.InputFile = null;
 		TestGame.Restart();
 		Assert.True(TestGame.RunToBigMap());
 		Assert.Equal("2", FunMacro.user.useRoleId);

@@ -126,8 +126,10 @@ public class ShopTests : System.IDisposable
 	{
 		BootWithMoney(5, 0);
 		GoogleIAB.Prices["coin_60"] = "30.00";
+		string other = ReadData.moneychangearray[1].ShowPrice;
 		Assert.Equal("Yes", TestGame.RunAction(new InitPrice()));
 		Assert.True(UnityPlayer.RunUntil(delegate { return ReadData.moneychangearray[0].ShowPrice == "30"; }, 2f));
+		Assert.Equal(other, ReadData.moneychangearray[1].ShowPrice);   // a product the store lacks keeps the table's price
 		Assert.True(CashFunction.mIsBillingSupport);
 		Assert.Equal("Yes", TestGame.RunAction(new QueryPrice()));
 

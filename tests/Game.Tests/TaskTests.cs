@@ -160,6 +160,11 @@ public class TaskTests
 		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.UPDATE_TASK_COMP_FLAG; }, 3f));
 		Assert.Equal(1, ValueSetting.EVERY_DAY_TASK_DATA.number);
 		Assert.Equal(1u, acc.Tasks[5]);
+
+		// The next day the server counts the task afresh.
+		TestGame.Server.ClockOffset = TimeSpan.FromDays(1);
+		TestGame.Server.AssignTask(acc.Id, 5, 1, 30, 2);
+		Assert.True(UnityPlayer.RunUntil(delegate { return ValueSetting.EVERY_DAY_TASK_DATA.number == 0; }, 3f));
 	}
 
 	[Fact]

@@ -6,6 +6,7 @@ using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestGame.FreshServer]
 
 // The harness: a fresh scene Main per test, the boot, the shared server stand-in, one action run inside a real FSM.
 public static class TestGame
@@ -16,15 +17,24 @@ public static class TestGame
 	{
 		get
 		{
-			if (server == null)
-			{
-				GameServer.Server s = new GameServer.Server(3168);
-				s.Log = delegate(string line) { };
-				s.Start();
-				server = s;
-			}
+			if (server == null) StartServer();
 			return server;
 		}
+	}
+
+	// Each test starts with a server of its own (the same for every phone in the test).
+	public class FreshServer : Xunit.Sdk.BeforeAfterTestAttribute
+	{
+		public override void Before(System.Reflection.MethodInfo test) { StartServer(); }
+	}
+
+	static void StartServer()
+	{
+		if (server != null) server.Stop();
+		GameServer.Server s = new GameServer.Server(3168);
+		s.Log = delegate(string line) { };
+		s.Start();
+		server = s;
 	}
 
 	// A new process: fresh data folder, engine, PlayerPrefs, globals and the game's statics; then scene Main.
@@ -34,6 +44,7 @@ public static class TestGame
 		Directory.CreateDirectory(dir);
 		UnityPlayer.PersistentDataPath = dir;
 		UnityPlayer.InternetReachable = true;
+		FB.InputFile = null;
 		UnityPlayer.Reset();
 		PlayerPrefs.DeleteAll();
 		Restart();
@@ -95,12 +106,7 @@ public static class TestGame
 	public static GameServer.Account FacebookLogin(string id, string name, string graph = ",\"/me/friends\":{\"data\":[]}")
 	{
 		GameServer.Server server = Server;
-		string dir = Path.Combine(UnityPlayer.PersistentDataPath, "..", "fb");
-		Directory.CreateDirectory(dir);
-		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(dir, "me.png"), true);
-		FB.InputFile = Path.Combine(dir, "fb.json");
-		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\",\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{\"/me\":{\"id\":\"" + id
-			+ "\",\"name\":\"" + name + "\"},\"/me/picture\":\"me.png\"" + graph + "}}");
+		FacebookInput(id, name, graph);
 		FBLoginAction fb = new FBLoginAction();
 		fb.userName = new FsmString("userName");
 		fb.myPic = new FsmTexture("myPic");
@@ -113,6 +119,17 @@ public static class TestGame
 		Assert.Equal("Yes", RunAction(check, 6f));
 		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame; }, 3f));
 		return server.Accounts.Single(a => a.AccountName == id + "@fb");
+	}
+
+	// The tester's Facebook input file: the user, the token and the Graph answers.
+	public static void FacebookInput(string id, string name, string graph = ",\"/me/friends\":{\"data\":[]}")
+	{
+		string dir = Path.Combine(UnityPlayer.PersistentDataPath, "..", "fb");
+		Directory.CreateDirectory(dir);
+		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(dir, "me.png"), true);
+		FB.InputFile = Path.Combine(dir, "fb.json");
+		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\",\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{\"/me\":{\"id\":\"" + id
+			+ "\",\"name\":\"" + name + "\"},\"/me/picture\":\"me.png\"" + graph + "}}");
 	}
 
 	// A screen as its scene holds it: the component on go, with a list/hash proxy named after each of its proxy fields.
