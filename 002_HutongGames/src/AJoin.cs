@@ -69,6 +69,12 @@ public class AJoin : MonoBehaviour
 		else
 		{
 			Debuger.Log("尚未找到邀請人數:"+TALRIVIAProtocol.inviteFriendNum);
+			PMAL_FriendID.arrayList.Clear();
+			PMAL_FriendName.arrayList.Clear();
+			PMAL_FriendModel.arrayList.Clear();
+			PMAL_FriendPhoto.arrayList.Clear();
+			PMAL_FriendMap.arrayList.Clear();
+			PMAL_ApplicationTime.arrayList.Clear();
 			isFinish1508 = true;
 		}
 	}

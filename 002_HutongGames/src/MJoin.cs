@@ -58,6 +58,7 @@ public class MJoin : MonoBehaviour {
 		string[] str_month = new string[(int)TALRIVIAProtocol.messageNum];
 		string[] str_date = new string[(int)TALRIVIAProtocol.messageNum];
 		
+		while(showFriends.hasFinishYjoin==false&&Load_Pic.isCompleteOtherPic==false) yield return new WaitForEndOfFrame();
 		#region 有舊值則磨值
 		// Only the ID list is checked, so all lists are taken to be the same length. All seven are
 		// cleared together to keep rows aligned.

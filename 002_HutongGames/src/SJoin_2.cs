@@ -1,7 +1,7 @@
 /*
  * Fills parallel PlayMaker array lists with the one friend found by a search. Start registers
  * "requestMyFriend" and "showrecommendFriend" with NotificationsManager and loads every texture
- * under Resources/Textures for fallback photos. requestMyFriend clears most lists after 1.5 s when
+ * under Resources/Textures for fallback photos. requestMyFriend clears the lists after 1.5 s when
  * the search failed. showrecommendFriend waits 1.5 s, clears all lists, waits frame by frame for
  * search, query and photo flags, then writes entry 0 of friendsSearchData. Both paths set
  * isFinish1500; showrecommendFriend also resets all three flags.
@@ -57,6 +57,7 @@ public class SJoin_2 : MonoBehaviour {
 		}
 		else
 		{
+			PMAL_OtherName.arrayList.Clear();
 			PMAL_OtherModel.arrayList.Clear();			
 			PMAL_OtherPhoto.arrayList.Clear();
 			PMAL_OtherMap.arrayList.Clear();

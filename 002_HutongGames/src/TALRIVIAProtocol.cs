@@ -1645,6 +1645,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 MonoSingleton<TALRIVIASocket>.Inst.SendMsg(15, 0);
                 Debuger.Log("查詢搜尋人物簡易資料 15-0 " + FriendsInfo.friendsSearchData[0].Friend_ID);
                 isSearchSuccess = true;
+                besure = false;
                 break;
         }
     }

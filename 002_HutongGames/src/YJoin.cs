@@ -708,6 +708,7 @@ public class YJoin : MonoBehaviour {
         storeBoolValueToLocal();
 
         list_sendPower_Index++;
+        mGiftPower = list_sendPower_Index;
 
         UpdatePowerTask();
     }
@@ -825,6 +826,7 @@ public class YJoin : MonoBehaviour {
         Debuger.Log("送包子門票 好友的ID確認:" + friendIDNum);
 
         SendDelMail();
+        ValueSetting.POWER_INPUT_TYPE = ValueSetting.SEND_POWER_TYPE.Normal;
 
         var valueToKey = FrisListSort.Where(p => p.Friend_ID == friendIDNum).Select(p => p.Friend_Index);
         foreach (var UniqueIndex in valueToKey) {
@@ -911,6 +913,7 @@ public class YJoin : MonoBehaviour {
                 list_takeTicket_Index++;
                 break;
         }
+        ValueSetting.POWER_INPUT_TYPE = ValueSetting.SEND_POWER_TYPE.Normal;
     }
 
     void SendDelMailInfo() {

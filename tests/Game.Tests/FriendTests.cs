@@ -212,14 +212,15 @@ public class FriendTests
 		Assert.Empty(friends.PMAL_FriendName.arrayList);
 	}
 
-	static void Search(string text)
+	// The player searches; found tells which answer to wait for.
+	static void Search(string text, bool found)
 	{
 		queryPersonInfo q = Button<queryPersonInfo>();
 		q.friendID = q.gameObject.AddComponent<UIInput>();
 		q.friendID.text = text;
 		UnityPlayer.Step();
 		Click(q);
-		UnityPlayer.RunUntil(delegate { return queryPersonInfo.isStart || TALRIVIAProtocol.besure; }, 2f);
+		UnityPlayer.RunUntil(delegate { return found ? queryPersonInfo.isStart : TALRIVIAProtocol.besure; }, 2f);
 		Pass(1.5f);
 	}
 
@@ -230,7 +231,7 @@ public class FriendTests
 		GameServer.Account cy = Player("Cy");
 		FbLogin(NewId(), "Ann");
 
-		Search(cy.Id.ToString());
+		Search(cy.Id.ToString(), true);
 		Assert.Equal("Yes", Wait(new loadingFinish1500()));
 		Assert.Equal(new object[] { "Cy" }, Items(searched.PMAL_OtherName));
 		Assert.Equal(new object[] { 3000 }, Items(searched.PMAL_OtherModel));
@@ -238,11 +239,18 @@ public class FriendTests
 		Assert.Single(searched.PMAL_OtherPhoto.arrayList);
 
 		// A miss: the search says so and the lists are emptied.
-		Search("999999999");
+		Search("999999999", false);
 		Assert.Equal("Yes", Wait(new isSearchSuccess()));
 		Assert.Equal("Yes", Wait(new loadingFinish1500()));
+		Assert.Empty(searched.PMAL_OtherName.arrayList);
 		Assert.Empty(searched.PMAL_OtherModel.arrayList);
 		Assert.Empty(searched.PMAL_OtherPhoto.arrayList);
+
+		// After a miss, a player who exists is found again.
+		Search(cy.Id.ToString(), true);
+		Assert.Null(Wait(new isSearchSuccess(), 0.5f));
+		Assert.Equal("Yes", Wait(new loadingFinish1500()));
+		Assert.Equal(new object[] { "Cy" }, Items(searched.PMAL_OtherName));
 	}
 
 	[Fact]
@@ -319,6 +327,13 @@ public class FriendTests
 		Decide("IconClose", typeof(isDeleInvtieFriend));
 		Assert.True(UnityPlayer.RunUntil(delegate { return me.Invites.Count == 0; }, 2f));
 		Assert.DoesNotContain(dee.Id, me.Friends);
+
+		// No invitations left: the refused one leaves the screen.
+		Click(Button<requestInviteFriendList>());
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.inviteFriendNum == 0; }, 2f));
+		Pass(1.5f);
+		Assert.Equal("Yes", Wait(new loadingFinish1508()));
+		Assert.Empty(invites.PMAL_FriendID.arrayList);
 	}
 
 	static void Sent(GameServer.Account to, GameServer.Account from, int kind, int count = 1)
@@ -369,6 +384,15 @@ public class FriendTests
 		Click(Button<afterRankgetPower>());
 		Sent(bo, me, 0x7530, 2);
 
+		// Bo asks for a ticket: after the rank screen's power, the give button gives it.
+		using (Peer p = new Peer(bo)) p.Send(15, 9, new Packet().U8(0).U32(me.Id).U16(0xFFFE).U16(1));
+		Assert.Equal("Yes", Wait(new loadingFinish1510()));
+		Pick(0);
+		friends.PMAL_sendTicketID.arrayList.Add(bo.Id.ToString());
+		Click(Button<givePower>());
+		Pass(1.5f);
+		Assert.True(UnityPlayer.RunUntil(delegate { return bo.Tickets.ContainsKey(1) && bo.Tickets[1].Contains(me.Id); }, 2f));
+
 		// The bag's items as the server sent them, on request; the order flag is taken once.
 		GameObject bag = GameObject.Find("Table/Bag/A_Bag");
 		readHashtable_Abag read = bag.AddComponent<readHashtable_Abag>();
@@ -395,12 +419,15 @@ public class FriendTests
 	{
 		Boot();
 		GameServer.Account bo = Player("Bo");
-		GameServer.Account me = FbLogin(NewId(), "Ann", AppFriend(bo));
+		string id = NewId();
+		GameServer.Account me = Player("Ann", id);
+
+		// Bo gave power before the player came: the mail is listed once, with Bo as its sender.
+		using (Peer p = new Peer(bo)) p.Send(15, 9, new Packet().U8(0).U32(me.Id).U16(0x7530).U16(0));
+		Assert.True(UnityPlayer.RunUntil(delegate { return me.Mails.Count == 1; }, 2f));
+		FbLogin(id, "Ann", AppFriend(bo));
 		Assert.Equal("Yes", Wait(new loadingFinish1505()));
 		int energy = FunMacro.user.energy;
-
-		// Bo gives power: the mail comes in, with Bo as its sender.
-		using (Peer p = new Peer(bo)) p.Send(15, 9, new Packet().U8(0).U32(me.Id).U16(0x7530).U16(0));
 		Assert.Equal("Yes", Wait(new loadingFinish1510()));
 		Assert.Equal(new object[] { bo.Id.ToString() }, Items(gifts.PMAL_FriendID));
 		Assert.Equal(new object[] { "Bo" }, Items(gifts.PMAL_FriendName));
@@ -417,15 +444,29 @@ public class FriendTests
 		Assert.Equal("Yes", TestGame.RunAction(took));
 		Assert.Equal(energy + 1, FunMacro.user.energy);
 
-		// Bo asks for a ticket of chapter 1: the player gives it and the request leaves the mail.
+		// Bo asks for a ticket of chapter 1; power given from the rank screen leaves the ask in the mail.
 		using (Peer p = new Peer(bo)) p.Send(15, 9, new Packet().U8(0).U32(me.Id).U16(0xFFFE).U16(1));
 		Assert.Equal("Yes", Wait(new loadingFinish1510()));
 		Assert.Equal(new object[] { 0xFFFE }, Items(gifts.PMAL_sendGoods));
+		friends.PMAL_sendPowerValue.arrayList.Add(bo.Id.ToString());
+		Click(Button<afterRankgetPower>());
+		Sent(bo, me, 0x7530);
+		Assert.Single(me.Mails);
+
+		// The player gives the ticket and the request leaves the mail.
 		Pick(0);
 		friends.PMAL_sendTicketID.arrayList.Add(bo.Id.ToString());
 		Click(Button<givePower>());
 		Pass(2f);
 		Assert.True(UnityPlayer.RunUntil(delegate { return bo.Tickets.ContainsKey(1) && bo.Tickets[1].Contains(me.Id) && me.Mails.Count == 0; }, 2f));
+
+		// Bo gives power again: power given from the rank screen leaves his gift in the mail.
+		using (Peer p = new Peer(bo)) p.Send(15, 9, new Packet().U8(0).U32(me.Id).U16(0x7530).U16(0));
+		Assert.Equal("Yes", Wait(new loadingFinish1510()));
+		friends.PMAL_sendPowerValue.arrayList.Add(bo.Id.ToString());
+		Click(Button<afterRankgetPower>());
+		Sent(bo, me, 0x7530, 2);
+		Assert.Single(me.Mails);
 	}
 
 	[Fact]
