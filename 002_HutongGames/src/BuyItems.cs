@@ -251,7 +251,8 @@ public class BuyItems : FsmStateAction{
 					}else if(mClientNo.Value == 5001 || mClientNo.Value == 5002){
 						ValueSetting.PUMP_NO = mClientNo.Value;
 						System.Collections.Generic.List<int> alternate = FunMacro.PumpRoleAlternateOperate(ValueSetting.PUMP_NO);
-						FunMacro.PumpRole(ValueSetting.PUMP_NO, UnityEngine.Random.Range(0f, 100f), alternate[UnityEngine.Random.Range(0, alternate.Count)]);
+						if(alternate.Count > 0)
+							FunMacro.PumpRole(ValueSetting.PUMP_NO, UnityEngine.Random.Range(0f, 100f), alternate[UnityEngine.Random.Range(0, alternate.Count)]);
 					}
 				}
 

@@ -1148,6 +1148,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
 
     void NetMsg_004_004(TByteArray aMsg)
     {
+        isResponse44 = true;
     }
 
     public static byte[] myLevelStarAY = new byte[10];

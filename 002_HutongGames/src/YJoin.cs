@@ -728,6 +728,8 @@ public class YJoin : MonoBehaviour {
             && Convert.ToInt32(FunMacro.user.levelPro) >= 103
             && FunMacro.task.dayTaskState == 0) {
             FunMacro.task.dayTaskNumber++;
+            Send6_20ToServer();
+            TALRIVIAProtocol.TASK_NOT_SEND = true;
 
             if (FunMacro.task.dayTaskNumber >= FunMacro.task.dayTaskMax) {
                 FunMacro.task.dayTaskNumber = FunMacro.task.dayTaskMax;

@@ -13,9 +13,9 @@ public class CallServerAllAction : FsmStateAction
 		Debuger.Log("CallServerAllAction");
 		FunMacro.user.energy = FunMacro.user.limitEnergy;
 		FunMacro.user.time = 300;
-		FunMacro.UpdateUserData();
 		FsmVariables.GlobalVariables.GetFsmInt("Anima_Nub").Value = FunMacro.user.energy;
 		FsmVariables.GlobalVariables.GetFsmInt("Anima_TimeInt").Value = FunMacro.user.time;
+		FunMacro.UpdateUserData();
 		Fsm.Event("Yes");
 	}
 }

@@ -314,6 +314,7 @@ namespace GameServer
                         uint score = r.U32();
                         if (!me.Scores.TryGetValue(level, out uint old) || score > old) me.Scores[level] = score;
                         me.MaxKun = Math.Max(me.MaxKun, level);
+                        Send(s, 4, 4, new Packet());
                         break;
                     }
                 case 0x0405:

@@ -232,9 +232,12 @@ public class BootTests
 		Assert.Equal(3, Global("Anima_Nub"));
 		Assert.InRange(Global("Anima_TimeInt"), 148, 150);
 
+		ValueSetting.IS_UPDATETIME = true;   // on the big map the save takes energy from the globals
 		Assert.Equal("Yes", TestGame.RunAction(new CallServerAllAction()));
 		Assert.Equal(5, Global("Anima_Nub"));
 		Assert.Equal(300, Global("Anima_TimeInt"));
+		FunMacro.LoadLocalUserData();
+		Assert.Equal(5, FunMacro.user.energy);
 
 		FunMacro.user.energy = 4;
 		FunMacro.user.fileTime = DateTime.Now.AddSeconds(-2000).ToFileTime();

@@ -299,6 +299,7 @@ public class LevelTests
 	public void P3_ResultOnlineSendsABetterScoreAndOnlyAsksTheRankForAWorseOne()
 	{
 		GameServer.Account acc = FbOnline(NewFbId());
+		TALRIVIAProtocol.isResponse44 = false;
 		int gold = FunMacro.user.starGold;
 		Assert.Equal("Yes", EndLevel("01-01", 500, 2));
 		Assert.Equal("101", FunMacro.user.levelPro);
@@ -314,9 +315,9 @@ public class LevelTests
 		Assert.Equal(new[] { 3 }, FunMacro.user.levelStar);
 		Assert.Equal(5002u, acc.Scores[101]);
 
-		// No s 4-4 comes (the game no longer sends c 4-4, see OpateFinishLevel), so the wait ends in Not after 2 s.
+		// The server answers the stored c 4-3 with s 4-4, so the wait ends in Yes after 2 s.
 		UnityPlayer.AdvanceTime(2.1f);
-		Assert.Equal("Not", TestGame.RunAction(new waitResponseFinishLevel()));
+		Assert.Equal("Yes", TestGame.RunAction(new waitResponseFinishLevel()));
 	}
 
 	[Fact]

@@ -255,5 +255,11 @@ public class RoleTests
 		Assert.Equal(80 + 2 * 10, FunMacro.user.diamond);
 		Assert.Equal(0, Convert.ToInt32(FunMacro.user.item["5001"]));
 		Assert.NotNull(GameObject.Find("UI Root (2D)/Camera/Anchor/23Message(Clone)"));
+
+		// A ticket bought with no role left draws none; ToBoBoCoin turns it into coins.
+		FunMacro.user.item["5001"] = 1;
+		Assert.Equal("Yes", Buy(5001));
+		Assert.Equal("Yes", TestGame.RunAction(new ToBoBoCoin()));
+		Assert.Equal(100, FunMacro.user.diamond);
 	}
 }

@@ -153,13 +153,14 @@ public class TaskTests
 		Assert.Equal("6006", List(screen, "F_Bag")[0]);
 		Assert.Equal(2, Hash(screen, "ID_Value")["FortuneNumber"]);
 
+		// Giving power counts task 6006 (YJoin.UpdatePowerTask): c 6-20 goes and the server's count reaches the panel.
+		acc.Tasks[5] = 4;
+		FunMacro.user.levelPro = "105";
 		TALRIVIAProtocol.UPDATE_TASK_COMP_FLAG = false;
-		TALRIVIASocket.Inst.Push((ushort)5);
-		TALRIVIASocket.Inst.Push(1u);
-		TALRIVIASocket.Inst.SendMsg(6, 20);
-		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.UPDATE_TASK_COMP_FLAG; }, 3f));
-		Assert.Equal(1, ValueSetting.EVERY_DAY_TASK_DATA.number);
-		Assert.Equal(1u, acc.Tasks[5]);
+		typeof(YJoin).GetMethod("UpdatePowerTask", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.Invoke(TestGame.Proxied<YJoin>(new GameObject("01YJoin")), null);
+		Assert.True(UnityPlayer.RunUntil(delegate { return 5.Equals(List(screen, "F_Number")[0]) && !TALRIVIAProtocol.UPDATE_TASK_COMP_FLAG; }, 3f));
+		Assert.Equal(5u, acc.Tasks[5]);
 	}
 
 	[Fact]
