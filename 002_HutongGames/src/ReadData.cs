@@ -239,6 +239,7 @@ public class ReadData : MonoBehaviour
 					ReadActionData();
 					ReadAchievementData ();
 					ReadQuitRole();
+					ReadInfoXml();
 					
 					ValueSetting.SET_RicePrice_Flag = true;
 					ValueSetting.SET_RoleModelAndRank_Flag = true;

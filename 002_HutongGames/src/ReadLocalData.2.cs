@@ -73,6 +73,7 @@ public class ReadLocalData : MonoBehaviour
 			ReadActionData();
 			ReadAchievementData();
 			ReadQuitRole();
+			ReadInfoXml();
 
 			ValueSetting.SET_RicePrice_Flag = true;
 			ValueSetting.SET_RoleModelAndRank_Flag = true;

@@ -101,6 +101,7 @@ namespace UnityEngine
 				if (file == null) continue;
 				string fn = Path.GetFileName(file);
 				o = Asset(fn.Substring(0, fn.Length - ext.Length), ext, File.ReadAllBytes(file));
+				if (o is GameObject && typeof(Component).IsAssignableFrom(type)) o = ((GameObject)o).GetComponent(type);
 				if (type.IsInstanceOfType(o)) return cache[key] = o;
 			}
 			return null;
@@ -192,6 +193,18 @@ namespace UnityEngine
 				Array a = Array.CreateInstance(type.GetElementType(), v.Count);
 				for (int i = 0; i < v.Count; i++) a.SetValue(Convert(v[i], type.GetElementType()), i);
 				return a;
+			}
+			if (v.IsArray && typeof(System.Collections.IList).IsAssignableFrom(type))
+			{
+				var l = (System.Collections.IList)Activator.CreateInstance(type);
+				foreach (JsonData e in v) l.Add(Convert(e, type.GetGenericArguments()[0]));
+				return l;
+			}
+			if (v.IsObject)
+			{
+				object o = Activator.CreateInstance(type);
+				foreach (string k in v.Keys) Set(o, k, v[k]);
+				return o;
 			}
 			object raw = v.IsString ? (string)v : v.IsBoolean ? (bool)v : v.IsInt ? (int)v : v.IsLong ? (long)v : (object)(double)v;
 			if (type.IsEnum) return raw is string ? Enum.Parse(type, (string)raw) : Enum.ToObject(type, raw);

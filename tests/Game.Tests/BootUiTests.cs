@@ -249,8 +249,13 @@ public class BootUiTests : IDisposable
 		UnityPlayer.Step();
 		GameObject exit = Anchor.Cast<Transform>().Single(t => t.name.StartsWith("27Message")).gameObject;
 		exit.transform.Find("Message/y").gameObject.SendMessage("OnClick");
+		UnityPlayer.Step();
+		Assert.Null(exit.transform.Find("Message"));
 		Assert.True(CheckAppPause.SHOW_EXIT_BOX_FLAG);
 		Assert.False(UnityPlayer.QuitRequested);
+		UnityPlayer.PressKey(KeyCode.Escape);
+		UnityPlayer.Step();
+		exit = Anchor.Cast<Transform>().Single(t => t.name.StartsWith("27Message") && t.Find("Message") != null).gameObject;
 		exit.transform.Find("Message/B1").gameObject.SendMessage("OnClick");
 		Assert.True(UnityPlayer.QuitRequested);
 

@@ -98,23 +98,25 @@ public class MapTests
 	public void M2_RmsLoadsByTheNameTableFromResourcesAndFromBundles()
 	{
 		TestGame.NewWorld();
+		MonoBehaviour mono = RMS.Inst;
+		int error = 0;
+		mono.StartCoroutine(RMS.Inst.Load(mono, "2001"));
+		RMS.Inst.Load("Nope", null, delegate(int kind) { error = kind; });
+		Assert.True(UnityPlayer.RunUntil(delegate { return RMS.Inst.mTempGameObj != null && error != 0; }, 2f));
+		Assert.Equal("2001(Clone)", RMS.Inst.mTempGameObj.name);
+		Assert.Equal(ErrorType.NoBundleName, error);
+
 		string streaming = UnityPlayer.StreamingAssetsPath;
 		RuntimePlatform platform = UnityPlayer.Platform;
 		UnityPlayer.StreamingAssetsPath = Path.GetFullPath(Path.Combine(UnityPlayer.PersistentDataPath, "..", "StreamingAssets"));
 		Directory.CreateDirectory(Path.Combine(UnityPlayer.StreamingAssetsPath, "Bundle"));
 		RMSData table = new RMSData();
-		table.AddData("Hat", new ResData("Hat", "Charactor/200/2001", "hats", 1, "", ""));
 		table.AddData("04-10", new ResData("04-10", "", "04-10", 1, "", ""));
 		table.Save(Path.Combine(UnityPlayer.StreamingAssetsPath, "ResMagData.txt"));
 		File.Copy(Path.Combine(Maps, "04-10.unity3d"), Path.Combine(UnityPlayer.StreamingAssetsPath, "Bundle", "04-10.unity3d"));
-		MonoBehaviour mono = RMS.Inst;
-
-		mono.StartCoroutine(RMS.Inst.Load(mono, "Hat"));
+		mono.StartCoroutine(RMS.Inst.RDReload());
 		try
 		{
-			Assert.True(UnityPlayer.RunUntil(delegate { return RMS.Inst.mTempGameObj != null; }, 2f));
-			Assert.Equal("2001(Clone)", RMS.Inst.mTempGameObj.name);
-
 			UnityPlayer.Platform = RuntimePlatform.LinuxPlayer;
 			ResObj obj = new ResObj();
 			RMS.Inst.Load(mono, "04-10", obj);

@@ -645,16 +645,19 @@ public class UiTests : IDisposable
 	[Fact]
 	public void CreateObjBuildsOneQuestPanelPerInfoPart()
 	{
-		World();
-		ValueSetting.part = 1;
-		ValueSetting.title.Clear();
-		ValueSetting.number.Clear();
-		ValueSetting.img.Clear();
-		ValueSetting.text.Clear();
-		ValueSetting.title.Add("Rules");
-		ValueSetting.number.Add(2);
-		ValueSetting.img.AddRange(new[] { "Pic1", "" });
-		ValueSetting.text.AddRange(new[] { "Tap to go", "Jump" });
+		// Both table loaders (the patch bundles, then the local tables) read file/xml/Info.
+		foreach (bool local in new[] { false, true })
+		{
+			ValueSetting.part = 0;
+			ValueSetting.title.Clear();
+			ValueSetting.number.Clear();
+			ValueSetting.img.Clear();
+			ValueSetting.text.Clear();
+			MainScene.RunLocal = local;
+			World();
+			Assert.True(TestGame.RunToBigMap());
+			Assert.Equal(2, ValueSetting.part);
+		}
 		GameObject info = new GameObject("InfoBox");
 		Transform t = info.transform;
 		foreach (string n in new[] { "info", "SubPanel", "Table" })
@@ -667,13 +670,18 @@ public class UiTests : IDisposable
 		Frames(1, 0.1f);
 
 		Transform quest = info.transform.Find("info/SubPanel/Table/0");
-		Assert.Equal("Rules", quest.Find("Title").GetComponent<UILabel>().text);
+		Assert.Equal("Play", quest.Find("Title").GetComponent<UILabel>().text);
 		Transform tween = quest.Find("Tween");
 		Assert.False(tween.gameObject.activeSelf);
-		Assert.Equal("Pic1", tween.GetComponentsInChildren<UISprite>(true).Single(x => x.name == "0").spriteName);
-		Assert.Equal(new[] { "Tap to go@-160", "Jump@-208" }, tween.GetComponentsInChildren<UILabel>(true).Select(l => l.text + "@" + l.transform.localPosition.y));
-		Assert.Equal(70 + 8 * 24, tween.Find("Base").GetComponent<UISprite>().height);
+		UISprite pic = tween.GetComponentsInChildren<UISprite>(true).Single(x => x.name == "0");
+		Assert.Equal("Tap@48", pic.spriteName + "@" + pic.height);
+		Assert.Equal(new[] { "Tap to jump.@-88", "Pick up the buns.@-136" }, tween.GetComponentsInChildren<UILabel>(true).Select(l => l.text + "@" + l.transform.localPosition.y));
+		Assert.Equal(70 + 6 * 24, tween.Find("Base").GetComponent<UISprite>().height);
 		Assert.NotNull(tween.Find("Base").GetComponent<BoxCollider>());
+		Transform shop = info.transform.Find("info/SubPanel/Table/1");
+		Assert.Equal("Shop@-59", shop.Find("Title").GetComponent<UILabel>().text + "@" + shop.localPosition.y);
+		Assert.Equal(new[] { "Buy roles with coins.@-40" }, shop.Find("Tween").GetComponentsInChildren<UILabel>(true).Select(l => l.text + "@" + l.transform.localPosition.y));
+		Assert.Equal(70 + 2 * 24, shop.Find("Tween/Base").GetComponent<UISprite>().height);
 		ValueSetting.part = 0;
 	}
 
