@@ -38,21 +38,6 @@ public class LevelTests
 		return go;
 	}
 
-	// Starts one action in a one-state FSM; the FSM's active state then names the event it fired.
-	static PlayMakerFSM StartAction(FsmStateAction action)
-	{
-		PlayMakerFSM fsm = new GameObject("Host").AddComponent<PlayMakerFSM>();
-		FsmState state = fsm.Fsm.AddState("Run", action);
-		foreach (string e in new[] { "Yes", "Not" })
-		{
-			fsm.Fsm.AddState(e);
-			state.AddTransition(e, e);
-		}
-		fsm.Fsm.StartState = "Run";
-		fsm.Fsm.Start();
-		return fsm;
-	}
-
 	static CallServerLevelNub GoTo(string level)
 	{
 		CallServerLevelNub call = new CallServerLevelNub();
@@ -388,7 +373,7 @@ public class LevelTests
 		Assert.True(TestGame.Boot());
 		myLevelRecord.loginTypeNum = 1;
 		TALRIVIAProtocol.isConnectServer = true;
-		PlayMakerFSM fsm = StartAction(Store());
+		PlayMakerFSM fsm = TestGame.StartAction(new GameObject("Host"), Store());
 		UnityPlayer.Step();
 		Assert.Equal("Run", fsm.ActiveStateName);
 		UnityPlayer.AdvanceTime(5.1f);
@@ -475,7 +460,7 @@ public class LevelTests
 
 		// No answer within 5 s while the rank is asked for: isShowForeRankInfo gives up.
 		myLevelRecord.isRanklevel = true;
-		PlayMakerFSM fsm = StartAction(new isShowForeRankInfo());
+		PlayMakerFSM fsm = TestGame.StartAction(new GameObject("Host"), new isShowForeRankInfo());
 		UnityPlayer.Step();
 		UnityPlayer.AdvanceTime(5.1f);
 		UnityPlayer.Step();

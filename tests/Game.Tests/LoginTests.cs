@@ -20,13 +20,7 @@ public class LoginTests
 	static string FbUser(string name, string id = null)
 	{
 		id = id ?? "1" + Guid.NewGuid().ToString("N").Substring(0, 9);
-		string dir = Path.Combine(UnityPlayer.PersistentDataPath, "..", "fb");
-		Directory.CreateDirectory(dir);
-		File.Copy(Path.Combine(UnityPlayer.ResourcesPath, "Textures", "I001a.png"), Path.Combine(dir, "me.png"), true);
-		FB.InputFile = Path.Combine(dir, "fb.json");
-		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\",\"access_token\":\"tok" + id + "\",\"user_id\":\"" + id + "\",\"graph\":{"
-			+ "\"/me\":{\"id\":\"" + id + "\",\"name\":\"" + name + "\"},\"/me/picture\":\"me.png\",\"/" + id + "/picture\":\"me.png\","
-			+ "\"/me/friends\":{\"data\":[{\"id\":\"2001\",\"name\":\"Bo\"},{\"id\":\"2002\",\"name\":\"Cy\"}]}}}");
+		TestGame.FacebookInput(id, name, ",\"/" + id + "/picture\":\"me.png\",\"/me/friends\":{\"data\":[{\"id\":\"2001\",\"name\":\"Bo\"},{\"id\":\"2002\",\"name\":\"Cy\"}]}");
 		return id;
 	}
 

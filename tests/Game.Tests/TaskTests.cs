@@ -15,15 +15,7 @@ public class TaskTests
 	// Runs an action in an FSM on the given owner (its proxies are the action's); returns the event it fired.
 	public static string Run(GameObject owner, FsmStateAction action)
 	{
-		PlayMakerFSM fsm = owner.AddComponent<PlayMakerFSM>();
-		FsmState state = fsm.Fsm.AddState("Run", action);
-		foreach (string e in new[] { "Yes", "Not" })
-		{
-			fsm.Fsm.AddState(e);
-			state.AddTransition(e, e);
-		}
-		fsm.Fsm.StartState = "Run";
-		fsm.Fsm.Start();
+		PlayMakerFSM fsm = TestGame.StartAction(owner, action);
 		UnityPlayer.RunUntil(delegate { return fsm.Fsm.ActiveStateName != "Run"; }, 2f);
 		return fsm.Fsm.ActiveStateName;
 	}

@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 [assembly: TestGame.FreshServer]
 
-// The harness: a fresh scene Main per test, the boot, the shared server stand-in, one action run inside a real FSM.
+// The harness: a fresh scene Main per test, the boot, a server stand-in per test, one action run inside a real FSM.
 public static class TestGame
 {
 	static GameServer.Server server;
@@ -144,6 +144,21 @@ public static class TestGame
 				f.SetValue(c, p);
 			}
 		return c;
+	}
+
+	// Starts one action in a one-state FSM on owner; the FSM's active state then names the event it fired (Yes or Not).
+	public static PlayMakerFSM StartAction(GameObject owner, FsmStateAction action)
+	{
+		PlayMakerFSM fsm = owner.AddComponent<PlayMakerFSM>();
+		FsmState state = fsm.Fsm.AddState("Run", action);
+		foreach (string e in new[] { "Yes", "Not" })
+		{
+			fsm.Fsm.AddState(e);
+			state.AddTransition(e, e);
+		}
+		fsm.Fsm.StartState = "Run";
+		fsm.Fsm.Start();
+		return fsm;
 	}
 
 	// Runs one action in a one-state FSM; returns the event it fired (FINISHED when it finished), or null on time-out.
