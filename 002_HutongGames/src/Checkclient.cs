@@ -31,10 +31,6 @@ public class Checkclient : FsmStateAction
 	{
 		waittime = Time.time + max_wait;
 		Debuger.Log("Checkclient");
-		if(FunMacro.CheckLocalFile())
-			FunMacro.LoadLocalUserData();
-		else
-			FunMacro.CreateUserData();
 		FunMacro.GetLocalData();
 	}
 	

@@ -75,6 +75,10 @@ public class LoadXmlMessage : FsmStateAction
 
 
         FunctionExtension.LoadMessageXmlInit();
+        if(FunMacro.CheckLocalFile())
+            FunMacro.LoadLocalUserData();
+        else
+            FunMacro.CreateUserData();
 
         //讀取結束送
         Fsm.Event("Yes");

@@ -22,17 +22,26 @@ public class BootTests
 		Assert.Equal("127.0.0.1", PlayerPrefs.GetString("serverip"));
 		Assert.Equal(1000, FsmVariables.GlobalVariables.GetFsmInt("_UserID").Value);
 
-		// Started again with the tester's Facebook input: the Facebook button's path, logged in to the server.
+		// A fresh start on a new phone with the tester's Facebook input: the Facebook button's path, logged in to the
+		// server, which holds a system mail for the player. The login's answers come before the picture.
 		GameServer.Server server = TestGame.Server;
 		string id = "1" + Guid.NewGuid().ToString("N").Substring(0, 9);
+		GameServer.Account acc = server.AddAccount(id + "@fb", "", "Ann");
+		server.SendMail(acc.Id, 1, 2, 300, 8);
+		TestGame.NewWorld();
 		TestGame.FacebookInput(id, "Ann");
+		string picture = Path.Combine(Path.GetDirectoryName(FB.InputFile), "me.png");
+		File.Move(picture, picture + ".late");
 		TestGame.Restart();
+		Assert.True(UnityPlayer.RunUntil(delegate { return FunMacro.mail != null && FunMacro.mail.number.Contains(300); }, 5f));
+		Assert.Equal("FBLoginAction", MainScene.BootFsm.Fsm.ActiveStateName);
+		File.Move(picture + ".late", picture);
+		((FBLoginAction)MainScene.BootFsm.Fsm.GetState("FBLoginAction").Actions[0]).FB_GetSelfAvatar();
 		Assert.True(TestGame.RunToBigMap());
-		GameServer.Account acc = server.Accounts.Single(a => a.AccountName == id + "@fb");
 		Assert.True(TALRIVIAProtocol.isGameLoginSuccess);
 		Assert.Equal(1, FunMacro.user.bindPlat);
 		Assert.Equal(acc.Id.ToString(), FunMacro.user.userId);
-		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.canPlayGame && acc.Name == "Ann"; }, 3f));
+		Assert.Contains(300, FunMacro.mail.number);
 	}
 
 	[Fact]

@@ -92,6 +92,7 @@ public static class TestGame
 		CashFunction.mIsBillingSupport = false;
 		GoogleIAB.Reset();
 		Binding_FB.isEntryBindingFB = false;
+		FBLoginAction.myOwnPic = null;
 		Binding_QQ.isEntryBinding = false;
 	}
 
