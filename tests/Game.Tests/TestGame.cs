@@ -13,14 +13,7 @@ public static class TestGame
 {
 	static GameServer.Server server;
 
-	public static GameServer.Server Server
-	{
-		get
-		{
-			if (server == null) StartServer();
-			return server;
-		}
-	}
+	public static GameServer.Server Server { get { return server; } }
 
 	// Each test starts with a server of its own (the same for every phone in the test).
 	public class FreshServer : Xunit.Sdk.BeforeAfterTestAttribute
