@@ -312,9 +312,9 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                 int namelen = GetTypeSize(Info);
                 if (namelen > 0)
                 {
-                    string _Data = (string)Info.GetValue(obj);
+                    string _Data = (string)Info.GetValue(obj) ?? string.Empty;
                     byte[] nDefaultName = new byte[namelen];
-                    Array.Copy(Encoding.Unicode.GetBytes(_Data), 0, nDefaultName, 0, Encoding.Unicode.GetBytes(_Data).Length);
+                    Array.Copy(Encoding.Unicode.GetBytes(_Data), 0, nDefaultName, 0, Math.Min(Encoding.Unicode.GetBytes(_Data).Length, namelen));
                     Array.Copy(nDefaultName, 0, mSend_Buffer.Data, mSend_Buffer.Size, nDefaultName.Length);
                     mSend_Buffer.Size += namelen;
                     return true;
@@ -331,21 +331,21 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
             else if (Info.FieldType.Name.Equals("Boolean[]"))
             {
                 bool[] _Data = (bool[])Info.GetValue(obj);
-                Array.Copy(_Data, 0, mSend_Buffer.Data, mSend_Buffer.Size, _Data.Length);
+                Buffer.BlockCopy(_Data, 0, mSend_Buffer.Data, mSend_Buffer.Size, _Data.Length);
                 mSend_Buffer.Size += _Data.Length;
                 return true;
             }
             else if (Info.FieldType.Name.Equals("UInt16[]"))
             {
                 UInt16[] _Data = (UInt16[])Info.GetValue(obj);
-                Array.Copy(_Data, 0, mSend_Buffer.Data, mSend_Buffer.Size, _Data.Length * 2);
+                Buffer.BlockCopy(_Data, 0, mSend_Buffer.Data, mSend_Buffer.Size, _Data.Length * 2);
                 mSend_Buffer.Size += _Data.Length * 2;
                 return true;
             }
             else if (Info.FieldType.Name.Equals("UInt32[]"))
             {
                 UInt32[] _Data = (UInt32[])Info.GetValue(obj);
-                Array.Copy(_Data, 0, mSend_Buffer.Data, mSend_Buffer.Size, _Data.Length * 4);
+                Buffer.BlockCopy(_Data, 0, mSend_Buffer.Data, mSend_Buffer.Size, _Data.Length * 4);
                 mSend_Buffer.Size += _Data.Length * 4;
                 return true;
             }
@@ -374,7 +374,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                     if (fields[j].FieldType.IsArray)
                     {
                         object tempObj2 = fields[j].GetValue(tempObj);
-                        EncodeArray2(tempObj2, fields[j]);
+                        EncodeArray2(tempObj, fields[j]);
                     }
                     else
                     {
@@ -400,7 +400,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                     if (fields[j].FieldType.IsArray)
                     {
                         object tempObj2 = fields[j].GetValue(tempObj);
-                        EncodeArray3(tempObj2, fields[j]);
+                        EncodeArray3(tempObj, fields[j]);
                     }
                     else
                     {
@@ -426,7 +426,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                     if (fields[j].FieldType.IsArray)
                     {
                         object tempObj2 = fields[j].GetValue(tempObj);
-                        EncodeArray4(tempObj2, fields[j]);
+                        EncodeArray4(tempObj, fields[j]);
                     }
                     else
                     {
@@ -795,7 +795,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
             else if (Info.FieldType.Name.Equals("Boolean[]"))
             {
                 bool[] _Data = (bool[])Info.GetValue(obj);
-                Array.Copy(buf.Data, buf.Index, _Data, 0, _Data.Length);
+                Buffer.BlockCopy(buf.Data, buf.Index, _Data, 0, _Data.Length);
                 buf.Index += _Data.Length;
                 Info.SetValue(obj, _Data);
                 return true;
@@ -1338,7 +1338,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
 
     public IEnumerator Connect(string gsIp, int gsPort)
     {
-        mIsConnecting = myLevelRecord.ischangeIP;
+        mIsConnecting |= myLevelRecord.ischangeIP;
         Debuger.Log("@@@@@@@@@*****222*******");
         if (mIsConnecting)
         {
