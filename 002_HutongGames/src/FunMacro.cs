@@ -2452,7 +2452,7 @@ public class FunMacro : MonoBehaviour {
 			for(int x = 0; x < user.updateServerLevel.Count; x++)
 			{
 				int newlevelpro = System.Convert.ToInt32(user.updateServerLevel[x]);
-				lvindex = ((Convert.ToInt32(newlevelpro * 0.01f)-1) * 10) + (Convert.ToInt32(newlevelpro.ToString().Substring(1,2))-1);
+				lvindex = ((Convert.ToInt32(newlevelpro * 0.01f)-1) * 10) + (newlevelpro % 100 - 1);
 				int score = 10 * user.levelscore[lvindex] + user.levelStar[lvindex];
 				MonoSingleton<TALRIVIASocket>.Inst.Push((ushort)newlevelpro);
 				MonoSingleton<TALRIVIASocket>.Inst.Push((uint)score);

@@ -25,6 +25,7 @@ public struct GetUIText
 		//cn
 		length = FunctionExtension.ByteToInt(FunctionExtension.SubByteArray(mydata , 2));
 		mydata = FunctionExtension.CaptureByteArray(mydata , 2);
+		cn = FunctionExtension.ByteToString(FunctionExtension.SubByteArray(mydata , length));
 		mydata = FunctionExtension.CaptureByteArray(mydata , length);
 		
 		//===jp===

@@ -116,6 +116,10 @@ public class NRMS : MonoSingleton<NRMS>
                     Debuger.Log("FTP內測版");
                     yield return StartCoroutine(DownloadFile("http://203.0.113.153:8080/Bado/" + mVer + "/Android/", iMapName + ".unity3d", Application.persistentDataPath + "/"));
                 }                
+                if(!bDownloadOK){
+                    IsDownloadOK = true;
+                    yield break;
+                }
 
                 //存起來
                 if(mLocalRes.ContainsKey(iMapName)){
@@ -140,11 +144,15 @@ public class NRMS : MonoSingleton<NRMS>
     public	IEnumerator	DownloadFile(string iPath, string iFileName, string iSavePath = "")
     {
         bDownloadOK = false;
+        int aTry = 0;
         while(true){
-            if(bDownloadOK){
+            if(bDownloadOK || aTry++ == 5){
                 break;
             }else{
                 yield return StartCoroutine(DirectDownloadFile(iPath, iFileName, iSavePath));
+                if(!bDownloadOK){
+                    yield return new WaitForSeconds(1.0f);
+                }
             }
             yield return new WaitForEndOfFrame();
         }

@@ -629,6 +629,12 @@ public class RMS : MonoSingleton<RMS>
 							www = new WWW(GetUrlPath(str));
 						}
 						yield return www;
+						if (www.assetBundle == null)
+						{
+							ABList.Remove(str);
+							ab.ABType = ABLoadType.New;
+							yield break;
+						}
 						SaveWWW(www, str);
 						ab.ABType = ABLoadType.Ok;
 						ab.Bundle = www.assetBundle;
@@ -646,6 +652,10 @@ public class RMS : MonoSingleton<RMS>
 						{
 							while (ab.Bundle == null)
 							{
+								if (ab.ABType != ABLoadType.Loading)
+								{
+									yield break;
+								}
 								yield return new WaitForSeconds(0.1f);
 							}
 

@@ -141,6 +141,7 @@ public class ReadData : MonoBehaviour
 	private void TimeOut()
 	{
 		Debuger.Log ("TimeOut");
+		StopAllCoroutines();
 		ToReadLocalData ();
 	}
 	
@@ -419,7 +420,7 @@ public class ReadData : MonoBehaviour
 		
 		Debuger.Log (string.Join("", player_v));
 		Debuger.Log (string.Join("", apk_v));
-		if(System.Convert.ToInt32(string.Join("", player_v)) >= System.Convert.ToInt32(string.Join("", apk_v)))
+		if(new System.Version(apkVersion) >= new System.Version(nowVersion))
 		{
 			Debuger.Log ("版本驗證OK");
 			return true;			

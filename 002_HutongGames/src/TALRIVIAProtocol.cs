@@ -2052,10 +2052,13 @@ public   class TALRIVIAProtocol  : MonoBehaviour
             {
                 NeedCountmessageNum++;
             }
-            MJidx_Dict.Clear();
-            MJSN_Dict.Clear();
-            MJidx_Dict.Add(messageID[i], messageIndex[i]);
-            MJSN_Dict.Add(messageID[i], messageSN[i]);
+            if (i == 0)
+            {
+                MJidx_Dict.Clear();
+                MJSN_Dict.Clear();
+            }
+            MJidx_Dict[messageID[i]] = messageIndex[i];
+            MJSN_Dict[messageID[i]] = messageSN[i];
             if (Convert.ToInt32(messageID[i]) == 0)//判断服务器是不是为0表示系统给的奖励
             {
 

@@ -133,7 +133,7 @@ public class UpdateActionState : FsmStateAction {
 										ProArr[i].arrayList.Add(0);
 									}
 								}
-								else if(today_d <= d_e)
+								else if(today_y * 12 + today_m > y_s * 12 + m_s && (today_y * 12 + today_m < y_e * 12 + m_e || today_m == m_e && today_d <= d_e))
 								{
 									if( (st_h <= noew_h) && (noew_h < ed_h))
 									{

@@ -23,7 +23,7 @@ public class afterRankFinish : FsmStateAction
 
     public override void OnUpdate()
     {
-        if (myLevelRecord.loginTypeNum == 1 && FunctionExtension.CheckNet())
+        if (myLevelRecord.loginTypeNum == 1 && FunctionExtension.CheckNet() || timeout < Time.time)
         {
             var result = TableRank.isShowRank;
 

@@ -1,7 +1,7 @@
 /*
  * Polls the global PlayMaker level number every ten seconds, and when it sits on a checkpoint of
  * the form N09 it builds a key such as "03-09". It then waits until both a download flag and a
- * server-connection flag are set before fetching the next ten-level pack. downloadMap fetches the
+ * server-connection flag are set, and no other fetch is running, before fetching the next ten-level pack. downloadMap fetches the
  * pack's levels 00 to 09 one at a time, then level 10. Each fetch goes through ftpDownLoadMap,
  * which blocks on NRMS.Inst.IsDownloadOK. Progress is saved in the PlayerPrefs keys
  * "downloadPoint" and "innerLevel", so Start can resume a fetch that stopped part way.
@@ -13,11 +13,12 @@ using System.Text;
 public class newFTPDownload : MonoBehaviour
 {
 	/// <summary>
-	/// Position inside the pack to fetch next, read only in Start, so every downloadMap run in this
-	/// session starts its loop from that value.
+	/// Position inside the pack to fetch next, read in Start and cleared when a fetch ends, so only
+	/// the resumed downloadMap run starts its loop from that value.
 	/// </summary>
 	private int j_innerLevel;
 	private bool downloadFinish;
+	private bool downloading;
  	string currentLevelName;
 	//目前到達的關卡點
 	public static bool isReachGoal;
@@ -71,8 +72,8 @@ public class newFTPDownload : MonoBehaviour
 	{
 		while(true)
 		{
-			// Both flags must be true in the same frame; until then this checks once per frame.
-			if(TenthFtpDownBtn.isStartTenthFTPDownMap&& TALRIVIAProtocol.isConnectServer)
+			// Both flags must be true, with no fetch running, in the same frame; until then this checks once per frame.
+			if(TenthFtpDownBtn.isStartTenthFTPDownMap&& TALRIVIAProtocol.isConnectServer && !downloading)
 			{
 				Debuger.Log("到達目標關卡點"+wantDownloadLevelPoint+"開始下載下10關資料");
         	   	StartCoroutine(downloadMap(wantDownloadLevelPoint));
@@ -102,6 +103,7 @@ public class newFTPDownload : MonoBehaviour
 	
 	IEnumerator downloadMap(string levelname)
 	{	
+		downloading = true;
 		// Each checkpoint key fetches the following pack, e.g. "03-09" fetches "04-0i" for i from
 		// j_innerLevel to 9 and then "04-10"; Append(i) gives single digits, so i = 5 yields
 		// "04-05".
@@ -264,6 +266,8 @@ public class newFTPDownload : MonoBehaviour
 			break;
 		}
 		
+		j_innerLevel = 0;
+		downloading = false;
 	}
 
 	IEnumerator ftpDownLoadMap(string mapName)

@@ -83,6 +83,20 @@ public class BootTests
 	}
 
 	[Fact]
+	public void B5_DownloadsThatEndAfterTheTimeOutLeaveTheLocalTables()
+	{
+		TestGame.NewWorld();
+		Assert.True(UnityPlayer.RunUntil(delegate { return PlayerPrefs.GetString("serverip") != ""; }, 2f));
+		UnityPlayer.AdvanceTime(15f);
+		UnityPlayer.Step();
+		Assert.True(ValueSetting.LOCAL_GAME_FLAG);
+		GetUIText[] local = ReadData.uitextarray01;
+		Assert.True(TestGame.RunToBigMap());
+		UnityPlayer.RunFor(0.5f);
+		Assert.Same(local, ReadData.uitextarray01);
+	}
+
+	[Fact]
 	public void B5_OlderApkShowsTheUpdateBox()
 	{
 		MainScene.ApkVersion = "0.9.9";
@@ -93,6 +107,11 @@ public class BootTests
 		box.transform.Find("B1").gameObject.SendMessage("OnClick");
 		Assert.Contains("market://details?id=com.lorletix.boboventure", UnityPlayer.OpenedUrls);
 		Assert.True(UnityPlayer.QuitRequested);
+
+		MainScene.ApkVersion = "0.10.0";                      // older than 1.0.0 though its joined digits are as many
+		TestGame.NewWorld();
+		Assert.False(TestGame.RunToBigMap(1.5f));
+		Assert.NotNull(Box("28Message"));
 	}
 
 	[Fact]

@@ -287,6 +287,7 @@ public class BootUiTests : IDisposable
 		Assert.Equal("點擊畫面跳躍", Hash("Table/UI_Version/CH", "UT").hashTable["UT10100"]);
 		Assert.Equal("Tap to jump", Hash("Table/UI_Version/EN", "UT").hashTable["UT10100"]);
 		Assert.Equal("Start", Hash("Table/UI_Version/EN", "U1").hashTable["U1001"]);
+		Assert.Equal("點擊畫面跳躍", ReadData.uitextarray_t[0].cn);
 		Assert.Equal("確定", Hash("Table/UI_Version/CH", "U_Tem").hashTable["UTem001"]);
 		Assert.Equal(7, GameObject.Find("Table/UI_Version/CH").GetComponents<PlayMakerHashTableProxy>().Length);
 

@@ -320,6 +320,16 @@ public class LevelTests
 		Assert.True(UnityPlayer.RunUntil(delegate { return acc.Scores.ContainsKey(101); }, 3f));
 		Assert.Equal(7003u, acc.Scores[101]);
 		Assert.Empty(FunMacro.user.updateServerLevel);
+
+		// A queued level of map 10: its own score (index 94) goes up at the next login.
+		FunMacro.user.levelscore = Enumerable.Range(0, 95).ToList();
+		FunMacro.user.levelStar = Enumerable.Repeat(1, 95).ToList();
+		FunMacro.user.serverLevelPro = "95";
+		FunMacro.user.updateServerLevel.Add("1005");
+		SleepAndResume();
+		Assert.True(UnityPlayer.RunUntil(delegate { return acc.Scores.ContainsKey(1005); }, 3f));
+		Assert.Equal(941u, acc.Scores[1005]);
+		Assert.Empty(FunMacro.user.updateServerLevel);
 	}
 
 	[Fact]
@@ -426,6 +436,15 @@ public class LevelTests
 		Assert.Equal(new object[] { 3002, 3001 }, Items(rank.PMAL_Models));
 		Assert.Same(FBLoginAction.myOwnPic, rank.PMAL_photos.arrayList[1]);
 		Assert.Equal(new object[] { false, false }, Items(rank.PMAL_getPowerValue));
+
+		// The network drops while the rank is awaited: after 8 s the state gives up.
+		TableRank.isShowRank = false;
+		PlayMakerFSM fsm = TestGame.StartAction(new GameObject("Host"), new afterRankFinish());
+		UnityPlayer.Step();
+		UnityPlayer.InternetReachable = false;
+		UnityPlayer.AdvanceTime(8.1f);
+		UnityPlayer.Step();
+		Assert.Equal("Not", fsm.ActiveStateName);
 	}
 
 	[Fact]

@@ -74,5 +74,16 @@ public class MailTests
 		Assert.Equal("領取失敗(身上空間不足)", Take("Not"));
 		TALRIVIAProtocol.messageResult = 3;
 		Assert.Equal("今日領取己達上限", Take("Not"));
+
+		// A list of two mails: the index and serial number of each sender are kept.
+		GameServer.Account bea = TestGame.Server.AddAccount("b" + acc.Id + "@fb", "", "Bea");
+		acc.Mails.Add(new GameServer.Mail { Sn = 901, From = bea.Id, PropsId = 30000, Number = 101, Date = System.DateTime.Now });
+		TALRIVIAProtocol.MJidx_Dict.Clear();
+		TestGame.Server.SendMail(acc.Id, 1, 7, 1, 8);
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.MJidx_Dict.ContainsKey(0); }, 3f));
+		Assert.Equal(2, TALRIVIAProtocol.MJidx_Dict.Count);
+		Assert.Equal(0, TALRIVIAProtocol.MJidx_Dict[bea.Id]);
+		Assert.Equal(901u, TALRIVIAProtocol.MJSN_Dict[bea.Id]);
+		Assert.Equal(1, TALRIVIAProtocol.MJidx_Dict[0]);
 	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
@@ -70,6 +71,16 @@ public class MapTests
 		File.Copy(Path.Combine(Maps, "04-00.unity3d"), Path.Combine(server, "04-00.unity3d"));
 		Assert.True(UnityPlayer.RunUntil(delegate { return NRMS.Inst.IsDownloadOK; }, 2f));
 		Assert.True(File.Exists(Local("04-00.unity3d")));
+
+		// A map that stays missing: the check ends after its tries and leaves the map for the next check.
+		NRMS.Inst.IsDownloadOK = false;
+		GameMgr.Inst.CheckDownload("04-10");
+		Assert.True(Until(delegate { return NRMS.Inst.IsDownloadOK; }));
+		Assert.False(File.Exists(Local("04-10.unity3d")));
+		Assert.DoesNotContain("04-10", File.ReadAllText(Local("ResMagData.txt")));
+		File.Copy(Path.Combine(Maps, "04-10.unity3d"), Path.Combine(server, "04-10.unity3d"));
+		Assert.Equal("FINISHED", Download("04-10"));
+		Assert.True(File.Exists(Local("04-10.unity3d")));
 	}
 
 	[Fact]
@@ -95,6 +106,44 @@ public class MapTests
 	}
 
 	[Fact]
+	public void M1_AResumedFetchEndsBeforeTheNextPackIsFetchedFromItsFirstLevel()
+	{
+		Assert.True(TestGame.Boot());
+		string server = Path.Combine(UnityPlayer.PersistentDataPath, "..", "mapserver");
+		Directory.CreateDirectory(server);
+		RMSData table = new RMSData();
+		foreach (string map in Enumerable.Range(5, 6).Select(i => "04-" + i.ToString("00")).Concat(Enumerable.Range(0, 11).Select(i => "05-" + i.ToString("00"))))
+		{
+			File.Copy(Path.Combine(Maps, "04-00.unity3d"), Path.Combine(server, map + ".unity3d"));
+			table.AddData(map, new ResData(map, "", map, 1, "", ""));
+		}
+		table.Save(Path.Combine(server, "ResMagData.txt"));
+		UnityPlayer.HostMap["http://203.0.113.153:8080/Bado/4.3/Android/"] = "file://" + Path.GetFullPath(server) + "/";
+		myLevelRecord.Current.ConnectGS();
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.isConnectServer; }, 3f));
+
+		PlayerPrefs.SetString("downloadPoint", "03-09");                // pack 04 stopped after 04-04
+		PlayerPrefs.SetInt("innerLevel", 5);
+		FsmVariables.GlobalVariables.GetFsmInt("Level_Nub").Value = 409;
+		new GameObject("BigMap").AddComponent<newFTPDownload>();
+		UnityPlayer.Step();
+		MessageBox.CreateFTP_MessageBox().transform.Find("B1").gameObject.SendMessage("OnClick");
+		Assert.True(Until(delegate { return File.Exists(Local("05-10.unity3d")) && PlayerPrefs.GetString("downloadPoint") == ""; }));
+		string local = File.ReadAllText(Local("ResMagData.txt"));
+		foreach (string map in new[] { "04-05", "04-09", "04-10", "05-00", "05-04", "05-09" })
+		{
+			Assert.True(File.Exists(Local(map + ".unity3d")), map);
+			Assert.Contains(map, local);
+		}
+	}
+
+	static System.Collections.IEnumerator LoadAndMark(MonoBehaviour mono, string name, bool[] done)
+	{
+		yield return RMS.Inst.Load(mono, name, new ResObj());
+		done[0] = true;
+	}
+
+	[Fact]
 	public void M2_RmsLoadsByTheNameTableFromResourcesAndFromBundles()
 	{
 		TestGame.NewWorld();
@@ -112,6 +161,7 @@ public class MapTests
 		Directory.CreateDirectory(Path.Combine(UnityPlayer.StreamingAssetsPath, "Bundle"));
 		RMSData table = new RMSData();
 		table.AddData("04-10", new ResData("04-10", "", "04-10", 1, "", ""));
+		table.AddData("04-00", new ResData("04-00", "", "04-00", 1, "", ""));
 		table.Save(Path.Combine(UnityPlayer.StreamingAssetsPath, "ResMagData.txt"));
 		File.Copy(Path.Combine(Maps, "04-10.unity3d"), Path.Combine(UnityPlayer.StreamingAssetsPath, "Bundle", "04-10.unity3d"));
 		mono.StartCoroutine(RMS.Inst.RDReload());
@@ -123,6 +173,20 @@ public class MapTests
 			Assert.True(UnityPlayer.RunUntil(delegate { return obj.Obj != null; }, 2f));
 			Assert.Equal("04-10", obj.Obj.name);
 			Assert.True(RMS.Inst.ChkLoadEnd("04-10"));
+
+			// A bundle the server lacks: both loads end, and a later load fetches it once it is there.
+			string rms = Path.GetFullPath(Path.Combine(UnityPlayer.PersistentDataPath, "..", "rms"));
+			UnityPlayer.HostMap["http://203.0.113.20/PuzzleHero/"] = "file://" + rms + "/";
+			ResObj missing = new ResObj();
+			bool[] waited = { false };
+			RMS.Inst.Load(mono, "04-00", missing);
+			mono.StartCoroutine(LoadAndMark(mono, "04-00", waited));
+			Assert.True(UnityPlayer.RunUntil(delegate { return waited[0]; }, 2f));
+			Assert.False(RMS.Inst.ChkLoadEnd("04-00"));
+			Directory.CreateDirectory(Path.Combine(rms, "Android", "Resources", "Bundle"));
+			File.Copy(Path.Combine(Maps, "04-00.unity3d"), Path.Combine(rms, "Android", "Resources", "Bundle", "04-00.unity3d"));
+			RMS.Inst.Load(mono, "04-00", missing);
+			Assert.True(UnityPlayer.RunUntil(delegate { return missing.Obj != null; }, 2f));
 		}
 		finally
 		{

@@ -312,6 +312,20 @@ public class TaskTests
 			Assert.Equal("Yes", TestGame.RunAction(new UpdateActionState()));
 			Assert.Equal(hm[2], List(g, "OffOn")[1]);
 		}
+
+		// lunch energy held from 3/1 to 5/10: open on 4/20, closed in July
+		int lunch = Array.FindIndex(ReadData.actiondataarray, a => a.ActId == 2);
+		ReadData.actiondataarray[lunch].St_YDate = ReadData.actiondataarray[lunch].Ed_YDate = 24;
+		ReadData.actiondataarray[lunch].St_MDate = 3;
+		ReadData.actiondataarray[lunch].St_DDate = 1;
+		ReadData.actiondataarray[lunch].Ed_MDate = 5;
+		ReadData.actiondataarray[lunch].Ed_DDate = 10;
+		foreach (int[] md in new[] { new[] { 4, 20, 1 }, new[] { 7, 5, 0 }, new[] { 2, 5, 0 } })
+		{
+			FunMacro.myDate = new DateTime(2024, md[0], md[1], 12, 30, 0);
+			Assert.Equal("Yes", TestGame.RunAction(new UpdateActionState()));
+			Assert.Equal(md[2], List(g, "OffOn")[1]);
+		}
 	}
 
 	[Fact]
@@ -359,6 +373,16 @@ public class TaskTests
 		TestGame.RunAction(days, 0.05f);
 		Assert.Equal(1, days.ContinueDaysNum.Value);
 		Assert.Equal(today, PlayerPrefs.GetInt("baseDay"));
+		PlayerPrefs.DeleteAll();                                                 // a first play on a Sunday, then on the Monday
+		foreach (int[] dr in new[] { new[] { 7, 1 }, new[] { 1, 2 } })
+		{
+			days = new GetDaysOfWeek();
+			days.DayNum = new FsmInt("day");
+			days.ContinueDaysNum = new FsmInt("row");
+			typeof(GetDaysOfWeek).GetField("dayNum", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(days, dr[0]);
+			TestGame.RunAction(days, 0.05f);
+			Assert.Equal(dr[1], days.ContinueDaysNum.Value);
+		}
 
 		GetMissionDay mission = new GetMissionDay();
 		mission.BeginDate = "1/25/2014";
@@ -368,6 +392,28 @@ public class TaskTests
 		TestGame.RunAction(mission, 0.05f);
 		Assert.Equal(12, mission.DurationDay.Value);
 		Assert.Equal(today, mission.CurrentDayNum.Value);
+		mission.Reset();                                                        // the default range: all of 2014
+		TestGame.RunAction(mission, 0.05f);
+		Assert.Equal(365, mission.DurationDay.Value);
+		mission.BeginDate = "12/25/2014";
+		mission.EndDate = "1/5/2015";
+		TestGame.RunAction(mission, 0.05f);
+		Assert.Equal(12, mission.DurationDay.Value);
+
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-GB");   // a day/month phone
+		try
+		{
+			mission.BeginDate = "1/25/2014";
+			mission.EndDate = "2/5/2014";
+			mission.DurationDay.Value = 0;
+			TestGame.RunAction(mission, 0.05f);
+			Assert.Equal(12, mission.DurationDay.Value);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

@@ -79,7 +79,7 @@ namespace HutongGames.PlayMaker.Actions
 				PlayerPrefs.SetInt("baseDay", this.startDateNum);
 				PlayerPrefs.SetInt("measureDay", this.tempNum);
 			}
-			if (this.tempNum >= 7)
+			if (this.tempNum >= 7 && today != this.startDateNum)
 			{
 				Debuger.Log("進入二");
 				today += 7;

@@ -67,8 +67,8 @@ namespace HutongGames.PlayMaker.Actions
 			this.GetDay(this.dayNum);
 			this.beginDateString = this.BeginDate.Value;
 			this.endDateString = this.EndDate.Value;
-			this.myBeginDateValue = DateTime.Parse(this.beginDateString);
-			this.myEndDateValue = DateTime.Parse(this.endDateString);
+			this.myBeginDateValue = DateTime.Parse(this.beginDateString, CultureInfo.InvariantCulture);
+			this.myEndDateValue = DateTime.Parse(this.endDateString, CultureInfo.InvariantCulture);
 			this.GetDurationDays();
 		}
 
@@ -78,14 +78,13 @@ namespace HutongGames.PlayMaker.Actions
 
 		private void GetDurationDays()
 		{
-			int num = DateTime.DaysInMonth(DateTime.Today.Year, this.myBeginDateValue.Month);
 			if (this.myEndDateValue.Month == this.myBeginDateValue.Month)
 			{
 				this.DurationDay.Value = this.myEndDateValue.Day - this.myBeginDateValue.Day + 1;
 			}
-			if (this.myEndDateValue.Month > this.myBeginDateValue.Month)
+			if (this.myEndDateValue.Year * 12 + this.myEndDateValue.Month > this.myBeginDateValue.Year * 12 + this.myBeginDateValue.Month)
 			{
-				this.DurationDay.Value = this.myEndDateValue.Day + num - this.myBeginDateValue.Day + 1;
+				this.DurationDay.Value = (this.myEndDateValue - this.myBeginDateValue).Days + 1;
 			}
 		}
 
