@@ -2409,7 +2409,7 @@ public class FunMacro : MonoBehaviour {
 			
 			if(user.levelPro == newlevelpro.ToString())
 			{
-				int v = ((Convert.ToInt32(newlevelpro * 0.01f)-1) * 10) + (Convert.ToInt32(newlevelpro.ToString().Substring(1,2))-1);
+				int v = ((Convert.ToInt32(newlevelpro * 0.01f)-1) * 10) + (newlevelpro % 100 - 1);
 				user.serverLevelPro = v.ToString();
 			}
 			

@@ -303,6 +303,13 @@ public class LevelTests
 		// The server answers the stored c 4-3 with s 4-4, so the wait ends in Yes after 2 s.
 		UnityPlayer.AdvanceTime(2.1f);
 		Assert.Equal("Yes", TestGame.RunAction(new waitResponseFinishLevel()));
+
+		// A new level of map 10 (index 94) marks the server's copy up to its own index.
+		FunMacro.user.levelPro = "1004";
+		FunMacro.user.levelscore = Enumerable.Range(0, 94).ToList();
+		FunMacro.user.levelStar = Enumerable.Repeat(1, 94).ToList();
+		Assert.Equal("Yes", EndLevel("10-05", 500, 2));
+		Assert.Equal("94", FunMacro.user.serverLevelPro);
 	}
 
 	[Fact]
