@@ -3,7 +3,7 @@
  * invite data is ready. Start loads every texture under Resources/Textures into an index-keyed
  * table used for fallback avatars. Start also registers this component with NotificationsManager
  * under the names showInviteList and requestInvited. showInviteList clears the lists and then polls once per frame
- * until four static readiness flags all hold. It then appends one entry per inviter to each list,
+ * until four static readiness flags all hold (with no invites it stops after clearing). It then appends one entry per inviter to each list,
  * so index i describes the same inviter everywhere, and finally resets the shared flags and raises
  * isFinish1508.
  */
@@ -83,8 +83,8 @@ public class AJoin : MonoBehaviour
     {
 		num = TALRIVIAProtocol.inviteFriendNum;
 		Debuger.Log ("邀請者的人數是:" + num);
-		// With zero invites the lists are emptied, but the loop below still waits, because its
-		// condition needs a positive count; once that holds, num is still 0 and nothing is added.
+		// With zero invites the lists are emptied and the run ends, leaving the shared flags to the
+		// next run that has invites to add.
 		if(num == 0)
 		{
 			PMAL_FriendID.arrayList.Clear();
@@ -93,6 +93,7 @@ public class AJoin : MonoBehaviour
 	        PMAL_FriendPhoto.arrayList.Clear();
 			PMAL_FriendMap.arrayList.Clear();
 			PMAL_ApplicationTime.arrayList.Clear();
+			yield break;
 		}
         // Removes entries left from an earlier run when num is nonzero, so the new fill does not
         // append to stale data.

@@ -41,7 +41,7 @@ public class PostScreenShot : MonoBehaviour {
 		
 		Debug.Log("rect.x" +rect.x+ "width" +width+ "height" +height+ "screen.width" +Screen.width+ "screen.height"+Screen.height);
 		//調整截圖的長和寬，以便截圖後面部的按鈕部份也能夠上傳到facebook
-		tex.ReadPixels(new Rect(rect.x, rect.y, width, height), 0, 0);
+		tex.ReadPixels(new Rect((int)(rect.x / 640 * Screen.width), (int)(rect.y / 960 * Screen.height), width, height), 0, 0);
 		
 		tex.Apply();
 		

@@ -73,8 +73,8 @@ public class ShareUploadFB:MonoBehaviour
 				
 				tex.ReadPixels(new Rect((int)(Width*0.0426f),
 						   (int)(Height*0.5f)-(int)(Height*0.075f),
-						   Width-(int)(Width*0.0185f),
-						   (int)(Height*0.5f)-(int)(Height*0.15f)),0,0);
+						   Width-(int)(Width*0.0601f),
+						   Height-(int)(Height*0.7038f)),0,0);
 				tex.Apply();
 			}
 			else if(this.transform.parent.gameObject.name=="10Victory_A")
@@ -87,7 +87,7 @@ public class ShareUploadFB:MonoBehaviour
 				tex.ReadPixels(new Rect(0,
 						   (int)(Height*0.12f),
 						   Width,
-						   Height),0,0);
+						   Height-(int)(Height*0.12f)),0,0);
 				tex.Apply();
 				
 			}

@@ -28,10 +28,13 @@ public class ShowSumofInvited : FsmStateAction
                 SumInvited.Value = PlayerPrefs.GetInt("SumInvited");
                 TALRIVIAProtocol.finish1523 = false;
             }
-
-            if (timeout < Time.time)
+            else if (timeout < Time.time)
             {
                 SumInvited.Value = PlayerPrefs.GetInt("SumInvited");
+            }
+            else
+            {
+                return;
             }
 
         }

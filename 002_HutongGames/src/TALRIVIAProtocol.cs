@@ -1668,6 +1668,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
 
         Debuger.Log("s新增好友索引" + FriendsInfo.friendsDataList[AllFriendNub-1].Friend_Index + " 新增好友的ID" + FriendsInfo.friendsDataList[AllFriendNub - 1].Friend_ID + "好友的FBID:" + FriendsInfo.friendsDataList[AllFriendNub - 1].Friend_FBID + "好友的頭像" + FriendsInfo.friendsDataList[AllFriendNub - 1].Friend_Model + "好友所在關卡" + FriendsInfo.friendsDataList[AllFriendNub -1].Friend_MaxKun + "上線燈號" + FriendsInfo.friendsDataList[AllFriendNub - 1].Friend_OnlineSign);
         addFriendID = (uint)FriendsInfo.friendsDataList[AllFriendNub - 1].Friend_ID;
+        addFriend_FBID = FriendsInfo.friendsDataList[AllFriendNub - 1].Friend_FBID;
         MonoSingleton<TALRIVIASocket>.Inst.Push<byte>((byte)8);
         MonoSingleton<TALRIVIASocket>.Inst.Push<uint>(addFriendID);
         MonoSingleton<TALRIVIASocket>.Inst.SendMsg(15, 0);
@@ -1754,6 +1755,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 if ((readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.SEND_POWER_FILE)) != null)
                 {
                     string[] ary = (string[])readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.SEND_POWER_FILE).ToArray(typeof(string));
+                    tempPlayID_True.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
                         uint tem = uint.Parse(ary[i]);
@@ -1769,6 +1771,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 if ((readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.RESQUEST_POWER_FILE)) != null)
                 {
                     string[] ary = (string[])readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.RESQUEST_POWER_FILE).ToArray(typeof(string));
+                    tempPlayID_True_requestPower.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
                         uint tem = uint.Parse(ary[i]);
@@ -1784,6 +1787,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 if ((readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.RESQUEST_GIFT_FILE)) != null)
                 {
                     string[] ary = (string[])readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.RESQUEST_GIFT_FILE).ToArray(typeof(string));
+                    tempPlayID_True_requestGift.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
                         uint tem = uint.Parse(ary[i]);
@@ -1804,6 +1808,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     {
                         if (FriendsInfo.friendsDataList[i].Friend_ID == DelFriendID)
                         {
+                            temp = FriendsInfo.friendsDataList[i].Friend_FBID;
                             FriendsInfo.friendsDataList.RemoveAt(i);
                         }
                     }
@@ -1812,6 +1817,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 if ((readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.SEND_POWER_FILE)) != null)
                 {
                     string[] ary = (string[])readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.SEND_POWER_FILE).ToArray(typeof(string));
+                    tempPlayID_True.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
                         uint tem = uint.Parse(ary[i]);
@@ -1827,6 +1833,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 if ((readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.RESQUEST_POWER_FILE)) != null)
                 {
                     string[] ary = (string[])readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.RESQUEST_POWER_FILE).ToArray(typeof(string));
+                    tempPlayID_True_requestPower.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
                         uint tem = uint.Parse(ary[i]);
@@ -1842,6 +1849,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 if ((readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.RESQUEST_GIFT_FILE)) != null)
                 {
                     string[] ary = (string[])readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.RESQUEST_GIFT_FILE).ToArray(typeof(string));
+                    tempPlayID_True_requestGift.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
                         uint tem = uint.Parse(ary[i]);
@@ -2174,6 +2182,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
         reInvitedFri_FBID = new string[showFriends.num];
         myRes = new byte[showFriends.num];
         canSucessInvited = new bool[showFriends.num];
+        reInvitedIndex = new ushort[showFriends.num];
         for (int j = tempInt; j < showFriends.num; j++)
         {
             reInvitedFri_FBID[j] = MonoSingleton<TALRIVIASocket>.Inst.Get<string>(ref aMsg);
@@ -2187,7 +2196,6 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     Debuger.Log("s發出邀請失敗");
                     break;
                 case 1:
-						reInvitedIndex = new ushort[showFriends.num];
 						reInvitedIndex [j] = MonoSingleton<TALRIVIASocket>.Inst.Get<ushort> (ref aMsg);
                     canSucessInvited[j] = true;
                     tempInt++;
@@ -2212,6 +2220,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
 
 
         }
+        tempInt = showFriends.num;
         sumInvited += i;
         UnityEngine.PlayerPrefs.SetInt("SumInvited", sumInvited);
         Debuger.Log("目前總邀請人數: " + UnityEngine.PlayerPrefs.GetInt("SumInvited"));

@@ -17,7 +17,7 @@ public static bool hasOpen;
         Debuger.Log ("設定日期:"+DateTime.Now.ToString("dd"));
         hasOpen = true ;
       }
-      if (PlayerPrefs.GetString("today").CompareTo(DateTime.Now.ToString("dd")) == 0)
+      else if (PlayerPrefs.GetString("today").CompareTo(DateTime.Now.ToString("dd")) == 0)
       {
         Debuger.Log("同天己贈送過, 不開放");
         hasOpen = false ;

@@ -43,6 +43,8 @@ namespace UnityEngine
 		static int BigEndian(byte[] d, int at, int n) { int v = 0; for (int i = 0; i < n; i++) v = (v << 8) | d[at + i]; return v; }
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
+			if (source.xMin < 0 || source.yMin < 0 || source.xMax > Screen.width || source.yMax > Screen.height)
+				Debug.LogError("Trying to read pixel out of bounds");   // as the engine reports a source outside the screen
 			for (int y = 0; y < (int)source.height && destY + y < h; y++)
 				Array.Clear(pixels, ((destY + y) * w + destX) * 4, Math.Max(0, Math.Min((int)source.width, w - destX)) * 4);
 		}

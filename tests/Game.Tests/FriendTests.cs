@@ -212,6 +212,50 @@ public class FriendTests
 		Assert.Empty(friends.PMAL_FriendName.arrayList);
 	}
 
+	static List<string> Excluded()
+	{
+		return readWrite.Instance.LoadFile(Application.persistentDataPath, TALRIVIAProtocol.DontFBID_File).Cast<string>().ToList();
+	}
+
+	[Fact]
+	public void F5_TwoDeletesInASessionAFriendWhoDeletesAndOneAddedAgain()
+	{
+		Boot();
+		GameServer.Account bo = Player("Bo"), cy = Player("Cy"), dee = Player("Dee");
+		GameServer.Account me = FbLogin(NewId(), "Ann", AppFriend(bo) + "," + AppFriend(cy) + "," + AppFriend(dee));
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		foreach (GameServer.Account a in new[] { bo, cy })
+		{
+			friends.PMAL_sendPowerValue.arrayList.Add(a.Id.ToString());
+			Click(Button<givePower>());
+			Sent(a, me, 0x7530);
+		}
+
+		// Both deleted in one session: neither stays in the day's power list.
+		foreach (GameServer.Account a in new[] { bo, cy })
+		{
+			friends.PMAL_DeleteFriendID.arrayList.Add(a.Id.ToString());
+			Click(Button<deleFriends>());
+			Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		}
+		Assert.Null(readWrite.Instance.LoadFile(Application.persistentDataPath, me.Id + "_boolValue"));
+		Assert.Equal(new[] { bo.FBID, cy.FBID }, Excluded());
+
+		// Dee deletes the player: she is kept from the import too.
+		using (Peer p = new Peer(dee)) p.Send(15, 4, new Packet().U8(0).U32(me.Id));
+		Assert.True(UnityPlayer.RunUntil(delegate { return Excluded().Count == 3; }, 2f));
+		Assert.Equal(dee.FBID, Excluded()[2]);
+
+		// Bo applies again and is accepted: he leaves the exclusion file.
+		using (Peer p = new Peer(bo)) p.Send(15, 2, new Packet().U32(me.Id));
+		Assert.Equal("Yes", Wait(new loadingFinish1508()));
+		OpenInvites();
+		Decide("IconDecide", typeof(isAgreeSelectedToBeFriend));
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.Contains(bo.Id, me.Friends);
+		Assert.Equal(new[] { cy.FBID, dee.FBID }, Excluded());
+	}
+
 	// The player searches; found tells which answer to wait for.
 	static void Search(string text, bool found)
 	{
@@ -334,6 +378,14 @@ public class FriendTests
 		Pass(1.5f);
 		Assert.Equal("Yes", Wait(new loadingFinish1508()));
 		Assert.Empty(invites.PMAL_FriendID.arrayList);
+
+		// An avatar download that ends with no invitations left posts the list (as Load_Pic does); Eve's invitation still fills it.
+		Load_Pic.isLoadApplicationPhotoOk = true;
+		NotificationsManager.Instance.PostNotification(fbFriends, "showInviteList");
+		GameServer.Account eve = Player("Eve");
+		using (Peer p = new Peer(eve)) p.Send(15, 2, new Packet().U32(me.Id));
+		Assert.Equal("Yes", Wait(new loadingFinish1508()));
+		Assert.Equal(new object[] { eve.Id.ToString() }, Items(invites.PMAL_FriendID));
 	}
 
 	static void Sent(GameServer.Account to, GameServer.Account from, int kind, int count = 1)
@@ -353,6 +405,7 @@ public class FriendTests
 	public void F6_PowerOncePerDayAskingForPowerAndTicketsAndTheBag()
 	{
 		Boot();
+		Assert.True(limitedTime.hasOpen);   // the first day on this device is open
 		GameServer.Account bo = Player("Bo");
 		string id = NewId();
 		Player("Ann", id).Items = Enumerable.Range(0, TestGame.Server.ItemCount).Select(i => (uint)i * 10).ToArray();
@@ -383,6 +436,7 @@ public class FriendTests
 		friends.PMAL_sendPowerValue.arrayList.Add(bo.Id.ToString());
 		Click(Button<afterRankgetPower>());
 		Sent(bo, me, 0x7530, 2);
+		Assert.Equal(new object[] { bo.Id.ToString() }, readWrite.Instance.LoadFile(Application.persistentDataPath, me.Id + "_boolValue").Cast<object>());
 
 		// Bo asks for a ticket: after the rank screen's power, the give button gives it.
 		using (Peer p = new Peer(bo)) p.Send(15, 9, new Packet().U8(0).U32(me.Id).U16(0xFFFE).U16(1));
@@ -524,6 +578,45 @@ public class FriendTests
 		Assert.Equal(new object[] { "Fay" }, Items(fbFriends.PMAL_FriendName));
 	}
 
+	// The player picks these invitable friends (by name) and sends the invitations.
+	static void Invite(params string[] names)
+	{
+		fbFriends.PMAL_SendOtherFBID.arrayList.Clear();
+		foreach (string n in names)
+			fbFriends.PMAL_SendOtherFBID.arrayList.Add(fbFriends.PMAL_OtherFBID.arrayList[fbFriends.PMAL_FriendName.arrayList.IndexOf(n)]);
+		Click(Button<InviteFBFriend>());
+	}
+
+	[Fact]
+	public void F9_InvitationsSentTogetherAndAfterARefusal()
+	{
+		Boot();
+		FbLogin(NewId(), "Ann", "", Invitable("Eve", "E000000001") + "," + Invitable("Fay", "F000000002") + ","
+			+ Invitable("Gus", "G000000003") + "," + Invitable("Hal", "H000000004"));
+		Click(Button<requestInvitedRecord>());
+		string hal = (string)fbFriends.PMAL_OtherFBID.arrayList[fbFriends.PMAL_FriendName.arrayList.IndexOf("Hal")];
+
+		// Two at once; the count shown waits for the answer that the first frame has not read yet.
+		Invite("Eve", "Fay");
+		TALRIVIASocket socket = MonoSingleton<TALRIVIASocket>.Inst;
+		socket.enabled = false;
+		ShowSumofInvited sum = new ShowSumofInvited();
+		sum.SumInvited = new FsmInt("sum");
+		TestGame.StartAction(new GameObject("Sum"), sum);
+		UnityPlayer.Step();
+		socket.enabled = true;
+		Assert.True(UnityPlayer.RunUntil(delegate { return sum.SumInvited.Value == 2; }, 2f));
+		Assert.Equal(new ushort[] { 1, 2 }, TALRIVIAProtocol.reInvitedIndex);
+
+		// Eve again (refused for the week) with Gus, then Hal: each answer is kept at its place in the session's invitations.
+		Invite("Eve", "Gus");
+		Assert.True(UnityPlayer.RunUntil(delegate { return PlayerPrefs.GetInt("SumInvited") == 3; }, 2f));
+		Invite("Hal");
+		Assert.True(UnityPlayer.RunUntil(delegate { return PlayerPrefs.GetInt("SumInvited") == 4; }, 2f));
+		Assert.Equal(hal, TALRIVIAProtocol.reInvitedFri_FBID[4]);
+		Assert.True(TALRIVIAProtocol.canSucessInvited[4]);
+	}
+
 	[Fact]
 	public void F9_SharingOnFacebookAndTheScreenshot()
 	{
@@ -561,9 +654,11 @@ public class FriendTests
 		Assert.Equal(1280, shot.fsmTexture.Value.width);
 		Assert.Same(shot.fsmTexture.Value, photo.mainTexture);
 
-		// Posting a part of the screen with the player's words; the victory screen's share button.
+		// Posting a part of the screen (given on the 640x960 layout) with the player's words; the victory and task screens' share buttons.
+		List<string> log = new List<string>();
+		UnityPlayer.Log = log.Add;
 		PostScreenShot post = Button<PostScreenShot>();
-		post.rect = new Rect(0, 0, 320, 480);
+		post.rect = new Rect(320, 480, 320, 480);
 		post.uiinput = post.gameObject.AddComponent<UIInput>();
 		post.uiinput.text = "Look";
 		post.button01 = new GameObject("Button01");
@@ -582,5 +677,13 @@ public class FriendTests
 		Pass(0.5f);
 		Assert.Equal(photos + 2, FB.ApiCalls.Count(c => c == "POST me/photos"));
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == FunctionExtension.GetStringMessage(43));
+
+		ShareUploadFB task = Button<ShareUploadFB>();
+		task.transform.parent = new GameObject("13Task_A").transform;
+		Click(task);
+		Pass(0.5f);
+		Assert.Equal(photos + 3, FB.ApiCalls.Count(c => c == "POST me/photos"));
+		UnityPlayer.Log = Console.WriteLine;
+		Assert.DoesNotContain(log, l => l.Contains("out of bounds"));   // each capture lies inside the screen
 	}
 }
