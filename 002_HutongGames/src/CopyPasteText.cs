@@ -40,8 +40,9 @@ public class CopyPasteText : MonoBehaviour {
             }
             else if (e.keyCode == KeyCode.V)
             {
-                // Emptying the content first makes the result of Paste exactly the clipboard text.
+                // Emptying the content and selecting it again makes the result of Paste exactly the clipboard text.
                 mTe.content.text = "";
+                mTe.SelectAll();
                 mTe.Paste();
 
                 print("貼上");
@@ -60,6 +61,7 @@ public class CopyPasteText : MonoBehaviour {
         print("複製");
 
         mTe.content.text = "";
+        mTe.SelectAll();
         mTe.Paste();
         print("貼上");
         copyPasteID = mTe.content.text;
