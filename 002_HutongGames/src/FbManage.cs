@@ -46,7 +46,7 @@ public class FbManage : MonoBehaviour
 		get{ 
 			if(s_Instance == null){
 
-				s_Instance = new FbManage() ;
+				s_Instance = new GameObject("FbManage").AddComponent<FbManage>() ;
 		
 			}
 		
@@ -81,7 +81,7 @@ public class FbManage : MonoBehaviour
     /// </summary>
     void Awake()
     {
-
+        s_Instance = this;
         FB_Run(OnLoginGame);
     }
 
@@ -176,7 +176,8 @@ public class FbManage : MonoBehaviour
         }
 		Debug.Log("FB Login success!!   FB登入成功!");
 
-        OnLoginGame.Invoke(eLoginType.LoginType_FB);
+        if (OnLoginGame != null)
+            OnLoginGame.Invoke(eLoginType.LoginType_FB);
     }
 
     private void OnHideUnity_Callback(bool isGameShown)
@@ -290,9 +291,9 @@ public class FbManage : MonoBehaviour
 
     void GetSelfInfo_Callback(FBResult response)
     {
-        // Only an exactly empty body counts as failure here; anything else is parsed as a JSON
+        // Only a missing or empty body counts as failure here; anything else is parsed as a JSON
         // object of profile fields.
-        if (response.Text == string.Empty)
+        if (string.IsNullOrEmpty(response.Text))
         {
 			Debug.Log("取得個人資訊:失敗");
             return;
@@ -398,7 +399,7 @@ public class FbManage : MonoBehaviour
 
     void GetAllFriendsInfo_Callback(FBResult response)
     {
-        if (response.Text == string.Empty)
+        if (!string.IsNullOrEmpty(response.Error) || string.IsNullOrEmpty(response.Text))
         {
 			Debug.Log("取得所有朋友資訊:失敗");
             return;

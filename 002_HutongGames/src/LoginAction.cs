@@ -20,10 +20,12 @@ public class FBLoginAction : FsmStateAction
 	public static bool isOpenNet;
 
 	private float myWaitTime;
+	private bool isAnswered;	//頭像已回覆或登入已取消
 
 	public override void OnEnter()
 	{
 		//先判斷網路是否開啟
+		isAnswered = false;
 		showFriends.isfinish = false;
 		showFriends.isStart = false;
 		showFriends.isRead = false;
@@ -84,6 +86,8 @@ public class FBLoginAction : FsmStateAction
 			FB_GetSelfAvatar();
 			FB_GetSelfInfo();
 		}
+		else
+			isAnswered = true;
 	}
 	
 	private void OnHideUnity_Callback(bool isGameShown)
@@ -113,6 +117,8 @@ public class FBLoginAction : FsmStateAction
 			FB_GetSelfAvatar();	//取得自己的圖片
 			FB_GetSelfInfo();	//取得自己的資訊
 		}
+		else
+			isAnswered = true;
 	}
 	
 	/// <summary>
@@ -136,10 +142,11 @@ public class FBLoginAction : FsmStateAction
 		Debuger.Log((null != response.Texture) ? "GetSelfAvatar:有個人照" : "GetSelfAvatar:無個人照");
 		myOwnPic = response.Texture;
 		myPic.Value = myOwnPic;
+		isAnswered = true;
 	}
 	
 	public override void OnUpdate(){
-		if(myOwnPic != null){
+		if(isAnswered){
 			Debuger.Log("FBLogin Finished");
 			Fsm.Event("FINISHED");
 		}
@@ -163,7 +170,7 @@ public class FBLoginAction : FsmStateAction
 	
 	private void GetSelfInfo_Callback(FBResult response)
 	{
-		if (string.Empty == response.Text)	//接收回來的東西 
+		if (string.IsNullOrEmpty(response.Text) || !string.IsNullOrEmpty(response.Error))	//接收回來的東西 
 		{
 			Debuger.Log("取得個人資訊:失敗");
 			return;

@@ -201,9 +201,9 @@ public class MyQQData : MonoBehaviour
             delFBID=(string[])readWrite.Instance.LoadFile(Application.persistentDataPath, TALRIVIAProtocol.DontFBID_File).ToArray(typeof(string));
             for (int i = 0; i < delFBID.Length; i++)
                 Debuger.Log("delFBID:" + delFBID[i]);
-            QQFriendNum -= delFBID.Length;
-            MonoSingleton<TALRIVIASocket>.Inst.Push((ushort)QQFriendNum);
-            Debuger.Log("15,21的好友人數有刪好友時 剩 :" + QQFriendNum);
+            int sendNum = QQFriendList.Count(s => !delFBID.Contains(s));
+            MonoSingleton<TALRIVIASocket>.Inst.Push((ushort)sendNum);
+            Debuger.Log("15,21的好友人數有刪好友時 剩 :" + sendNum);
         }
         else
         {
@@ -222,7 +222,7 @@ public class MyQQData : MonoBehaviour
                     {
                         Debuger.Log("匹配不自動加FBID為好友是:" + delFBID[j]);
                     }
-                    else
+                    else if (j == delFBID.Length - 1 && !delFBID.Contains(QQFriendList[i]))
                     {
                         MonoSingleton<TALRIVIASocket>.Inst.Push((string)QQFriendList[i]);
                         Debuger.Log("匹配不自動後 其餘的 ID[" + i + " ]是: " + QQFriendList[i]);

@@ -1906,7 +1906,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
             {
                 Debuger.Log("current null*****");
             }
-
+            else
                 MyQQData.current.filterQQID();                            
         }
         isResponse1505 = true;

@@ -31,7 +31,16 @@ public class LoginTests
 		fb.userName = new FsmString("userName");
 		fb.myPic = new FsmTexture("myPic");
 		Assert.Equal("FINISHED", TestGame.RunAction(fb, 3f));
+		Assert.Same(FBLoginAction.myOwnPic, fb.myPic.Value);   // it ends with this login's own picture (none when there is none)
 		Assert.True(UnityPlayer.RunUntil(delegate { return fb.userName.Value == name; }, 2f));
+	}
+
+	const string Expired = "{\"error\":{\"message\":\"Session has expired\",\"code\":190}}";
+
+	// The SDK's answer to a Graph request, handed to the game's callback.
+	static void Answer(object target, string callback, FBResult result)
+	{
+		target.GetType().GetMethod(callback, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(target, new object[] { result });
 	}
 
 	// The FSM's Facebook login: FBLoginAction, then Checkclient; returns Checkclient's event.
@@ -107,9 +116,26 @@ public class LoginTests
 			go.SendMessage("OnClick");
 			Assert.True(UnityPlayer.RunUntil(delegate { return demo.myName.text == "Ann" && demo.showMyPic.material.mainTexture != null; }, 3f));
 			Assert.Equal(id, FBLogin.fbID);
+
+			// The instance is the one that woke; with none left, one is made on an object of its own.
+			Assert.Same(manage, FbManage.Instance);
+			UnityEngine.Object.Destroy(go);
+			UnityPlayer.Step();
+			System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+			UnityPlayer.Log = log.Add;
+			FbManage made = FbManage.Instance;   // it wakes without a handler and signs in
+			made.FB_RefreshFriends();
+			Assert.True(UnityPlayer.RunUntil(delegate { return made.FB_FriendInfo != null && made.FB_FriendInfo.All(f => f.Avatar != null); }, 3f));
+			Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
+			// Profile and friends requests that fail, without a body or with an error body, keep what was loaded.
+			Answer(made, "GetSelfInfo_Callback", new FBResult(null, "timed out"));
+			Answer(made, "GetAllFriendsInfo_Callback", new FBResult(null));
+			Answer(made, "GetAllFriendsInfo_Callback", new FBResult(Expired, "400 Bad Request"));
+			Assert.Equal(new[] { "2001:Bo", "2002:Cy" }, made.FB_FriendInfo.Select(f => f.ID + ":" + f.Name));
 		}
 		finally
 		{
+			UnityPlayer.Log = Console.WriteLine;
 			UnityPlayer.HostMap.Remove("https://graph.facebook.com/");
 		}
 	}
@@ -117,6 +143,40 @@ public class LoginTests
 	static int Logins()
 	{
 		return TestGame.Server.Received.Count(r => r.Main == 1 && r.Sub == 1);
+	}
+
+	[Fact]
+	public void L2_FacebookLoginScreenEndsWithoutAPictureCancelledOrEnteredAgain()
+	{
+		// Facebook has no picture of the player: the login goes on all the same.
+		Boot();
+		string id = FbUser("Ann");
+		File.Delete(Path.Combine(Path.GetDirectoryName(FB.InputFile), "me.png"));
+		Checkclient check;
+		Assert.Equal("Yes", FbLogin("Ann", out check));
+		Assert.Equal(Account(id).Id, TALRIVIAProtocol.playerID);
+
+		// The player cancels the Facebook login: the screen ends, nobody logs in.
+		Boot();
+		FbUser("Bo");
+		string input = File.ReadAllText(FB.InputFile);
+		File.WriteAllText(FB.InputFile, "{\"app_id\":\"77\"}");
+		int logins = Logins();
+		FBLoginAction fb = new FBLoginAction();
+		fb.userName = new FsmString("userName");
+		fb.myPic = new FsmTexture("myPic");
+		Assert.Equal("FINISHED", TestGame.RunAction(fb, 3f));
+		// A profile request without a body, or failed with an error body, logs nobody in.
+		Answer(fb, "GetSelfInfo_Callback", new FBResult(null));
+		Answer(fb, "GetSelfInfo_Callback", new FBResult(Expired, "400 Bad Request"));
+		UnityPlayer.RunFor(1f);
+		Assert.Equal(logins, Logins());
+		Assert.False(TALRIVIAProtocol.isGameLoginSuccess);
+
+		// The screen entered again: it ends with this login's picture.
+		File.WriteAllText(FB.InputFile, input);
+		Assert.Equal("FINISHED", TestGame.RunAction(fb, 3f));
+		Assert.NotNull(fb.myPic.Value);
 	}
 
 	static GameServer.Account FbOnline(string name)
@@ -246,6 +306,10 @@ public class LoginTests
 		Assert.Equal(1, myLevelRecord.loginTypeNum);
 		Assert.True(PlayerPrefsX.GetBool("BindingPlatform"));
 		Assert.True(UnityPlayer.RunUntil(delegate { return guest.Name == "Ann"; }, 2f));
+		// The friend list after the binding, with no QQ data object in the scene.
+		TALRIVIAProtocol.isResponse1505 = false;
+		TALRIVIASocket.Inst.SendMsg(15, 5);
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.isResponse1505; }, 2f));
 
 		// Another guest: that Facebook user is bound already; then another one binds.
 		GameServer.Account other = GuestOnline();

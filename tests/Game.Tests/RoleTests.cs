@@ -97,6 +97,15 @@ public class RoleTests
 		Assert.Contains(fa.Id, acc.Friends);
 		Assert.Equal(new[] { fa.FBID }, FriendsInfo.friendsDataList.Select(f => f.Friend_FBID));
 		Assert.True(MyQQData.hasOnlyQQFriend);
+
+		// Imported again with two removed ids: each friend is sent once, the removed one not, and the friend count stays.
+		readWrite.Instance.CreateFile<string>(Application.persistentDataPath, TALRIVIAProtocol.DontFBID_File, "QY");
+		TALRIVIAProtocol.isResponse1505 = false;
+		Messenger.Broadcast("GetQQFriend");
+		UnityPlayer.AdvanceTime(2.5f);
+		Assert.True(UnityPlayer.RunUntil(delegate { return TALRIVIAProtocol.isResponse1505; }, 3f));
+		Assert.Equal(new[] { fa.FBID }, acc.PlatformFriends);
+		Assert.Equal(2, MyQQData.current.QQFriendNum);
 	}
 
 	[Fact]
