@@ -1914,7 +1914,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
             {
                 Debuger.Log("current null*****");
             }
-
+            else
                 MyQQData.current.filterQQID();                            
         }
         isResponse1505 = true;
