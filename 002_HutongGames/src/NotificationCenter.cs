@@ -131,6 +131,6 @@ public class NotificationCenter : MonoBehaviour
 	 
 	public void PostNotification(object sender, string name, object data) 
 	{ 
-		PostNotification(new Notification(sender, name)); 
+		PostNotification(new Notification(sender, name) { m_data = data }); 
 	}
 }

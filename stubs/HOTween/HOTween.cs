@@ -61,6 +61,8 @@ namespace Holoville.HOTween
 			return n;
 		}
 
+		public static int Kill(object target) { return tweens.RemoveAll(t => t.target == target); }
+
 		public static int Restart()
 		{
 			foreach (Tweener t in tweens) t.Restart();

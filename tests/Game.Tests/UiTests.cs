@@ -62,6 +62,7 @@ public class UiTests : IDisposable
 	}
 
 	// What the editor leaves in the base class's fields, which the actions' own Reset does not set.
+	// A null target leaves obj01 on the owner default (the FSM's own object).
 	static T Tween<T>(T a, GameObject target, float duration) where T : HoTweenFsmAction
 	{
 		a.Reset();
@@ -69,7 +70,7 @@ public class UiTests : IDisposable
 		a.stopOnExit = new FsmBool();
 		a.loopDontFinish = new FsmBool();
 		a.realTime = new FsmBool();
-		typeof(T).GetField("obj01").SetValue(a, Target(target));
+		typeof(T).GetField("obj01").SetValue(a, target == null ? new FsmOwnerDefault() : Target(target));
 		typeof(T).GetField("duration").SetValue(a, duration);
 		if (typeof(T).GetField("delayTime") != null) typeof(T).GetField("delayTime").SetValue(a, 0f);
 		return a;
@@ -125,6 +126,82 @@ public class UiTests : IDisposable
 	}
 
 	[Fact]
+	public void HotweenActionsLeftOnTheOwnerDefaultTweenTheFsmsOwnObject()
+	{
+		World();
+		Frames(1, 0.1f);
+		GameObject cube = new GameObject("Cube");
+		PlayMakerFSM fsm = Chain(cube,
+			("MoveTo", Tween(new HotweenMoveTo(), null, 0.5f).With(a => a.vector3Position = new Vector3(0, 2, 0))),
+			("MoveAdd", Tween(new HotweenMoveAdd(), null, 0.5f).With(a => a.vector3Add = new Vector3(0, 1, 0))),
+			("MoveFrom", Tween(new HotweenMoveFrom(), null, 0.5f).With(a => a.vector3Position = Vector3.zero)),
+			("RotateTo", Tween(new HotweenRotateTo(), null, 0.5f).With(a => a.vector3Rotate = new Vector3(0, 90, 0))),
+			("RotateAdd", Tween(new HotweenRotateAdd(), null, 0.5f).With(a => a.vector3RotateAdd = new Vector3(0, 0, 30))),
+			("RotateFrom", Tween(new HotweenRotateFrom(), null, 0.5f).With(a => a.vector3Rotate = Vector3.zero)),
+			("ScaleTo", Tween(new HotweenScaleTo(), null, 0.5f).With(a => a.vector3Scale = new Vector3(2, 2, 2))),
+			("ScaleAdd", Tween(new HotweenScaleAdd(), null, 0.5f).With(a => a.vector3ScaleAdd = Vector3.one)),
+			("ScaleFrom", Tween(new HotweenScaleFrom(), null, 0.5f).With(a => a.vector3Scale = new Vector3(0.5f, 0.5f, 0.5f))),
+			("ScaleUpdate", Tween(new HotweenScaleUpdate(), null, 0.5f).With(a => a.vector3Scale = Vector3.one)));
+		Assert.True(Until(() => fsm.ActiveStateName == "End"));
+		Frames(2, 0.5f);
+		Near(new Vector3(0, 3, 0), cube.transform.position);
+		Near(new Vector3(0, 90, 30), cube.transform.eulerAngles);
+		// With no reference object, ScaleUpdate adds its vector to the current scale of 3.
+		Near(new Vector3(4, 4, 4), cube.transform.localScale);
+
+		GameObject parent = new GameObject("Parent"), spinner = new GameObject("Spinner"), mark = new GameObject("Mark");
+		parent.transform.position = new Vector3(5, 0, 0);
+		parent.transform.eulerAngles = new Vector3(0, 20, 0);
+		spinner.transform.parent = parent.transform;
+		mark.transform.eulerAngles = new Vector3(0, 60, 0);
+		HotweenMoveUpdate move = new HotweenMoveUpdate();
+		move.Reset();
+		move.obj01 = new FsmOwnerDefault();
+		move.vectorPosition = new Vector3(0, 1, 0);
+		HotweenRotateUpdate rotate = new HotweenRotateUpdate();
+		rotate.Reset();
+		rotate.obj01 = new FsmOwnerDefault();
+		rotate.space = Space.Self;
+		rotate.transformRotation = mark;
+		rotate.vector3Rotate = new Vector3(0, 0, 10);
+		PlayMakerFSM spin = Chain(spinner, ("Follow", move));
+		spin.Fsm.GetState("Follow").AddTransition("Stop", "Spin");
+		spin.Fsm.AddState("Spin", rotate);
+		Frames(3, 1f);
+		Near(new Vector3(0, 1, 0), spinner.transform.position);
+		spin.Fsm.Event("Stop");
+		Frames(2, 1f);
+		// In its parent's space the mark's 60 degrees are 40.
+		Near(new Vector3(0, 40, 10), spinner.transform.localEulerAngles);
+	}
+
+	[Fact]
+	public void HotweenAddActionsAddToTheCurrentValueEachTimeTheirStateIsEntered()
+	{
+		World();
+		Frames(1, 0.1f);
+		GameObject cube = new GameObject("Cube");
+		cube.transform.localEulerAngles = new Vector3(0, 0, 10);
+		PlayMakerFSM fsm = Chain(cube,
+			("Move", Tween(new HotweenMoveAdd(), cube, 0.5f).With(a => { a.vector3Add = new Vector3(0, 1, 0); a.isLoop = true; a.LoopCount = 2; })),
+			("Grow", Tween(new HotweenScaleAdd(), cube, 0.5f).With(a => a.vector3ScaleAdd = Vector3.one)),
+			("Turn", Tween(new HotweenRotateAdd(), cube, 0.5f).With(a => { a.vector3RotateAdd = new Vector3(0, 0, 30); a.space = Space.Self; })));
+		fsm.Fsm.GetState("End").AddTransition("Again", "Grow");
+
+		// Two loops of 0.5 s: the finish event comes once, after the second.
+		Frames(3, 0.25f);
+		Assert.Equal("Move", fsm.ActiveStateName);
+		Assert.True(Until(() => fsm.ActiveStateName == "End"));
+		Near(new Vector3(0, 1, 0), cube.transform.position);
+		Near(new Vector3(2, 2, 2), cube.transform.localScale);
+		Near(new Vector3(0, 0, 40), cube.transform.localEulerAngles);
+		fsm.Fsm.Event("Again");
+		Assert.True(Until(() => fsm.ActiveStateName == "End"));
+		Near(new Vector3(3, 3, 3), cube.transform.localScale);
+		Near(new Vector3(0, 0, 70), cube.transform.localEulerAngles);
+	}
+
+	[Fact]
 	public void HotweenUpdateActionsFollowTheirTargetUntilTheStateIsLeft()
 	{
 		World();
@@ -153,10 +230,13 @@ public class UiTests : IDisposable
 		Frames(2, 1f);
 		Near(new Vector3(2 * 1280f / 720f, 3, 0), cube.transform.position);
 
+		Holoville.HOTween.HOTween.To(mark.transform, 2f, "localScale", new Vector3(3, 3, 3));
 		fsm.Fsm.Event("Stop");
 		mark.transform.position = Vector3.zero;
 		Frames(2, 1f);
 		Near(new Vector3(2 * 1280f / 720f, 3, 0), cube.transform.position);
+		// Leaving the state stops only the tweens of its own object.
+		Near(new Vector3(3, 3, 3), mark.transform.localScale);
 		fsm.Fsm.Event("Rotate");
 		Frames(2, 1f);
 		Near(new Vector3(0, 45, 0), cube.transform.eulerAngles);
@@ -259,25 +339,46 @@ public class UiTests : IDisposable
 	}
 
 	[Fact]
-	public void HotweenMoveToAndRotateToFinishAfterTheirTimeoutEvenIfTheTweenRunsOn()
+	public void HotweenMoveToAndRotateToFinishOnceWhenTheirDelayedTweenEnds()
 	{
 		World();
 		GameObject mover = new GameObject("Mover"), turner = new GameObject("Turner");
-		HotweenMoveTo move = Tween(new HotweenMoveTo(), mover, 10f).With(a => a.vector3Position = new Vector3(1, 2, 0));
-		HotweenRotateTo turn = Tween(new HotweenRotateTo(), turner, 10f).With(a => a.vector3Rotate = new Vector3(0, 90, 0));
+		HotweenMoveTo move = Tween(new HotweenMoveTo(), mover, 0f).With(a => { a.vector3Position = new Vector3(1, 2, 0); a.delayTime = 1f; });
+		HotweenRotateTo turn = Tween(new HotweenRotateTo(), turner, 0f).With(a => { a.vector3Rotate = new Vector3(0, 90, 0); a.delayTime = 1f; });
 		PlayMakerFSM fsm = Chain(mover, ("Slow", move));
 		fsm.Fsm.AddState("Turn", turn).AddTransition("Done", "End");
-		fsm.Fsm.GetState("End").AddTransition("Turn", "Turn");
+		fsm.Fsm.GetState("End").AddTransition("Turn", "Turn").AddTransition("Go", "Slow").AddTransition("Done", "Twice");
+		fsm.Fsm.AddState("Twice");
+		fsm.Fsm.AddState("Idle").AddTransition("Go", "Slow");
+		fsm.Fsm.StartState = "Idle";
+		// The scene's first frame (which also starts HOTween's driver, after this FSM).
+		Frames(1, 0.1f);
+		fsm.Fsm.Event("Go");
 
-		Frames(4, 0.5f);
+		// Default delay 1 s and duration 1 s: at 1.6 s the tween is still running.
+		Frames(4, 0.4f);
+		Assert.Equal("Slow", fsm.ActiveStateName);
+		Assert.InRange(mover.transform.position.y, 0.1f, 1.9f);
+		Frames(3, 0.4f);
 		Assert.Equal("End", fsm.ActiveStateName);
-		fsm.Fsm.Event("Turn");
-		Frames(4, 0.5f);
-		Assert.Equal("End", fsm.ActiveStateName);
-		Frames(10, 1f);
 		Near(new Vector3(1280f / 720f, 2, 0), mover.transform.position);
+		fsm.Fsm.Event("Turn");
+		Frames(4, 0.4f);
+		Assert.Equal("Turn", fsm.ActiveStateName);
+		Assert.InRange(turner.transform.eulerAngles.y, 5f, 85f);
+		Frames(3, 0.4f);
+		Assert.Equal("End", fsm.ActiveStateName);
 		Near(new Vector3(0, 90, 0), turner.transform.eulerAngles);
 		Near(Vector3.zero, turner.transform.position);
+		Frames(5, 0.4f);
+		Assert.Equal("End", fsm.ActiveStateName);
+		// One frame longer than the timeout: the tween that ends in it sends no second finish.
+		foreach (string again in new[] { "Go", "Turn" })
+		{
+			fsm.Fsm.Event(again);
+			Frames(1, 3f);
+			Assert.Equal("End", fsm.ActiveStateName);
+		}
 	}
 
 	[Fact]
@@ -768,6 +869,7 @@ public class UiTests : IDisposable
 		Assert.Single(a.seen);
 		Assert.Same(this, a.seen[0].m_sender);
 		Assert.Equal(new[] { "jump", "jump" }, b.seen.Select(n => n.m_name));
+		Assert.Equal("high", b.seen[1].m_data);
 		Assert.Same(center, NotificationCenter.DefaultCenter);
 	}
 

@@ -71,7 +71,7 @@ namespace HutongGames.PlayMaker.Actions
         {
 			sumVector3 = new Vector3 (0, 0, 0);
 
-			vector3 = obj01.GameObject.Value.transform.position;
+			vector3 = Fsm.GetOwnerDefaultTarget(obj01).transform.position;
 			if(!slope_x.isSlope_X || !slope_z.isSlope_Z)
 				sumVector3 = vector3 + vector3Add.Value;
 
@@ -102,11 +102,11 @@ namespace HutongGames.PlayMaker.Actions
 			TweenParms parms = new TweenParms();
             if (space == Space.Self)
             {
-                parms.Prop("localPosition", sumVector3).OnStepComplete(CompleteCallBack);
+                parms.Prop("localPosition", sumVector3).OnComplete(CompleteCallBack);
 			}
             else
             {
-                parms.Prop("position", sumVector3).OnStepComplete(CompleteCallBack);
+                parms.Prop("position", sumVector3).OnComplete(CompleteCallBack);
 			}
 			parms.Ease(easeType);
 				
@@ -115,7 +115,7 @@ namespace HutongGames.PlayMaker.Actions
 
 
 
-				HOTween.To(obj01.GameObject.Value.transform, Duration, parms);
+				HOTween.To(Fsm.GetOwnerDefaultTarget(obj01).transform, Duration, parms);
 		}
 		
 		void CompleteCallBack() 

@@ -103,7 +103,7 @@ namespace HutongGames.PlayMaker.Actions
 			parms.Delay(delayTime);
 			//設定要動的物件
 			
-			HOTween.From(obj01.GameObject.Value.transform, Duration, parms);
+			HOTween.From(go.transform, Duration, parms);
 		}
 
 		void CompleteCallBack() 

@@ -134,13 +134,13 @@ namespace HutongGames.PlayMaker.Actions
         private void CompleteCallBack()
         {
             Debuger.Log("CompleteCallBack");
-            Fsm.Event(finishEvent);
+            if (timeout) Fsm.Event(finishEvent);
         }
 
         public override void OnUpdate()
         {
 
-            if ((Time.realtimeSinceStartup - realtime) >= 1.5f && timeout)
+            if ((Time.realtimeSinceStartup - realtime) >= delayTime + Duration + 0.5f && timeout)
             {
                 timeout = false;
                 Debuger.Log("TimeOut");

@@ -107,12 +107,12 @@ namespace HutongGames.PlayMaker.Actions
             parms.AutoKill(false);
             parms.UpdateType(updateType);
 
-            HOTween.To(obj01.GameObject.Value.transform, Duration, parms);
+            HOTween.To(go.transform, Duration, parms);
         }
 
         public override void OnExit()
         {
-            HOTween.Kill();
+            HOTween.Kill(go.transform);
         }
     }
 }

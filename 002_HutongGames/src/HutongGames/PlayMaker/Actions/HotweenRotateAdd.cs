@@ -77,8 +77,8 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            vector3Rotate = obj01.GameObject.Value.transform.eulerAngles;
-            vector3RotateSum += vector3RotateAdd.Value;
+            vector3Rotate = Fsm.GetOwnerDefaultTarget(obj01).transform.eulerAngles;
+            vector3RotateSum = Fsm.GetOwnerDefaultTarget(obj01).transform.localEulerAngles + vector3RotateAdd.Value;
 
             RotateItem(vector3Rotate.Value);
         }

@@ -91,7 +91,7 @@ namespace HutongGames.PlayMaker.Actions
 
             parms.Delay(delayTime);
 
-            HOTween.From(obj01.GameObject.Value.transform, Duration, parms);
+            HOTween.From(Fsm.GetOwnerDefaultTarget(obj01).transform, Duration, parms);
         }
 
         private void CompleteCallBack(TweenEvent e)

@@ -103,23 +103,23 @@ namespace HutongGames.PlayMaker.Actions
 
             parms.Delay(delayTime);
 
-            HOTween.To(obj01.GameObject.Value.transform, Duration, parms);
+            HOTween.To(Fsm.GetOwnerDefaultTarget(obj01).transform, Duration, parms);
         }
 
         private void CompleteCallBack()
         {
-            Fsm.Event(finishEvent);
+            if (timeout) Fsm.Event(finishEvent);
         }
 
         public override void OnUpdate()
         {
-            if ((Time.realtimeSinceStartup - realtime) >= 1.5f && timeout)
+            if ((Time.realtimeSinceStartup - realtime) >= delayTime + Duration + 0.5f && timeout)
             {
                 timeout = false;
                 Debuger.Log("TimeOut");
                 if (local)
                 {
-                    obj01.GameObject.Value.transform.eulerAngles = new Vector3(myVector3.x, myVector3.y, myVector3.z);
+                    Fsm.GetOwnerDefaultTarget(obj01).transform.eulerAngles = new Vector3(myVector3.x, myVector3.y, myVector3.z);
                 }
                 else
                 {

@@ -76,7 +76,7 @@ namespace HutongGames.PlayMaker.Actions
                 }
                 else
                 {
-                    pos = go.transform.parent.InverseTransformPoint(transformRotation.Value.transform.eulerAngles) + pos;
+                    pos = transformRotation.Value.transform.eulerAngles - go.transform.parent.eulerAngles + pos;
                 }
 
             }
@@ -94,7 +94,7 @@ namespace HutongGames.PlayMaker.Actions
 
             parms.UpdateType(updateType);
 
-            HOTween.To(obj01.GameObject.Value.transform, Duration, parms);
+            HOTween.To(go.transform, Duration, parms);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             OnEnterHoTween(obj01);
-            vector3ScaleSum.Value += vector3ScaleAdd.Value;
+            vector3ScaleSum.Value = vector3ScaleAdd.Value;
 
             ScaleItem(vector3ScaleSum.Value);
         }
@@ -73,7 +73,7 @@ namespace HutongGames.PlayMaker.Actions
         private void ScaleItem(FsmVector3 vector3ScaleSum)
         {
             Vector3 pos = vector3ScaleSum.IsNone ? Vector3.zero : vector3ScaleSum.Value;
-            pos = obj01.GameObject.Value.transform.localScale + pos;
+            pos = Fsm.GetOwnerDefaultTarget(obj01).transform.localScale + pos;
 
             TweenParms parms = new TweenParms();
 
@@ -88,7 +88,7 @@ namespace HutongGames.PlayMaker.Actions
 
             parms.Delay(delayTime);
 
-            HOTween.To(obj01.GameObject.Value.transform, Duration, parms);
+            HOTween.To(Fsm.GetOwnerDefaultTarget(obj01).transform, Duration, parms);
         }
 
         private void CompleteCallBack()

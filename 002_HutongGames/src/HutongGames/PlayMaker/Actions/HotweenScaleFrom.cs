@@ -94,7 +94,7 @@ namespace HutongGames.PlayMaker.Actions
 
             try
             {
-                HOTween.From(obj01.GameObject.Value.transform, Duration, parms);
+                HOTween.From(Fsm.GetOwnerDefaultTarget(obj01).transform, Duration, parms);
             }
             catch (System.Exception ex)
             {

@@ -90,7 +90,7 @@ namespace HutongGames.PlayMaker.Actions
 
             parms.Delay(delayTime);
 
-            HOTween.To(obj01.GameObject.Value.transform, Duration, parms);
+            HOTween.To(Fsm.GetOwnerDefaultTarget(obj01).transform, Duration, parms);
         }
 
         private void CompleteCallBack()

@@ -73,7 +73,7 @@ namespace HutongGames.PlayMaker.Actions
             }
             else
             {
-                pos = pos + pos;
+                pos = Fsm.GetOwnerDefaultTarget(obj01).transform.localScale + pos;
             }
 
             TweenParms parms = new TweenParms();
@@ -82,7 +82,7 @@ namespace HutongGames.PlayMaker.Actions
                 .OnComplete(CompleteCallBack, false);
 
 
-            HOTween.To(obj01.GameObject.Value.transform, Duration, parms);
+            HOTween.To(Fsm.GetOwnerDefaultTarget(obj01).transform, Duration, parms);
 
             Fsm.Event(finishEvent);
         }
