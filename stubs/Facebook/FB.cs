@@ -22,6 +22,7 @@ public static class FB
 	public static List<string> ApiCalls = new List<string>();
 	public static List<Dictionary<string, object>> AppRequests = new List<Dictionary<string, object>>();
 	public static List<Dictionary<string, object>> Feeds = new List<Dictionary<string, object>>();
+	public static bool HoldPictures;	// a slow network: picture answers wait while it is set
 
 	static JsonData input;
 
@@ -98,6 +99,7 @@ public static class FB
 
 	static IEnumerator Picture(string file, FacebookDelegate callback)
 	{
+		while (HoldPictures) yield return null;
 		WWW www = new WWW("file://" + Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(InputFile)), file)));
 		yield return www;
 		if (callback != null) callback(new FBResult("", www.error, www.error == null ? www.texture : null));

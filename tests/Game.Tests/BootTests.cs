@@ -30,13 +30,11 @@ public class BootTests
 		server.SendMail(acc.Id, 1, 2, 300, 8);
 		TestGame.NewWorld();
 		TestGame.FacebookInput(id, "Ann");
-		string picture = Path.Combine(Path.GetDirectoryName(FB.InputFile), "me.png");
-		File.Move(picture, picture + ".late");
+		FB.HoldPictures = true;
 		TestGame.Restart();
 		Assert.True(UnityPlayer.RunUntil(delegate { return FunMacro.mail != null && FunMacro.mail.number.Contains(300); }, 5f));
 		Assert.Equal("FBLoginAction", MainScene.BootFsm.Fsm.ActiveStateName);
-		File.Move(picture + ".late", picture);
-		((FBLoginAction)MainScene.BootFsm.Fsm.GetState("FBLoginAction").Actions[0]).FB_GetSelfAvatar();
+		FB.HoldPictures = false;
 		Assert.True(TestGame.RunToBigMap());
 		Assert.True(TALRIVIAProtocol.isGameLoginSuccess);
 		Assert.Equal(1, FunMacro.user.bindPlat);

@@ -38,6 +38,7 @@ public static class TestGame
 		UnityPlayer.PersistentDataPath = dir;
 		UnityPlayer.InternetReachable = true;
 		FB.InputFile = null;
+		FB.HoldPictures = false;
 		UnityPlayer.Reset();
 		PlayerPrefs.DeleteAll();
 		Restart();
