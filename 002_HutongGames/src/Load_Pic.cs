@@ -3,8 +3,8 @@
  * or MyQQData.QQPic_Dict. The network is chosen by myLevelRecord.loginTypeNum: 1 means Facebook
  * and 4 means QQ. Four notification-driven routines each choose which friends to fetch: game
  * friends, promoted, invited or the search result. Each routine sets switchNum to its mode and
- * starts one download coroutine per friend. A download reads switchNum only when it finishes, so
- * the routine that ran last decides which target, ready flag and notification follow.
+ * starts one download coroutine per friend with that mode, which decides the target, ready flag
+ * and notification the download counts toward when it finishes.
  * count_Coroutine counts downloads in flight and limits how many the friend and promote routines
  * start.
  */
@@ -48,15 +48,15 @@ public class Load_Pic : MonoBehaviour{
 	private int myOtherNeedCount;//target兩圖共須作幾次
 	/// <summary>
 	/// Index in FriendsInfo.friendsDataList where the next myFriendsList pass resumes. It is kept
-	/// between passes and between runs.
+	/// between passes and reset when a run starts.
 	/// </summary>
 	private int temp;
 	private Texture2D MyPic;
 	/// <summary>
-	/// Downloads completed in the current mode. When it reaches that mode's target, the ready
-	/// notification is posted and it returns to 0.
+	/// Downloads completed in each mode (indexed by mode). When one reaches that mode's target, the
+	/// ready notification is posted and it returns to 0.
 	/// </summary>
-	public int tempCount;
+	public int[] tempCount = new int[5];
 	#endregion
 	void Awake () {
 		// Only the first instance survives: later copies destroy their whole GameObject, and the
@@ -93,6 +93,7 @@ public class Load_Pic : MonoBehaviour{
 		Debuger.Log("解出為:"+TALRIVIAProtocol.AllFriendNub+"  "+FriendsInfo.friendsDataList.Count);
 		myOtherNeedCount = TALRIVIAProtocol.AllFriendNub;
 		switchNum = 1;
+		temp = 0;
 		// Runs in passes 0.1 s apart until every friend index has been visited. While AllFriendNub
 		// is zero or less, nothing advances and the loop keeps polling.
 		while(temp<FriendsInfo.friendsDataList.Count){
@@ -110,7 +111,7 @@ public class Load_Pic : MonoBehaviour{
 							if(count_Coroutine>max_Coroutine){
 								break;
 							}
-							StartCoroutine(TextureCallBack(FriendsInfo.friendsDataList[i].Friend_FBID));
+							StartCoroutine(TextureCallBack(FriendsInfo.friendsDataList[i].Friend_FBID,1));
 							count_Coroutine++;
 							Debuger.Log("自動開始計算遊戲好友頭像"+FriendsInfo.friendsDataList[i].Friend_Name);
 						}
@@ -125,7 +126,7 @@ public class Load_Pic : MonoBehaviour{
 							if(count_Coroutine>max_Coroutine){
 								break;
 							}
-							StartCoroutine(QQTextureCallBack(FriendsInfo.friendsDataList[i].Friend_FBID));
+							StartCoroutine(QQTextureCallBack(FriendsInfo.friendsDataList[i].Friend_FBID,1));
 							count_Coroutine++;
 							Debuger.Log("Loadpic計算 遊戲好友頭像"+FriendsInfo.friendsDataList[i].Friend_FBID);
 						}
@@ -138,6 +139,11 @@ public class Load_Pic : MonoBehaviour{
 				
 			}
 			yield return new WaitForSeconds(0.1f);
+		}
+		// Every friend's picture was already held, so no download will post the list.
+		if(myOtherNeedCount<=0){
+			isCompleteOtherPic = true;
+			NotificationsManager.Instance.PostNotification(this,"showFriendsList");
 		}
 		yield return null;
 	}
@@ -152,11 +158,11 @@ public class Load_Pic : MonoBehaviour{
 				switchNum = 4;
 				if(myLevelRecord.loginTypeNum==1){
 					count_Coroutine+=1;
-					StartCoroutine(TextureCallBack(FriendsInfo.friendsSearchData[0].Friend_FBID));
+					StartCoroutine(TextureCallBack(FriendsInfo.friendsSearchData[0].Friend_FBID,4));
 					break;
 				}else if(myLevelRecord.loginTypeNum==4){
 					count_Coroutine+=1;
-					StartCoroutine(QQTextureCallBack(FriendsInfo.friendsSearchData[0].Friend_FBID));
+					StartCoroutine(QQTextureCallBack(FriendsInfo.friendsSearchData[0].Friend_FBID,4));
 				}
 				//調出頭像
 				Debuger.Log("搜尋頭像:"+FriendsInfo.friendsSearchData[0].Friend_FBID);//取網址
@@ -179,18 +185,18 @@ public class Load_Pic : MonoBehaviour{
 		while(true){
 			if(TALRIVIAProtocol.promoteFriendNum>0){
 				for(int i=0;i<TALRIVIAProtocol.promoteFriendNum;i++){
-					// Up to four downloads may be in flight here; friends past this point are not
-					// retried later.
-					if(count_Coroutine>max_promotCoroutine){
-						break;
+					// Up to four downloads may be in flight here; the next friend waits for a free
+					// slot.
+					while(count_Coroutine>max_promotCoroutine){
+						yield return new WaitForSeconds(0.1f);
 					}
 					if(myLevelRecord.loginTypeNum==1){
 						count_Coroutine++;
-						StartCoroutine(TextureCallBack(FriendsInfo.friendsPromoteData[i].Friend_FBID));
+						StartCoroutine(TextureCallBack(FriendsInfo.friendsPromoteData[i].Friend_FBID,2));
 					}
 					if(myLevelRecord.loginTypeNum==4){
 						count_Coroutine++;
-						StartCoroutine(QQTextureCallBack(FriendsInfo.friendsPromoteData[i].Friend_FBID));
+						StartCoroutine(QQTextureCallBack(FriendsInfo.friendsPromoteData[i].Friend_FBID,2));
 					}
 					Debuger.Log("推薦頭像:"+FriendsInfo.friendsPromoteData[i].Friend_FBID);//取網址
 				}
@@ -211,11 +217,11 @@ public class Load_Pic : MonoBehaviour{
 				for(int i=0;i<TALRIVIAProtocol.inviteFriendNum;i++){
 					if(myLevelRecord.loginTypeNum==1){
 						count_Coroutine+=1;
-						StartCoroutine(TextureCallBack(FriendsInfo.friendsInviteData[i].Friend_FBID));
+						StartCoroutine(TextureCallBack(FriendsInfo.friendsInviteData[i].Friend_FBID,3));
 					}
 					if(myLevelRecord.loginTypeNum==4){
 						count_Coroutine+=1;
-						StartCoroutine(QQTextureCallBack(FriendsInfo.friendsInviteData[i].Friend_FBID));
+						StartCoroutine(QQTextureCallBack(FriendsInfo.friendsInviteData[i].Friend_FBID,3));
 					}
 					Debuger.Log("邀請頭像:"+FriendsInfo.friendsInviteData[i].Friend_FBID);//取網址
 				}
@@ -229,7 +235,7 @@ public class Load_Pic : MonoBehaviour{
 	#endregion
 	//======================================TEXTURECALLBACK 下載
 	#region FB
-	IEnumerator TextureCallBack(string FB_ID){
+	IEnumerator TextureCallBack(string FB_ID, int mode){
 		string post_url = string.Empty;
 		Debuger.Log("進入非FB朋友 WWW下載");
 		post_url = FB_Base_URL+FB_ID+ "/picture?type=large";
@@ -239,21 +245,23 @@ public class Load_Pic : MonoBehaviour{
 		// not a texture arrived.
 		yield return WebItem;
 		count_Coroutine-=1;
-		if (WebItem != null && WebItem.texture != null)
+		if (WebItem != null)
 		{
 			Texture2D tex = WebItem.texture;
 			if (tex != null){ //圖片下載成功
 				MyPic = tex;
-				tempCount+=1;
+				tempCount[mode]+=1;
 			}else if(tex == null){
 				int rangeNum = Random.Range(0,14);
 				myDict.Remove(FB_ID);
 				myDict.Add(FB_ID,listTexture[rangeNum]);
+				MyPic = listTexture[rangeNum];
+				tempCount[mode]+=1;
 			}
 		}
 		if (MyPic != null)
 		{
-			switch (switchNum)
+			switch (mode)
 			{
 			case 1:
 				// Removing before adding replaces any cached picture for this ID instead of
@@ -265,11 +273,11 @@ public class Load_Pic : MonoBehaviour{
 				// Example: with 10 friends of whom 4 were already cached, myOtherNeedCount is 6,
 				// so the sixth completed download sets isCompleteOtherPic and posts
 				// showFriendsList.
-				if(tempCount>=myOtherNeedCount){
+				if(tempCount[mode]>=myOtherNeedCount){
 					Debuger.Log("開始指定FB圖像showFriendtable");
 					isCompleteOtherPic = true;
 					NotificationsManager.Instance.PostNotification(this,"showFriendsList");
-					tempCount = 0;
+					tempCount[mode] = 0;
 				}
 				break;
 			case 2:
@@ -277,11 +285,11 @@ public class Load_Pic : MonoBehaviour{
 				myDict.Add(FB_ID, MyPic);
 				Debuger.Log("加入字典-推薦 : " + FB_ID);
 				
-				if(tempCount>=TALRIVIAProtocol.promoteFriendNum){
+				if(tempCount[mode]>=TALRIVIAProtocol.promoteFriendNum){
 					Debuger.Log("開始指定推薦圖像");
 					Load_Pic.isLoadRecommandphotoOk = true;
 					NotificationsManager.Instance.PostNotification(this,"showNext");
-					tempCount = 0;
+					tempCount[mode] = 0;
 				}
 				break;
 			case 3:
@@ -289,11 +297,11 @@ public class Load_Pic : MonoBehaviour{
 				myDict.Add(FB_ID, MyPic);
 				Debuger.Log("加入字典-邀請 : " + FB_ID);
 				
-				if(tempCount>=TALRIVIAProtocol.inviteFriendNum){
+				if(tempCount[mode]>=TALRIVIAProtocol.inviteFriendNum){
 					Debuger.Log("開始指定邀請圖像");
 					Load_Pic.isLoadApplicationPhotoOk = true;
 					NotificationsManager.Instance.PostNotification(this,"showInviteList");
-					tempCount = 0;
+					tempCount[mode] = 0;
 				}
 				break;
 			case 4:
@@ -304,7 +312,7 @@ public class Load_Pic : MonoBehaviour{
 				// without checking tempCount.
 				Load_Pic.isLoadSearchPhotoOk = true;
 				NotificationsManager.Instance.PostNotification(this,"showrecommendFriend");
-				tempCount = 0;
+				tempCount[mode] = 0;
 				break;
 			}
 			
@@ -313,7 +321,7 @@ public class Load_Pic : MonoBehaviour{
 	}
 	#endregion
 	#region QQ
-	IEnumerator QQTextureCallBack(string QQ_ID){
+	IEnumerator QQTextureCallBack(string QQ_ID, int mode){
 		string post_url = string.Empty;
 		Debuger.Log("進入非QQ朋友 WWW下載");
 		post_url = QQ_Base_URL + QQ_ID + "/100";
@@ -322,9 +330,9 @@ public class Load_Pic : MonoBehaviour{
 		if (WebItem != null && WebItem.texture != null)
 		{
 			Texture2D tex = WebItem.texture;
-			// Unlike the Facebook path, the count rises for any returned texture, before the mode
+			// As on the Facebook path, the count rises for any returned texture, before the mode
 			// is checked.
-			tempCount+=1;
+			tempCount[mode]+=1;
 			if (tex != null) //圖片下載成功
 			{
 				MyPic = tex;
@@ -338,31 +346,33 @@ public class Load_Pic : MonoBehaviour{
 			int rangeNum = Random.Range(0,14);
 			MyQQData.QQPic_Dict.Remove(QQ_ID);
 			MyQQData.QQPic_Dict.Add(QQ_ID,listTexture[rangeNum]);
+			MyPic = listTexture[rangeNum];
+			tempCount[mode]+=1;
 		}
 		if (MyPic != null)
 		{
-			switch (switchNum)
+			switch (mode)
 			{
 			case 1:
 				MyQQData.QQPic_Dict.Remove(QQ_ID);
 				MyQQData.QQPic_Dict.Add(QQ_ID,MyPic);
 				Debuger.Log("加入QQ 字典-己成好友 : " + QQ_ID);				
-				if(tempCount>=myOtherNeedCount){
+				if(tempCount[mode]>=myOtherNeedCount){
 					Debuger.Log("開始指定QQ圖像showFriendtable");
 					isCompleteOtherPic = true;
 					NotificationsManager.Instance.PostNotification(this,"showFriendsList");
-					tempCount = 0;
+					tempCount[mode] = 0;
 				}
 				break;
 			case 2:
 				MyQQData.QQPic_Dict.Remove(QQ_ID);
 				MyQQData.QQPic_Dict.Add(QQ_ID,MyPic);
 				Debug.Log("加入QQ頭像字典推薦 : " + QQ_ID);
-				if(tempCount>=TALRIVIAProtocol.promoteFriendNum){
+				if(tempCount[mode]>=TALRIVIAProtocol.promoteFriendNum){
 					Debuger.Log("開始指定推薦 QQ 圖像");
 					Load_Pic.isLoadRecommandphotoOk = true;
 					NotificationsManager.Instance.PostNotification(this,"showNext");
-					tempCount = 0;
+					tempCount[mode] = 0;
 				}
 				break;
 			case 3:
@@ -370,11 +380,11 @@ public class Load_Pic : MonoBehaviour{
 				MyQQData.QQPic_Dict.Add(QQ_ID,MyPic);
 				Debuger.Log("加入QQ 頭像字典邀請 :" + QQ_ID);
 				
-				if(tempCount>=TALRIVIAProtocol.inviteFriendNum){
+				if(tempCount[mode]>=TALRIVIAProtocol.inviteFriendNum){
 					Debuger.Log("開始指定邀請 QQ 圖像");
 					Load_Pic.isLoadApplicationPhotoOk = true;
 					NotificationsManager.Instance.PostNotification(this,"showInviteList");
-					tempCount = 0;
+					tempCount[mode] = 0;
 				}
 				break;
 			case 4:
@@ -384,7 +394,7 @@ public class Load_Pic : MonoBehaviour{
 				DebugManager.Inst.AddDebug("加入QQ 頭像字典搜尋 :" + QQ_ID);
 				Load_Pic.isLoadSearchPhotoOk = true;
 				NotificationsManager.Instance.PostNotification(this,"showrecommendFriend");
-				tempCount = 0;
+				tempCount[mode] = 0;
 				break;
 			}
 		}

@@ -14,7 +14,7 @@ public class showFriends : MonoBehaviour
         Queue = 0,
         Multiplex = 1
     }
-    private showFriends current;
+    private static showFriends current;
     TFB_AppFriendInfo[] FB_AppFriendInfo;
     TFB_FriendInfo[] FB_FriendInfo;
 
@@ -168,7 +168,6 @@ public class showFriends : MonoBehaviour
         string[] sa = new string[0], inputtingString = new string[0];
         FB_FriendsNum = friendFBID.Count;
         Debuger.Log("FB_FriendsNum: " + FB_FriendsNum);
-        MonoSingleton<TALRIVIASocket>.Inst.Push((ushort)FB_FriendsNum);
         Debuger.Log("FB App 好友總人數是:" + FB_FriendsNum);
         if (FB_FriendsNum == 0)
         {
@@ -184,6 +183,7 @@ public class showFriends : MonoBehaviour
         {
             sa = new string[0];
         }
+        MonoSingleton<TALRIVIASocket>.Inst.Push((ushort)friendFBID.Count(f => !sa.Contains(f)));
 
         for (int j = 0; j < FB_FriendsNum; j++)
         {
@@ -194,9 +194,9 @@ public class showFriends : MonoBehaviour
                     if (friendFBID[j] == sa[i])
                     {
                         Debuger.Log("匹配不自動加FBID為好友是:" + sa[i]);
-                        continue;
+                        break;
                     }
-                    else
+                    else if (i == sa.Length - 1)
                     {
                         MonoSingleton<TALRIVIASocket>.Inst.Push(friendFBID[j]);
                     }
@@ -234,6 +234,17 @@ public class showFriends : MonoBehaviour
     {
         if (FB.IsLoggedIn)
         {
+            // A new login: the friends and download progress of the previous login go.
+            friendFBID.Clear();
+            dictName.Clear();
+            dictPic.Clear();
+            dictNameNjoin.Clear();
+            dictPicNjoin.Clear();
+            RetrieveRealID.Clear();
+            tempApp = 0;
+            tempAppCount = 0;
+            isAppRunOne = false;
+            temp = 0;
             FB.API("/me/friends", Facebook.HttpMethod.GET, GetAppFriendsInfo_Callback);
             FB.API("/me/invitable_friends?limit=150", Facebook.HttpMethod.GET, GetAllFriendsInfo_Callback);
         }
@@ -310,9 +321,9 @@ public class showFriends : MonoBehaviour
 
     private string TurnIDToCustomerID(string url, int index)
     {
-        string s = url.Substring(91, 10);
+        string s = url.Substring(Math.Min(91, url.Length), Math.Max(0, Math.Min(10, url.Length - 91)));
         string ss = string.Empty, temp = string.Empty;
-        ss = FB_FriendInfo[index].Name.Remove(1, 1);
+        ss = FB_FriendInfo[index].Name.Length > 1 ? FB_FriendInfo[index].Name.Remove(1, 1) : FB_FriendInfo[index].Name;
         byte[] bytes = Encoding.UTF8.GetBytes(ss);
         string[] array = BitConverter.ToString(bytes).Split('-');
         foreach (string x in array)

@@ -66,7 +66,7 @@ namespace UnityEngine
 		public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
 		public int size { get { return bytes.Length; } }
 		public string text { get { return new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF'); } }
-		public Texture2D texture { get { return tex ?? (tex = Texture2D.FromImage(bytes)); } }
+		public Texture2D texture { get { return err != null && bytes.Length == 0 ? null : tex ?? (tex = Texture2D.FromImage(bytes)); } }   // a request that got no answer gives no texture
 		public AssetBundle assetBundle
 		{
 			get

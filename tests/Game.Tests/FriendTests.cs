@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -177,17 +178,61 @@ public class FriendTests
 	public void F1_FacebookFriendsWhoPlayBecomeTheFriendList()
 	{
 		Boot();
-		GameServer.Account bo = Player("Bo");
+		GameServer.Account bo = Player("Bo"), eve = Player("Eve");
 		string id = NewId();
-		GameServer.Account me = FbLogin(id, "Ann", AppFriend(bo));
+		// The player once removed Eve and someone else: Eve stays out of the import.
+		string dontAdd = Player("Ann", id).Id + "DontFBID";
+		readWrite.Instance.CreateFile<string>(Application.persistentDataPath, dontAdd, eve.FBID);
+		readWrite.Instance.CreateFile<string>(Application.persistentDataPath, dontAdd, NewId());
+		// Invitable friends with a one-letter name or a short picture address are read too.
+		GameServer.Account me = FbLogin(id, "Ann", AppFriend(bo) + "," + AppFriend(eve), Invitable("Y", "0123456789")
+			+ ",{\"id\":\"95\",\"name\":\"Sue\",\"picture\":{\"data\":{\"url\":\"https://fbcdn.example/s.png\"}}}");
 
 		Assert.Equal("Yes", Wait(new loadingFinish1505()));
 		Assert.Contains(bo.Id, me.Friends);
+		Assert.DoesNotContain(eve.Id, me.Friends);
 		Assert.Contains(bo.FBID, me.PlatformFriends);
 		Assert.Equal(new object[] { bo.Id.ToString() }, Items(friends.PMAL_FriendID));
 		Assert.Equal(new object[] { "Bo" }, Items(friends.PMAL_FriendName));
 		Assert.Equal(new object[] { "離線.." }, Items(friends.PMAL_FriendStatus));
 		Assert.Same(showFriends.dictPic[bo.FBID], friends.PMAL_FriendPhoto.arrayList[0]);
+		Assert.Equal(new[] { "Sue", "Y" }, showFriends.dictNameNjoin.Values.OrderBy(n => n));
+
+		// Scene Main loaded again: its copy of the screen goes, the first one stays.
+		showFriends copy = Panel<showFriends>("FbFriends");
+		UnityPlayer.Step();
+		Assert.True(copy == null);
+		Assert.True(fbFriends != null);
+	}
+
+	[Fact]
+	public void F1_ALoginAfterALogoutImportsItsOwnFacebookFriends()
+	{
+		Boot();
+		GameServer.Account bo = Player("Bo"), cy = Player("Cy");
+		// Over a hundred Facebook friends who play (two of them on this server).
+		string id = NewId(), fb = AppFriend(bo) + "," + AppFriend(cy) + string.Concat(Enumerable.Range(100, 99).Select(i => ",{\"id\":\"8" + i + "\",\"name\":\"N" + i + "\"}"));
+		File.WriteAllBytes(Path.Combine(fbDir, new string('p', 69) + "0123456789.png"), new Texture2D(7, 5).EncodeToPNG());
+		FbLogin(id, "Ann", fb, Invitable("Yo", "0123456789"));
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Pass(2f);   // the login's last pictures come
+
+		// The same player again: his friends, and the Facebook friends he may invite with their pictures.
+		Assert.Equal("Yes", TestGame.RunAction(new Logout(), 2f));
+		FbLogin(id, "Ann", fb, Invitable("Yo", "0123456789"));
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.Equal(2, friends.PMAL_FriendID.arrayList.Count);
+		Assert.True(UnityPlayer.RunUntil(delegate { return showFriends.dictPicNjoin.Count == 1; }, 2f));
+		Click(Button<requestInvitedRecord>());
+		Assert.Equal(new object[] { "Yo" }, Items(fbFriends.PMAL_FriendName));
+		Assert.Equal(7, ((Texture2D)fbFriends.PMAL_FriendPhoto.arrayList[0]).width);
+		Assert.Same(fbFriends.PMAL_FriendPhoto.arrayList[0], showFriends.dictPicNjoin.Values.Single());
+
+		// Another player with fewer Facebook friends: only his own become his friends.
+		Assert.Equal("Yes", TestGame.RunAction(new Logout(), 2f));
+		GameServer.Account dee = FbLogin(NewId(), "Dee", AppFriend(bo));
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.Equal(new[] { bo.Id }, dee.Friends);
 	}
 
 	[Fact]
@@ -486,6 +531,78 @@ public class FriendTests
 		Assert.Equal(5, pic.height);
 		Assert.Same(pic, friends.PMAL_FriendPhoto.arrayList[0]);
 		Assert.Equal(new object[] { bo.Id.ToString() }, Items(friends.PMAL_FriendID));
+
+		// Logged out and in again: the list comes again, with the picture fetched anew.
+		Assert.Equal("Yes", TestGame.RunAction(new Logout(), 2f));
+		FbLogin(id, "Ann");
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.NotSame(pic, Load_Pic.myDict[bo.FBID]);
+		Assert.Same(Load_Pic.myDict[bo.FBID], friends.PMAL_FriendPhoto.arrayList[0]);
+	}
+
+	[Fact]
+	public void F8_ListsLoadingAtOnceEachGetTheirPicturesOrADefault()
+	{
+		Boot();
+		string id = NewId();
+		GameServer.Account me = Player("Ann", id), bo = Player("Bo");
+		Player("Cy");
+		GameServer.Account[] slow = { Player("Di"), Player("Ed"), Player("Flo"), Player("Gus") };
+		foreach (GameServer.Account pal in slow.Concat(new[] { bo })) Befriend(me, pal);
+		Directory.CreateDirectory(Path.Combine(fbDir, "graph", bo.FBID));
+		File.WriteAllBytes(Path.Combine(fbDir, "graph", bo.FBID, "picture?type=large"), new Texture2D(7, 5).EncodeToPNG());
+		// Four friends' pictures hang on a host that finally goes down without answering.
+		TcpListener host = new TcpListener(IPAddress.Loopback, 0);
+		host.Start();
+		foreach (GameServer.Account pal in slow)
+			UnityPlayer.HostMap["https://graph.facebook.com/" + pal.FBID] = "http://127.0.0.1:" + ((IPEndPoint)host.LocalEndpoint).Port + "/" + pal.FBID;
+		FbLogin(id, "Ann");
+		Assert.True(UnityPlayer.RunUntil(delegate { return Load_Pic.myDict.ContainsKey(bo.FBID); }, 3f));
+
+		// The recommended players are asked for while those four are still coming.
+		Click(Button<recommendFriendsList>());
+		Assert.True(UnityPlayer.RunUntil(delegate { return recommendFriendsList.isOk; }, 2f));
+		Pass(0.5f);
+		host.Stop();
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.Equal("Yes", Wait(new loadingFinish1506()));
+		Assert.Equal(5, friends.PMAL_FriendPhoto.arrayList.Count);
+		Assert.Same(Load_Pic.myDict[bo.FBID], friends.PMAL_FriendPhoto.arrayList[friends.PMAL_FriendID.arrayList.IndexOf(bo.Id.ToString())]);
+		foreach (GameServer.Account pal in slow)
+		{
+			Assert.Contains(Load_Pic.myDict[pal.FBID].name, Resources.LoadAll("Textures").Select(t => t.name));
+			UnityPlayer.HostMap.Remove("https://graph.facebook.com/" + pal.FBID);
+		}
+	}
+
+	[Fact]
+	public void F8_AfterBindingQQTheFriendsGetTheirQQPictureOrADefault()
+	{
+		Boot();
+		string id = NewId();
+		GameServer.Account me = Player("Ann", id), bo = Player("Bo"), di = Player("Di");
+		Befriend(me, bo);
+		Befriend(me, di);
+		// Bo's QQ picture is there, Di's is not.
+		string qq = Path.Combine(fbDir, "qq");
+		Directory.CreateDirectory(Path.Combine(qq, bo.FBID));
+		File.WriteAllBytes(Path.Combine(qq, bo.FBID, "100"), new Texture2D(7, 5).EncodeToPNG());
+		UnityPlayer.HostMap[Load_Pic.QQ_Base_URL] = "file://" + qq + "/";
+		FbLogin(id, "Ann");
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+
+		Messenger.eventTable.Remove("GetQQFriend");   // listeners of earlier worlds' MyQQData
+		if (MyQQData.current == null) new GameObject("MyQQData").AddComponent<MyQQData>();
+		UnityPlayer.Step();
+		MyQQData.current.SendMessage("ShowMyJsonSt", "{\"nickName\":\"Qi\",\"accessToken\":\"qtok\",\"open_id\":\"ME1\",\"gender\":\"f\",\"picture\":\"p\"}");
+		MyQQData.current.SendMessage("ShowFriendJsonSt", "[{\"nickName\":\"Qa\",\"openId\":\"QA\",\"picture\":\"\"}]");
+		MyQQData.hasOnlyQQFriend = false;   // an earlier world's
+		Assert.Equal("Yes", TestGame.RunAction(new Binding_QQ(), 3f));
+		Pass(1f);
+		Assert.Equal("Yes", Wait(new loadingFinish1505()));
+		Assert.Equal(7, MyQQData.QQPic_Dict[bo.FBID].width);
+		Assert.Contains(MyQQData.QQPic_Dict[di.FBID].name, Resources.LoadAll("Textures").Select(t => t.name));
+		UnityPlayer.HostMap.Remove(Load_Pic.QQ_Base_URL);
 	}
 
 	// An invitable Facebook friend; the game keys him by a part of his picture's address and his name.
