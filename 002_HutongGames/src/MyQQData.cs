@@ -143,6 +143,7 @@ public class MyQQData : MonoBehaviour
         Debuger.Log ("進入QQ 本人WWW下載" + post_url);
         WWW WebItem = new WWW (post_url);
         yield return WebItem;
+        QQPic = null;
         if (WebItem != null && WebItem.texture != null) {
             Texture2D tex = WebItem.texture;
             if (tex != null) {
@@ -170,6 +171,7 @@ public class MyQQData : MonoBehaviour
         Debuger.Log ("MyQQdata進入QQ朋友 WWW下載" + post_url);
         WWW WebItem = new WWW (post_url);
         yield return WebItem;
+        QQPic = null;
         count_Coroutine--;
         if (WebItem != null && WebItem.texture != null) {
             Texture2D tex = WebItem.texture;

@@ -68,6 +68,11 @@ public class RoleTests
 			go.SendMessage("ShowFriendJsonSt", "");
 			Assert.Empty(MyQQData.QQFriendList);
 			Assert.Equal(0, MyQQData.current.QQFriendNum);
+
+			// A friend whose picture fails to download gets no one else's picture.
+			go.SendMessage("ShowFriendJsonSt", "[{\"nickName\":\"Fc\",\"openId\":\"F3\",\"picture\":\"\"}]");
+			UnityPlayer.RunFor(0.5f);
+			Assert.False(MyQQData.QQPic_Dict.ContainsKey("F3"));
 		}
 		finally
 		{
