@@ -298,6 +298,7 @@ public class FriendTests
 		Decide("IconDecide", typeof(isAgreeSelectedToBeFriend));
 		Assert.Equal("Yes", Wait(new loadingFinish1505()));
 		Assert.Contains(bo.Id, me.Friends);
+		Assert.True(UnityPlayer.RunUntil(delegate { return Excluded().Count == 2; }, 2f));
 		Assert.Equal(new[] { cy.FBID, dee.FBID }, Excluded());
 	}
 
