@@ -23,6 +23,15 @@ public class NetTests
 		UnityPlayer.RunFor(0.1f);
 	}
 
+	// The game's socket connected to the listener; the listener's side of it.
+	static NetworkStream Connect(TcpListener listener)
+	{
+		Task<TcpClient> accept = listener.AcceptTcpClientAsync();
+		TALRIVIASocket.Inst.SocketConnect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+		Assert.True(UnityPlayer.RunUntil(delegate { return accept.IsCompleted && TALRIVIASocket.Inst.Connected; }, 5f));
+		return accept.Result.GetStream();
+	}
+
 	[Fact]
 	public void ClientDecoderCutsJoinedAndSplitFramesAndDropsABadHeader()
 	{
@@ -31,10 +40,7 @@ public class NetTests
 		listener.Start();
 		try
 		{
-			Task<TcpClient> accept = listener.AcceptTcpClientAsync();
-			TALRIVIASocket.Inst.SocketConnect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-			Assert.True(UnityPlayer.RunUntil(delegate { return accept.IsCompleted && TALRIVIASocket.Inst.Connected; }, 5f));
-			NetworkStream s = accept.Result.GetStream();
+			NetworkStream s = Connect(listener);
 
 			Write(s, Beat(1), Beat(2));                                        // joined
 			byte[] b3 = Beat(3);
@@ -91,10 +97,7 @@ public class NetTests
 		listener.Start();
 		try
 		{
-			Task<TcpClient> accept = listener.AcceptTcpClientAsync();
-			TALRIVIASocket.Inst.SocketConnect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-			Assert.True(UnityPlayer.RunUntil(delegate { return accept.IsCompleted && TALRIVIASocket.Inst.Connected; }, 5f));
-			NetworkStream s = accept.Result.GetStream();
+			NetworkStream s = Connect(listener);
 
 			Packet p = new Packet();
 			p.flags = new[] { true, false, true };
