@@ -223,8 +223,9 @@ public class MyQQData : MonoBehaviour
                     if (QQFriendList[i] == delFBID[j])
                     {
                         Debuger.Log("匹配不自動加FBID為好友是:" + delFBID[j]);
+                        break;
                     }
-                    else if (j == delFBID.Length - 1 && !delFBID.Contains(QQFriendList[i]))
+                    else if (j == delFBID.Length - 1)
                     {
                         MonoSingleton<TALRIVIASocket>.Inst.Push((string)QQFriendList[i]);
                         Debuger.Log("匹配不自動後 其餘的 ID[" + i + " ]是: " + QQFriendList[i]);
