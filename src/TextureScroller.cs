@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public partial class TextureScroller : MonoBehaviour
+public class TextureScroller : MonoBehaviour
 {
 	public float SpeedX;
 	public float SpeedY;
@@ -14,12 +14,6 @@ public partial class TextureScroller : MonoBehaviour
 
 	public void FixedUpdate()
 	{
-		float num = UnityEngine.Time.deltaTime * SpeedX;
-		float num2 = UnityEngine.Time.deltaTime * SpeedY;
-		renderer.material.mainTextureOffset = (renderer.material.mainTextureOffset + new Vector2(num, num2));
-	}
-
-	public void Main()
-	{
+		renderer.material.mainTextureOffset += new Vector2(Time.deltaTime * SpeedX, Time.deltaTime * SpeedY);
 	}
 }
