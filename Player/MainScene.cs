@@ -43,8 +43,8 @@ public static class MainScene
 	public static void Build()
 	{
 		string root = FindRoot();
-		UnityPlayer.ResourcesPath = Path.Combine(root, "002_HutongGames", "Resources");
-		UnityPlayer.StreamingAssetsPath = Path.Combine(root, "002_HutongGames", "StreamingAssets");
+		UnityPlayer.ResourcesPath = Path.Combine(root, "Resources");
+		UnityPlayer.StreamingAssetsPath = Path.Combine(root, "StreamingAssets");
 		UnityPlayer.HostMap["http://patch.example/bado/file/"] = PatchUrl ?? "file://" + Path.Combine(root, "stubs", "patch") + "/";
 		// NRMS's map hosts -> the map server stand-in.
 		foreach (string host in new[] { "http://bdyupd.patch-cn.example/bdyftp//Android/", "http://203.0.113.58/bdyftp//Android/", "http://badopatch.publisher.example/bado//Android/", "http://badopatch.publisher.example/bado/Android/", "http://203.0.113.153:8080/Bado/4.3/Android/" })

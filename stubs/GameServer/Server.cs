@@ -162,7 +162,7 @@ namespace GameServer
             foreach (string start in new[] { AppContext.BaseDirectory, Environment.CurrentDirectory })
                 for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
                 {
-                    string f = Path.Combine(d.FullName, "002_HutongGames/Resources/file/byte/PlayerPro_C.bytes");
+                    string f = Path.Combine(d.FullName, "Resources/file/byte/PlayerPro_C.bytes");
                     if (File.Exists(f)) return BitConverter.ToInt32(File.ReadAllBytes(f), 0);
                 }
             return 0;

@@ -57,7 +57,7 @@ namespace UnityEngine
 		{
 			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
 			{
-				string p = Path.Combine(d.FullName, "002_HutongGames", "Resources");
+				string p = Path.Combine(d.FullName, "Resources");
 				if (Directory.Exists(p)) return p;
 			}
 			return Path.Combine(AppContext.BaseDirectory, "Resources");
