@@ -61,7 +61,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
             catch
             {
                 DisConnect();
-                ConnectError = 3;
+                ConnectError = (int)EConnectError.SendMsgError;
                 Debuger.Log("協定號送不出去 : " + ConnectError);
             }
         }
@@ -139,7 +139,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
             catch
             {
                 DisConnect();
-                ConnectError = 9;
+                ConnectError = (int)EConnectError.ReceiveMsgError;
                 Debuger.Log("連線錯誤訊息代表號:" + ConnectError);
                 return;
             }
@@ -193,7 +193,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
             catch
             {
                 DisConnect();
-                ConnectError = 9;
+                ConnectError = (int)EConnectError.ReceiveMsgError;
                 Debuger.Log("連線錯誤訊息代表號:" + ConnectError);
             }
         }
@@ -1265,7 +1265,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
             }
             catch
             {
-                ConnectError = 1;
+                ConnectError = (int)EConnectError.ConnectError;
                 Debuger.Log("@@@@@斷線了送不出去:" + ConnectError);
             }
         }
@@ -1291,7 +1291,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
         catch
         {
             DisConnect();
-            ConnectError = 2;
+            ConnectError = (int)EConnectError.ConnectingError;
             Debuger.Log("自己的網路斷線了@@@@@@@送不出去:" + ConnectError);
         }
         Debuger.Log("mIsConnecting = false");
@@ -1400,7 +1400,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
             else
             {
                 DisConnect();
-                ConnectError = 3;
+                ConnectError = (int)EConnectError.SendMsgError;
                 Debuger.Log("協定號送不出去 : " + ConnectError);
             }
         }
@@ -1470,7 +1470,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
     {
         bool _b = false;
 
-        if (mSocket != null && mSocket.Connected && mConnectError == 0)
+        if (mSocket != null && mSocket.Connected && mConnectError == (int)EConnectError.None)
         {
             switch (myLevelRecord.Current.loginStatus)
             {
@@ -1488,7 +1488,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
     {
         bool _b = false;
 
-        if (mSocket != null && mSocket.Connected && mConnectError == 0)
+        if (mSocket != null && mSocket.Connected && mConnectError == (int)EConnectError.None)
         {
             switch (myLevelRecord.Current.loginStatus)
             {
@@ -1537,7 +1537,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
             }
             else
             {
-                if (mSocket == null || mConnectError != 0 || (myLevelRecord.heartBeatTime + 40 < Time.realtimeSinceStartup))
+                if (mSocket == null || mConnectError != (int)EConnectError.None || (myLevelRecord.heartBeatTime + 40 < Time.realtimeSinceStartup))
                 {
                     myLevelRecord.Current.ReConnectGS();
                 }
