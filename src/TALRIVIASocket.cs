@@ -144,17 +144,17 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                 return;
             }
 
-            int low = Math.Min(mCommands.RecPacket.Length, recsize);
+            int readSize = Math.Min(mCommands.RecPacket.Length, recsize);
             try
             {
-                if (low > 0 && low + mRec_Buffer.Size <= mRec_Buffer.Data.Length)
+                if (readSize > 0 && readSize + mRec_Buffer.Size <= mRec_Buffer.Data.Length)
                 {
                     for (int i = 0; i < mCommands.RecPacket.Length; i++)
                     {
                         mCommands.RecPacket[i] ^= COMMAND_XOR_BYTE;
                     }
-                    Array.Copy(mCommands.RecPacket, 0, mRec_Buffer.Data, mRec_Buffer.Index, low);
-                    mRec_Buffer.Size += low;
+                    Array.Copy(mCommands.RecPacket, 0, mRec_Buffer.Data, mRec_Buffer.Index, readSize);
+                    mRec_Buffer.Size += readSize;
 
                     while (mRec_Buffer.Size > 0)
                     {
@@ -373,7 +373,6 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                 {
                     if (fields[j].FieldType.IsArray)
                     {
-                        object tempObj2 = fields[j].GetValue(tempObj);
                         EncodeArray2(tempObj, fields[j]);
                     }
                     else
@@ -399,7 +398,6 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                 {
                     if (fields[j].FieldType.IsArray)
                     {
-                        object tempObj2 = fields[j].GetValue(tempObj);
                         EncodeArray3(tempObj, fields[j]);
                     }
                     else
@@ -425,7 +423,6 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                 {
                     if (fields[j].FieldType.IsArray)
                     {
-                        object tempObj2 = fields[j].GetValue(tempObj);
                         EncodeArray4(tempObj, fields[j]);
                     }
                     else
@@ -1048,11 +1045,11 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
     private Single GetBufToFloat(ref TByteArray buf)
     {
         Single data = 0;
-        int namelen = 4;
-        if (buf.Index + namelen <= buf.Size)
+        int nsize = 4;
+        if (buf.Index + nsize <= buf.Size)
         {
             data = BitConverter.ToSingle(buf.Data, buf.Index);
-            buf.Index += namelen;
+            buf.Index += nsize;
         }
         return data;
     }
@@ -1072,11 +1069,11 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
     private Double GetBufToDouble(ref TByteArray buf)
     {
         Double data = 0;
-        int namelen = 8;
-        if (buf.Index + namelen <= buf.Size)
+        int nsize = 8;
+        if (buf.Index + nsize <= buf.Size)
         {
             data = BitConverter.ToDouble(buf.Data, buf.Index);
-            buf.Index += namelen;
+            buf.Index += nsize;
         }
         return data;
     }
@@ -1259,7 +1256,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
             }
             try
             {
-                System.Threading.Thread connectthd = new System.Threading.Thread(ConnectProc);
+                Thread connectthd = new Thread(ConnectProc);
                 Debuger.Log(" connectthd.Start();");
                 connectthd.Start();
             }
@@ -1410,11 +1407,11 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
 
     private IEnumerator WaitSendTransaction(byte[] data, int len, float waitsec, int main, int sub)
     {
-        float ltime = Time.time + waitsec;
+        float deadline = Time.time + waitsec;
 
         while (true)
         {
-            if (ltime < Time.time)
+            if (deadline < Time.time)
             {
                 myLevelRecord.Current.SendMsgError(main, sub);
                 yield break;
@@ -1433,14 +1430,14 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
 
     public bool isTransactionMsg(byte Kind1, byte Kind2)
     {
-        bool _b = false;
+        bool isTransaction = false;
 
         switch (Kind1)
         {
             case 2:
                 switch (Kind2)
                 {
-                    case 10: _b = true; break;
+                    case 10: isTransaction = true; break;
                 }
                 break;
 
@@ -1449,7 +1446,7 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                 {
                     case 1:
                     case 3:
-                    case 5: _b = true; break;
+                    case 5: isTransaction = true; break;
                 }
                 break;
 
@@ -1458,17 +1455,17 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                 {
                     case 21:
                     case 22: break;
-                    default: _b = true; break;
+                    default: isTransaction = true; break;
                 }
                 break;
         }
 
-        return _b;
+        return isTransaction;
     }
 
     public bool CanSendMsg()
     {
-        bool _b = false;
+        bool canSend = false;
 
         if (mSocket != null && mSocket.Connected && mConnectError == (int)EConnectError.None)
         {
@@ -1477,25 +1474,25 @@ public class TALRIVIASocket : MonoSingleton<TALRIVIASocket>
                 case myLevelRecord.LoginStatus.Connected:
                 case myLevelRecord.LoginStatus.Success:
                 case myLevelRecord.LoginStatus.Failed:
-                case myLevelRecord.LoginStatus.EnterGame: _b = true; break;
+                case myLevelRecord.LoginStatus.EnterGame: canSend = true; break;
             }
         }
 
-        return _b;
+        return canSend;
     }
 
     public bool CanSendTransaction()
     {
-        bool _b = false;
+        bool canSend = false;
 
         if (mSocket != null && mSocket.Connected && mConnectError == (int)EConnectError.None)
         {
             switch (myLevelRecord.Current.loginStatus)
             {
-                case myLevelRecord.LoginStatus.EnterGame: _b = true; break;
+                case myLevelRecord.LoginStatus.EnterGame: canSend = true; break;
             }
         }
-        return _b;
+        return canSend;
     }
 
     public void SendMsg(byte Kind1, byte Kind2)
