@@ -497,8 +497,7 @@ public class FunMacro : MonoBehaviour {
 	// 計算秒數
 	private static int OperateSec(string[] time)
 	{
-		int sec = Convert.ToInt32(time[0]) * 60 + Convert.ToInt32(time[1]);
-		return sec;
+		return Convert.ToInt32(time[0]) * 60 + Convert.ToInt32(time[1]);
 	}
 	
 	// 更新彩蛋獎勵
@@ -1089,9 +1088,6 @@ public class FunMacro : MonoBehaviour {
 		TALRIVIAProtocol.currGoalLevel = Convert.ToUInt16(user.levelPro);
 		
 		FunctionExtension.SetUserLevel(TALRIVIAProtocol.currGoalLevel);
-		string str;
-		uint tempGoalLevel = TALRIVIAProtocol.currGoalLevel;
-		str = tempGoalLevel.ToString();
 		FsmVariables.GlobalVariables.GetFsmInt("Level_Nub").Value = (int)TALRIVIAProtocol.currGoalLevel;
 		Debuger.Log(FsmVariables.GlobalVariables.GetFsmInt("Level_Nub").Value);
 	}
@@ -1716,8 +1712,7 @@ public class FunMacro : MonoBehaviour {
 			default:
 				if(no == 5001 || no == 5002)
 				{
-					List<int> recheck = new List<int>();
-					recheck = PumpRoleAlternateOperate(no);
+					List<int> recheck = PumpRoleAlternateOperate(no);
 					if(recheck.Count <= 0)
 					{
 						int itemkind = no == 5001 ? 6 : 7;
@@ -1912,7 +1907,7 @@ public class FunMacro : MonoBehaviour {
 		tmpData["nickName"] = data.nickName;
 		tmpData["account"] = data.account;
 		tmpData["password"] = data.password;
-		tmpData["bindPlat"] = (int)data.bindPlat;
+		tmpData["bindPlat"] = data.bindPlat;
 		tmpData["communityCode"] = data.communityCode;
 		tmpData["time"] = data.time;
 		tmpData["fileTime"] = data.fileTime;
