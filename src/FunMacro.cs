@@ -34,7 +34,7 @@ public class FunMacro : MonoBehaviour {
 	public static DateTime myDate;
 	
 	// 抽角相關
-	private static int ve, btype;
+	private static int boxRoll, btype;
 	
 	// 製作訊息相關
 	private static int makecount = 0,
@@ -1020,8 +1020,8 @@ public class FunMacro : MonoBehaviour {
 		{
 			if(mUT_BagHash[i].referenceName == "UT_Value")
 			{
-				int lvStr = System.Convert.ToInt32(user.levelPro);
-				if(101 <= lvStr)
+				int levelPro = System.Convert.ToInt32(user.levelPro);
+				if(101 <= levelPro)
 				{
 					mUT_BagHash[i].hashTable["UT10100"] = 1;
 					mUT_BagHash[i].hashTable["UT10200"] = 1;
@@ -1030,21 +1030,21 @@ public class FunMacro : MonoBehaviour {
 					mUT_BagHash[i].hashTable["UT10500"] = 1;
 					mUT_BagHash[i].hashTable["UT10600"] = 1;
 				}
-				if(102 <= lvStr)
+				if(102 <= levelPro)
 				{
 					mUT_BagHash[i].hashTable["UT10700"] = 1;
 					mUT_BagHash[i].hashTable["UT10800"] = 1;
 				}
-				if(103 <= lvStr)
+				if(103 <= levelPro)
 				{
 					mUT_BagHash[i].hashTable["UT11300"] = 1;
 				}
-				if(106 <= lvStr)
+				if(106 <= levelPro)
 				{
 					mUT_BagHash[i].hashTable["UT11400"] = 1;
 					mUT_BagHash[i].hashTable["UT12900"] = 1;
 				}
-				if(108 <= lvStr)
+				if(108 <= levelPro)
 				{
 					mUT_BagHash[i].hashTable["UT12700"] = 1;
 					if(role.SecPumpRole_One == true)
@@ -1056,13 +1056,13 @@ public class FunMacro : MonoBehaviour {
 						mUT_BagHash[i].hashTable["UT12000"] = 1;
 					}
 				}
-				if(lvStr > 110)
+				if(levelPro > 110)
 				{
 					mUT_BagHash[i].hashTable["UT12100"] = 1;
 					mUT_BagHash[i].hashTable["UT12200"] = 1;
 					mUT_BagHash[i].hashTable["UT12300"] = 1;
 				}
-				if(203 <= lvStr)
+				if(203 <= levelPro)
 				{
 					mUT_BagHash[i].hashTable["UT11500"] = 1;
 				}
@@ -1071,7 +1071,7 @@ public class FunMacro : MonoBehaviour {
 					mUT_BagHash[i].hashTable["UT12500"] = 1;
 					mUT_BagHash[i].hashTable["UT12600"] = 1;
 				}
-				if(301 <= lvStr)
+				if(301 <= levelPro)
 				{
 					mUT_BagHash[i].hashTable["UT11100"] = 1;
 				}
@@ -1253,22 +1253,22 @@ public class FunMacro : MonoBehaviour {
 	// 抽角相關
 	public static List<int> PumpRoleAlternateOperate(int typeValue)
 	{
-		List<int> x = new List<int>();
+		List<int> candidates = new List<int>();
 		switch(typeValue)
 		{
 		case 5001:
 			Debuger.Log("寒酸梅子");
 			for(int i = 0; i < ReadData.secondpumprolearray.Length; i++)
 			{
-				int rtmpany = SearchRoleList(ReadData.secondpumprolearray[i].Id);
-				if(rtmpany == -1)
+				int roleIndex = SearchRoleList(ReadData.secondpumprolearray[i].Id);
+				if(roleIndex == -1)
 				{
-					x.Add(ReadData.secondpumprolearray[i].Id);
+					candidates.Add(ReadData.secondpumprolearray[i].Id);
 				}else 
 				{
-					if(role.isRoleLevel[rtmpany] < 5)
+					if(role.isRoleLevel[roleIndex] < 5)
 					{
-						x.Add(ReadData.secondpumprolearray[i].Id);
+						candidates.Add(ReadData.secondpumprolearray[i].Id);
 					}
 				}
 			}
@@ -1278,21 +1278,21 @@ public class FunMacro : MonoBehaviour {
 			Debuger.Log("特級商務");
 			for(int i = 0; i < ReadData.firstpumprolearray.Length; i++)
 			{
-				int rtmpany = SearchRoleList(ReadData.firstpumprolearray[i].Id);
-				if(rtmpany == -1)
+				int roleIndex = SearchRoleList(ReadData.firstpumprolearray[i].Id);
+				if(roleIndex == -1)
 				{
-					x.Add(ReadData.firstpumprolearray[i].Id);
+					candidates.Add(ReadData.firstpumprolearray[i].Id);
 				}else 
 				{
-					if(role.isRoleLevel[rtmpany] < 5)
+					if(role.isRoleLevel[roleIndex] < 5)
 					{
-						x.Add(ReadData.firstpumprolearray[i].Id);
+						candidates.Add(ReadData.firstpumprolearray[i].Id);
 					}
 				}
 			}
 			break;
 		}
-		return x;
+		return candidates;
 	}
 	
 	public static void PumpRole(int typeValue, float pumpValue, int alternateRole)
@@ -1368,33 +1368,33 @@ public class FunMacro : MonoBehaviour {
 			break;
 		}
 
-		int up;
-		int rid = SearchRoleList(id);
-		if(rid == -1)
+		int level;
+		int roleIndex = SearchRoleList(id);
+		if(roleIndex == -1)
 		{
 			role.isRoleId.Add(id);
 			role.isRoleLevel.Add(1);
-			up = 1;
+			level = 1;
 		}else
 		{
-			if(role.isRoleLevel[rid] >= 5)
+			if(role.isRoleLevel[roleIndex] >= 5)
 			{
 				id = alternateRole;
-				int exterid = SearchRoleList(id);
-				if(exterid == -1)
+				int alternateIndex = SearchRoleList(id);
+				if(alternateIndex == -1)
 				{
 					role.isRoleId.Add(id);
 					role.isRoleLevel.Add(1);
-					up = 1;
+					level = 1;
 				}else
 				{
-					role.isRoleLevel[exterid] = role.isRoleLevel[exterid] + 1;
-					up = role.isRoleLevel[exterid];
+					role.isRoleLevel[alternateIndex] = role.isRoleLevel[alternateIndex] + 1;
+					level = role.isRoleLevel[alternateIndex];
 				}
 			}else
 			{
-				role.isRoleLevel[rid] = role.isRoleLevel[rid] + 1;
-				up = role.isRoleLevel[rid];
+				role.isRoleLevel[roleIndex] = role.isRoleLevel[roleIndex] + 1;
+				level = role.isRoleLevel[roleIndex];
 			}
 		}
 
@@ -1408,7 +1408,7 @@ public class FunMacro : MonoBehaviour {
 		}
 		price = 0;
 		ValueSetting.GET_ROLED_DATA.clientNo = clientno.ToString();
-		ValueSetting.GET_ROLED_DATA.level = up;
+		ValueSetting.GET_ROLED_DATA.level = level;
 		ValueSetting.GET_ROLED_DATA.rolePrice = price;
 		TALRIVIAProtocol.UPDATE_ROLE_FLAG = true;
 	}
@@ -1561,15 +1561,15 @@ public class FunMacro : MonoBehaviour {
 			if(user.boxType == "0")
 			{
 				Debuger.Log("Go");
-				ve = Mathf.FloorToInt(UnityEngine.Random.Range(0f, 100f));
-				Debuger.Log ("ve : " + ve);
-				if(ve <= 25)
+				boxRoll = Mathf.FloorToInt(UnityEngine.Random.Range(0f, 100f));
+				Debuger.Log ("ve : " + boxRoll);
+				if(boxRoll <= 25)
 				{
 					btype = 2;
-				}else if(26 <= ve && ve <= 89)
+				}else if(26 <= boxRoll && boxRoll <= 89)
 				{
 					btype = 1;
-				}else if(ve >= 90)
+				}else if(boxRoll >= 90)
 				{
 					btype = 3;
 				}
@@ -1610,16 +1610,16 @@ public class FunMacro : MonoBehaviour {
 			{
 				if(ReadData.showmodelarray[j].ClientNo == no)
 				{
-					int idx = ReadData.showmodelarray[j].Id;
-					if(SearchModelList(idx) == -1)
+					int modelId = ReadData.showmodelarray[j].Id;
+					if(SearchModelList(modelId) == -1)
 					{
-						role.isModelId.Add(idx);
+						role.isModelId.Add(modelId);
 					}else
 					{
 						// 把元寶與銀幣 的動作拿來計算
 						for(int k = 0; k < ReadData.shoparray.Length; k++)
 						{
-							if(200 + idx == ReadData.shoparray[k].ItemId)
+							if(200 + modelId == ReadData.shoparray[k].ItemId)
 							{
 								user.diamond += ReadData.shoparray[k].Price01;
 								user.starGold += ReadData.shoparray[k].Price02;
@@ -1638,17 +1638,17 @@ public class FunMacro : MonoBehaviour {
 			{
 				if(ReadData.rolearray[j].ClientNo == no)
 				{
-					int idx = ReadData.rolearray[j].Id;
-					int va = SearchRoleList(idx);
-					if(va == -1)
+					int roleId = ReadData.rolearray[j].Id;
+					int roleIndex = SearchRoleList(roleId);
+					if(roleIndex == -1)
 					{
-						role.isRoleId.Add(idx);
+						role.isRoleId.Add(roleId);
 						role.isRoleLevel.Add(1);
 					}else
 					{
-						if(role.isRoleLevel[va] < 5)
+						if(role.isRoleLevel[roleIndex] < 5)
 						{
-							role.isRoleLevel[va] = role.isRoleLevel[va] + 1;
+							role.isRoleLevel[roleIndex] = role.isRoleLevel[roleIndex] + 1;
 						}else
 						{
 							// 把重複的角色頭頭轉換成幣(紅中)
@@ -1741,18 +1741,18 @@ public class FunMacro : MonoBehaviour {
 	}
 	
 	// 指定角色ID搜索IsRoleList。
-	public static int SearchRoleList(int v)
+	public static int SearchRoleList(int roleId)
 	{
-		Debuger.Log("SearchRoleList : " + v);
-		bool di = false;
+		Debuger.Log("SearchRoleList : " + roleId);
+		bool found = false;
 		if(role.isRoleId.Count > 0)
 		{
 			idx = 0;
 			while(idx < role.isRoleId.Count)
 			{
-				if(role.isRoleId[idx] == v)
+				if(role.isRoleId[idx] == roleId)
 				{
-					di = true;
+					found = true;
 					break;
 				}else
 				{
@@ -1760,7 +1760,7 @@ public class FunMacro : MonoBehaviour {
 				}
 			}
 		}
-		if(di == true)
+		if(found == true)
 		{
 			return idx;
 		}else
@@ -1769,18 +1769,18 @@ public class FunMacro : MonoBehaviour {
 		}
 	}
 	
-	public static int SearchModelList(int v)
+	public static int SearchModelList(int modelId)
 	{
-		Debuger.Log("SearchModelList : " + v);
-		bool di = false;
+		Debuger.Log("SearchModelList : " + modelId);
+		bool found = false;
 		if(role.isModelId.Count > 0)
 		{
 			idx = 0;
 			while(idx < role.isModelId.Count)
 			{
-				if(role.isModelId[idx] == v)
+				if(role.isModelId[idx] == modelId)
 				{
-					di = true;
+					found = true;
 					break;
 				}else
 				{
@@ -1788,7 +1788,7 @@ public class FunMacro : MonoBehaviour {
 				}
 			}
 		}
-		if(di == true)
+		if(found == true)
 		{
 			return idx;
 		}else
@@ -2404,8 +2404,8 @@ public class FunMacro : MonoBehaviour {
 			
 			if(user.levelPro == newlevelpro.ToString())
 			{
-				int v = ((Convert.ToInt32(newlevelpro * 0.01f)-1) * 10) + (newlevelpro % 100 - 1);
-				user.serverLevelPro = v.ToString();
+				int levelIndex = ((Convert.ToInt32(newlevelpro * 0.01f)-1) * 10) + (newlevelpro % 100 - 1);
+				user.serverLevelPro = levelIndex.ToString();
 			}
 			
 			int checkLvID = user.updateServerLevel.IndexOf(newlevelpro.ToString());
@@ -2489,24 +2489,24 @@ public class FunMacro : MonoBehaviour {
 		{
 			if(Convert.ToInt32(user.serverLevelPro) < user.levelscore.Count)
 			{
-				int v = Convert.ToInt32(user.serverLevelPro);
-				int level = v < 10
-					? 100 + (v + 1)
-						: (Mathf.FloorToInt(v * 0.1f) + 1) * 100 + (v % 10 + 1);
+				int serverIndex = Convert.ToInt32(user.serverLevelPro);
+				int level = serverIndex < 10
+					? 100 + (serverIndex + 1)
+						: (Mathf.FloorToInt(serverIndex * 0.1f) + 1) * 100 + (serverIndex % 10 + 1);
 				Debuger.Log("level : " + level);
 				if(level < Convert.ToInt32(user.levelPro))
 				{
-					MendUpdateLevelScore(v + 1);
+					MendUpdateLevelScore(serverIndex + 1);
 				}
 			}
 		}
 	}
 
 	// 補償區
-	public static void MendUpdateLevelScore(int m)
+	public static void MendUpdateLevelScore(int startIndex)
 	{
 		Debuger.Log ("MendUpdateLevelScore");
-		for (int i = m; i < user.levelscore.Count; i++) 
+		for (int i = startIndex; i < user.levelscore.Count; i++) 
 		{
 			int level = i < 10
 						? 100 + (i + 1)
