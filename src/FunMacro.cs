@@ -850,7 +850,7 @@ public class FunMacro : MonoBehaviour {
 		if(task.dayTaskDate != inttime)
 		{
 			int taskServerNo;
-			if(myLevelRecord.loginTypeNum == 0 || FunctionExtension.CheckNet() == false || ValueSetting.SERVER_TO_LOCAL == true)
+			if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.custom_Type || FunctionExtension.CheckNet() == false || ValueSetting.SERVER_TO_LOCAL == true)
 			{
 				taskServerNo = UnityEngine.Random.Range(1, ReadData.taskarray.Length);
 			}else

@@ -165,15 +165,15 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     proxys = ValueSetting.A_BAG.GetComponents<PlayMakerHashTableProxy>();
                     h = ValueSetting.H_BAG.GetComponents<PlayMakerHashTableProxy>();
                     MyQQData.RUN_FRIST_LOGIN = false;
-                    if (myLevelRecord.loginTypeNum == 0)
+                    if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.custom_Type)
                     {
                         PlayerPrefsX.SetBool("firstTry", true);
                     }
-                    if (myLevelRecord.loginTypeNum == 4)
+                    if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type)
                     {
                         PlayerPrefsX.SetBool("firstQQ", true);
                     }
-                    if (myLevelRecord.loginTypeNum == 1)
+                    if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)
                     {
                         PlayerPrefsX.SetBool("firstFB", true);
                     }                   
@@ -366,7 +366,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     canPlayGame = true;
                     Debuger.Log("目前狀態: " + canPlayGame);
                 }
-                if (myLevelRecord.loginTypeNum == 1)
+                if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)
                 {
                     MonoSingleton<TALRIVIASocket>.Inst.SendMsg(15, 22);
                     Debuger.Log("送好友能量不可再邀請紀錄 15-22");
@@ -670,15 +670,15 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     PlayerPrefsX.SetBool("BindingPlatform", true);
                     if (Binding_FB.isEntryBindingFB)
                     {
-                        myLevelRecord.loginTypeNum = 1;
+                        myLevelRecord.loginTypeNum = (int)myLevelRecord.LoginType.FB_Type;
                     }
                     if (Binding_QQ.isEntryBinding)
                     {                        
-                        myLevelRecord.loginTypeNum = 4;
+                        myLevelRecord.loginTypeNum = (int)myLevelRecord.LoginType.QQ_Type;
                         MonoBehaviour.print("******綁定FB QQ 成功***GetQQFriend***");
                         Messenger.Broadcast("GetQQFriend");
                     }
-                    if (myLevelRecord.loginTypeNum == 1)
+                    if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)
                     {
                         MyName = FBLoginAction.UserName;
                         FsmVariables.GlobalVariables.GetFsmString("_UserName").Value = MyName;
@@ -689,7 +689,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                         Debuger.Log("綁定成功更改玩家暱稱:" + FBLoginAction.UserName);
                     }
 
-                    if (myLevelRecord.loginTypeNum == 4)//綁定QQ 
+                    if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type)//綁定QQ 
                     {
                         MyName = ValueSetting.MyQQ.nickName;
                         FsmVariables.GlobalVariables.GetFsmString("_UserName").Value = MyName;                        
@@ -1422,7 +1422,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 isNameOk = true;
                 AllFriendNub = (byte)sum;
                 Debuger.Log("@@@@@@1sum" + sum);
-                if (myLevelRecord.loginTypeNum == 1)//FB
+                if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)//FB
                 {
                         if (showFriends.hasOnlyFBFriend)//單純FB好友
                         {
@@ -1437,7 +1437,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                         }
                 }
 
-                if (myLevelRecord.loginTypeNum == 4 || isBindingSuccess == (int)PLATFORM_BIND_STATUS.PLATFORM_BIND_STATUS_SUCCESS)
+                if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type || isBindingSuccess == (int)PLATFORM_BIND_STATUS.PLATFORM_BIND_STATUS_SUCCESS)
                 {                    
                     if (MyQQData.hasOnlyQQFriend)//單純QQ好友
                     {
@@ -1904,11 +1904,11 @@ public   class TALRIVIAProtocol  : MonoBehaviour
         
 
         MonoSingleton<TALRIVIASocket>.Inst.SendMsg(15, 0);
-        if (myLevelRecord.loginTypeNum == 1)//FB  
+        if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)//FB  
         {
             NotificationsManager.Instance.PostNotification(this, "filterFBID");
         }
-        if (myLevelRecord.loginTypeNum == 4 || isBindingSuccess == (int)PLATFORM_BIND_STATUS.PLATFORM_BIND_STATUS_SUCCESS)
+        if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type || isBindingSuccess == (int)PLATFORM_BIND_STATUS.PLATFORM_BIND_STATUS_SUCCESS)
         {
             if (MyQQData.current == null)
             {

@@ -496,7 +496,7 @@ public class myLevelRecord : MonoBehaviour
 	
 	public void ReConnectGS()
 	{
-		if ( loginTypeNum != 0 && loginStatus != LoginStatus.Connecting && (lstime == 0 || lstime + RECONNECT_GAP < Time.time) )
+		if ( loginTypeNum != (int)LoginType.custom_Type && loginStatus != LoginStatus.Connecting && (lstime == 0 || lstime + RECONNECT_GAP < Time.time) )
 		{
 			// 因為重新連線的時侯GS會因為異常錯誤強制斷線
 			// 會進入SocketClosed的微妙情況機率不低, 所以在這裡做個處理
@@ -653,19 +653,19 @@ public class myLevelRecord : MonoBehaviour
 
 		if ( TALRIVIAProtocol.isNeedCreateRole )
 		{
-			if ( loginTypeNum == 1 )
+			if ( loginTypeNum == (int)LoginType.FB_Type )
 			{
 				myNickName = FBLoginAction.UserName;
 				Debuger.Log("由FB取出名字");
 			}
 
-			if ( loginTypeNum == 4 )
+			if ( loginTypeNum == (int)LoginType.QQ_Type )
 			{
 				myNickName = ValueSetting.MyQQ.nickName;
 				Debuger.Log("由QQ取出名字");
 			}
 
-			if(loginTypeNum != 0)
+			if(loginTypeNum != (int)LoginType.custom_Type)
 			{
 				Debuger.Log("創角人名是:" + myNickName );
 				
