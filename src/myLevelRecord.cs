@@ -137,7 +137,7 @@ public class myLevelRecord : MonoBehaviour
 
 	string myNickName;
 	
-	PlayMakerFSM[] myTest;
+	PlayMakerFSM[] yaoFsms;
 	
 	int MyScore = 0;
 
@@ -339,13 +339,13 @@ public class myLevelRecord : MonoBehaviour
 		string ip = TALRIVIAProtocol.ToGS_IP;
 		int port = Get_GS_Port();
 
-		float cnntime = Time.time + waitOnline;
+		float deadline = Time.time + waitOnline;
 		
 		TALRIVIASocket.Inst.SocketConnect( ip, port );
 		
 		while ( true )
 		{
-			if ( cnntime < Time.time )
+			if ( deadline < Time.time )
 			{
 				loginStatus = LoginStatus.Error;
 				yield break;
@@ -369,7 +369,7 @@ public class myLevelRecord : MonoBehaviour
 		StartCoroutine( DoChangeGS() );
 	}
 	
-	float lstime = 0;
+	float lastReconnectTime = 0;
 
 
 	//連GS在浮動IP 這區塊 
@@ -496,11 +496,11 @@ public class myLevelRecord : MonoBehaviour
 	
 	public void ReConnectGS()
 	{
-		if ( loginTypeNum != (int)LoginType.custom_Type && loginStatus != LoginStatus.Connecting && (lstime == 0 || lstime + RECONNECT_GAP < Time.time) )
+		if ( loginTypeNum != (int)LoginType.custom_Type && loginStatus != LoginStatus.Connecting && (lastReconnectTime == 0 || lastReconnectTime + RECONNECT_GAP < Time.time) )
 		{
 			// 因為重新連線的時侯GS會因為異常錯誤強制斷線
 			// 會進入SocketClosed的微妙情況機率不低, 所以在這裡做個處理
-			lstime = Time.time;
+			lastReconnectTime = Time.time;
 			heartBeatTime = Time.realtimeSinceStartup;
 
 			// 正在處理中, 防止狂按連線時會出現奇怪的連線
@@ -524,7 +524,7 @@ public class myLevelRecord : MonoBehaviour
 			}
 		}
 
-		UnityEngine.Debug.Log ( "  pauseStatus  " + pauseStatus );
+		Debug.Log ( "  pauseStatus  " + pauseStatus );
 
 	}
 
@@ -574,7 +574,7 @@ public class myLevelRecord : MonoBehaviour
 	public int ConvertStringToInt( string iCurrentLevelName )
 	{
 		string str = iCurrentLevelName.Remove( 2, 1 );
-		bool bol = int.TryParse( str, out currentLevelNub );
+		int.TryParse( str, out currentLevelNub );
 		return currentLevelNub;
 	}
 
@@ -601,11 +601,11 @@ public class myLevelRecord : MonoBehaviour
 			sec = powerRecoveryTime;
 		}
 		
-		System.Text.StringBuilder um = new System.Text.StringBuilder( min.ToString() );
-		um.Append( ":" );
-		um.Append( sec.ToString() );
+		System.Text.StringBuilder timeText = new System.Text.StringBuilder( min.ToString() );
+		timeText.Append( ":" );
+		timeText.Append( sec.ToString() );
 		
-		str = um.ToString();
+		str = timeText.ToString();
 
 		Debuger.Log("解出的剩餘能量秒數是: "+ str);
 		FsmVariables.GlobalVariables.GetFsmString( "Anima_Time" ).Value = str;
@@ -698,10 +698,10 @@ public class myLevelRecord : MonoBehaviour
 			}
 		}
 
-		if ( UnityEngine.GameObject.FindWithTag ( "yao" ) )
+		if ( GameObject.FindWithTag ( "yao" ) )
 		{
-			myTest = UnityEngine.GameObject.FindWithTag ( "yao" ).GetComponents<PlayMakerFSM> ();
-			foreach( PlayMakerFSM pmFSM in myTest)
+			yaoFsms = GameObject.FindWithTag ( "yao" ).GetComponents<PlayMakerFSM> ();
+			foreach( PlayMakerFSM pmFSM in yaoFsms)
 			{
 				BigLevelName = pmFSM.FsmVariables.GetFsmString("BigLevelName").Value;
 			   	
@@ -816,7 +816,7 @@ public class myLevelRecord : MonoBehaviour
 	System.Collections.IEnumerator reConnectServer()
 	{
 		
-		UnityEngine.Debug.Log("********reConnectServer*********");
+		Debug.Log("********reConnectServer*********");
 		
 		if ( firstConnectGS )
 		{
@@ -827,25 +827,25 @@ public class myLevelRecord : MonoBehaviour
 			ConnectGS();
 		}
 		
-		float cnntime = Time.time + waitOnline;
+		float deadline = Time.time + waitOnline;
 		
 		while ( true )
 		{
-			if ( cnntime < Time.time )
+			if ( deadline < Time.time )
 			{
 				loginStatus = LoginStatus.Error;
-				UnityEngine.Debug.Log( "******loginStatus = LoginStatus.Error********" );
+				Debug.Log( "******loginStatus = LoginStatus.Error********" );
 				yield break;
 			}
 			else if ( loginStatus == LoginStatus.Connected )
 			{
-				UnityEngine.Debug.Log( "******loginStatus == LoginStatus.Connected********" );
+				Debug.Log( "******loginStatus == LoginStatus.Connected********" );
 				break;
 			}
 			yield return null;
 		}
 		
-		UnityEngine.Debug.Log("********ConnectServer*********");
+		Debug.Log("********ConnectServer*********");
 		
 		SendQuickLogin();
 	}
