@@ -117,7 +117,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     }
             case (int)Error.ENPLAYER_JOIN_OK:
                     {
-                    UnityEngine.PlayerPrefs.DeleteKey("oldInviteFriNum");
+                    PlayerPrefs.DeleteKey("oldInviteFriNum");
                     myLevelRecord.Current.loginStatus = myLevelRecord.LoginStatus.Success;
                     myConnectCount++;
 
@@ -188,7 +188,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                         Debuger.Log("另一台server");
                         isTransmitOtherGS = true;
                         //連到另一台GS
-                        UnityEngine.PlayerPrefs.DeleteKey("oldInviteFriNum");
+                        PlayerPrefs.DeleteKey("oldInviteFriNum");
                         playerID = MonoSingleton<TALRIVIASocket>.Inst.Get<uint>(ref aMsg);
                         serverGSID = MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
                         accountName = MonoSingleton<TALRIVIASocket>.Inst.Get<string>(ref aMsg);
@@ -196,8 +196,8 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                         ToGS_IP = MonoSingleton<TALRIVIASocket>.Inst.Get<string>(ref aMsg);
                         isOtherServer = true;
                         FsmVariables.GlobalVariables.GetFsmInt("_UserID").Value = (int)playerID;
-                        UnityEngine.PlayerPrefs.SetString("MyAccountName", accountName);
-                        UnityEngine.PlayerPrefs.SetString("MyPassword", password);
+                        PlayerPrefs.SetString("MyAccountName", accountName);
+                        PlayerPrefs.SetString("MyPassword", password);
                         DebugManager.Inst.AddDebug("登入成功 playerID :" + playerID);
                         Debuger.Log("登入另一台GS\nplayerID : " + playerID + "\t 伺服器ID:(玩家分流編號)" + serverGSID + "\t\t 玩家帳號" +accountName + "\t 玩家密碼: " + "******" + "\t GSIP : " + ToGS_IP);
                         DebugManager.Inst.AddDebug("登入另一台GS成功");
@@ -285,7 +285,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     break;
                 }
         }
-        UnityEngine.Debug.Log("斷線原因是: " + Res + ": " + disconnInfo);
+        Debug.Log("斷線原因是: " + Res + ": " + disconnInfo);
     }
 
     void NetMsg_001_011(TByteArray aMsg)
@@ -575,10 +575,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     {
                         FunMacro.UpdateLevelToServer();
                     }
-                    userData tempMyID = FunMacro.user;
-                   
-                    int temp = UnityEngine.PlayerPrefs.GetInt("MyPlayID");
-                    tempMyID.userId = temp.ToString();
+                    FunMacro.user.userId = PlayerPrefs.GetInt("MyPlayID").ToString();
                     FsmVariables.GlobalVariables.GetFsmInt("_UserID").Value =PlayerPrefs.GetInt("MyPlayID");
                     Debuger.Log("發15-10");
                     MonoSingleton<TALRIVIASocket>.Inst.SendMsg(15, 10);
@@ -1637,8 +1634,8 @@ public   class TALRIVIAProtocol  : MonoBehaviour
 			FriendsInfo.friendsSearchData[0].Friend_FBID = MonoSingleton<TALRIVIASocket>.Inst.Get<string>(ref aMsg);
 			FriendsInfo.friendsSearchData[0].Friend_Model = MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);				
 			FriendsInfo.friendsSearchData[0].Friend_Model += 3000;
-			FriendsInfo.friendsSearchData[0].Friend_MaxKun = (ushort)MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
-			FriendsInfo.friendsSearchData[0].Friend_OnlineSign = (byte)MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg);
+			FriendsInfo.friendsSearchData[0].Friend_MaxKun = MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
+			FriendsInfo.friendsSearchData[0].Friend_OnlineSign = MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg);
                 Debuger.Log("s搜尋此ID是:" + FriendsInfo.friendsSearchData[0].Friend_ID + "FBID是:" + FriendsInfo.friendsSearchData[0].Friend_FBID + "頭圖是:" + FriendsInfo.friendsSearchData[0].Friend_Model + "所在關卡是:"
                 + FriendsInfo.friendsSearchData[0].Friend_MaxKun + "燈號是:" + FriendsInfo.friendsSearchData[0].Friend_OnlineSign);
                 MonoSingleton<TALRIVIASocket>.Inst.Push<byte>((byte)2);
@@ -1659,8 +1656,8 @@ public   class TALRIVIAProtocol  : MonoBehaviour
 			                                                (int)MonoSingleton<TALRIVIASocket>.Inst.Get<uint>(ref aMsg),
 			                                                MonoSingleton<TALRIVIASocket>.Inst.Get<string>(ref aMsg),
 			                                                (ushort)(MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg)+3000),
-			                                                (ushort)MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg),
-			(byte)MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg),
+			                                                MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg),
+			MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg),
 			0,
 			string.Empty)
 			                               );
@@ -1758,8 +1755,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     tempPlayID_True.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
-                        uint tem = uint.Parse(ary[i]);
-                        tempPlayID_True.Add(tem);
+                        tempPlayID_True.Add(uint.Parse(ary[i]));
                     }
                     tempPlayID_True.Remove(DelFriendID);
                     readWrite.Instance.deleteFile(Application.persistentDataPath, YJoin.SEND_POWER_FILE);
@@ -1774,8 +1770,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     tempPlayID_True_requestPower.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
-                        uint tem = uint.Parse(ary[i]);
-                        tempPlayID_True_requestPower.Add(tem);
+                        tempPlayID_True_requestPower.Add(uint.Parse(ary[i]));
                     }
                     tempPlayID_True_requestPower.Remove(DelFriendID);
                     readWrite.Instance.deleteFile(Application.persistentDataPath, YJoin.RESQUEST_POWER_FILE);
@@ -1790,8 +1785,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     tempPlayID_True_requestGift.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
-                        uint tem = uint.Parse(ary[i]);
-                        tempPlayID_True_requestGift.Add(tem);
+                        tempPlayID_True_requestGift.Add(uint.Parse(ary[i]));
                     }
                     tempPlayID_True_requestGift.Remove(DelFriendID);
                     readWrite.Instance.deleteFile(Application.persistentDataPath, YJoin.RESQUEST_GIFT_FILE);
@@ -1820,8 +1814,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     tempPlayID_True.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
-                        uint tem = uint.Parse(ary[i]);
-                        tempPlayID_True.Add(tem);
+                        tempPlayID_True.Add(uint.Parse(ary[i]));
                     }
                     tempPlayID_True.Remove(DelFriendID);
                     readWrite.Instance.deleteFile(Application.persistentDataPath, YJoin.SEND_POWER_FILE);
@@ -1836,8 +1829,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     tempPlayID_True_requestPower.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
-                        uint tem = uint.Parse(ary[i]);
-                        tempPlayID_True_requestPower.Add(tem);
+                        tempPlayID_True_requestPower.Add(uint.Parse(ary[i]));
                     }
                     tempPlayID_True_requestPower.Remove(DelFriendID);
                     readWrite.Instance.deleteFile(Application.persistentDataPath, YJoin.RESQUEST_POWER_FILE);
@@ -1852,8 +1844,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     tempPlayID_True_requestGift.Clear();
                     for (int i = 0; i < ary.Length; i++)
                     {
-                        uint tem = uint.Parse(ary[i]);
-                        tempPlayID_True_requestGift.Add(tem);
+                        tempPlayID_True_requestGift.Add(uint.Parse(ary[i]));
                     }
                     tempPlayID_True_requestGift.Remove(DelFriendID);
                     readWrite.Instance.deleteFile(Application.persistentDataPath, YJoin.RESQUEST_GIFT_FILE);
@@ -1886,9 +1877,9 @@ public   class TALRIVIAProtocol  : MonoBehaviour
 			                                                (int)MonoSingleton<TALRIVIASocket>.Inst.Get<uint>(ref aMsg),
 			                                                MonoSingleton<TALRIVIASocket>.Inst.Get<string>(ref aMsg),
 			                                                (ushort)(MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg)+3000),
-			                                                (ushort)MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg),
-			                                (byte)MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg),
-			(byte)MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg),
+			                                                MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg),
+			                                MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg),
+			MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg),
 			string.Empty)
 			                               );
 			Debuger.Log("s好友索引號:" + FriendsInfo.friendsDataList[i].Friend_Index + " 好友ID:" + FriendsInfo.friendsDataList[i].Friend_ID +"好友FBID:"+FriendsInfo.friendsDataList[i].Friend_FBID+ "好友頭像" + FriendsInfo.friendsDataList[i].Friend_Model + "好友所在關卡" + FriendsInfo.friendsDataList[i].Friend_MaxKun + "好友燈號:" + FriendsInfo.friendsDataList[i].Friend_OnlineSign+"今天己打招呼:"+FriendsInfo.friendsDataList[i].Friend_TodayHasGreet);
@@ -1934,10 +1925,10 @@ public   class TALRIVIAProtocol  : MonoBehaviour
         {                        
             FriendsInfo.friendsPromoteData[i].Friend_ID = (int)MonoSingleton<TALRIVIASocket>.Inst.Get<uint>(ref aMsg);
             FriendsInfo.friendsPromoteData[i].Friend_FBID = MonoSingleton<TALRIVIASocket>.Inst.Get<string>(ref aMsg);
-            FriendsInfo.friendsPromoteData[i].Friend_Model = (ushort)MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
+            FriendsInfo.friendsPromoteData[i].Friend_Model = MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
             FriendsInfo.friendsPromoteData[i].Friend_Model += 3000;
-            FriendsInfo.friendsPromoteData[i].Friend_MaxKun = (ushort)MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
-            FriendsInfo.friendsPromoteData[i].Friend_OnlineSign = (byte)MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg);
+            FriendsInfo.friendsPromoteData[i].Friend_MaxKun = MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
+            FriendsInfo.friendsPromoteData[i].Friend_OnlineSign = MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg);
 
             Debuger.Log("推薦好友ID:" + FriendsInfo.friendsPromoteData[i].Friend_ID + "推薦好友FBID:" + FriendsInfo.friendsPromoteData[i].Friend_FBID + "推薦好友頭像" + FriendsInfo.friendsPromoteData[i].Friend_Model + "推薦好友所在關卡" + FriendsInfo.friendsPromoteData[i].Friend_MaxKun + "推薦好友燈號:" + FriendsInfo.friendsPromoteData[i].Friend_OnlineSign);
 
@@ -1960,8 +1951,8 @@ public   class TALRIVIAProtocol  : MonoBehaviour
     public static bool isPass1508=false;
     void NetMsg_015_008(TByteArray aMsg)
     {
-        oldInvitedFriendNum = (int)UnityEngine.PlayerPrefs.GetInt("oldInviteFriNum", oldInvitedFriendNum);
-        oldDelInvitedFriendNum = (int)UnityEngine.PlayerPrefs.GetInt("oldDelInvitedFriendNum", oldDelInvitedFriendNum);
+        oldInvitedFriendNum = PlayerPrefs.GetInt("oldInviteFriNum", oldInvitedFriendNum);
+        oldDelInvitedFriendNum = PlayerPrefs.GetInt("oldDelInvitedFriendNum", oldDelInvitedFriendNum);
         Debuger.Log("取出舊的s15-8人數是:" + oldInvitedFriendNum + " " + oldDelInvitedFriendNum);
 
         inviteFriendNum = MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg);
@@ -1971,10 +1962,10 @@ public   class TALRIVIAProtocol  : MonoBehaviour
         {          
             FriendsInfo.friendsInviteData[i].Friend_ID = (int)MonoSingleton<TALRIVIASocket>.Inst.Get<uint>(ref aMsg);
             FriendsInfo.friendsInviteData[i].Friend_FBID = MonoSingleton<TALRIVIASocket>.Inst.Get<string>(ref aMsg);
-            FriendsInfo.friendsInviteData[i].Friend_Model = (ushort)MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
+            FriendsInfo.friendsInviteData[i].Friend_Model = MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
             FriendsInfo.friendsInviteData[i].Friend_Model += 3000;
-            FriendsInfo.friendsInviteData[i].Friend_MaxKun = (ushort)MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
-            FriendsInfo.friendsInviteData[i].Friend_OnlineSign = (byte)MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg);
+            FriendsInfo.friendsInviteData[i].Friend_MaxKun = MonoSingleton<TALRIVIASocket>.Inst.Get<ushort>(ref aMsg);
+            FriendsInfo.friendsInviteData[i].Friend_OnlineSign = MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg);
 
             Debuger.Log("s邀請好友ID:" + FriendsInfo.friendsInviteData[i].Friend_ID + "邀請好友FBID:" + FriendsInfo.friendsInviteData[i].Friend_FBID + "邀請好友頭像" + FriendsInfo.friendsInviteData[i].Friend_Model + "邀請好友所在關卡" + FriendsInfo.friendsInviteData[i].Friend_MaxKun + "邀請好友燈號:" + FriendsInfo.friendsInviteData[i].Friend_OnlineSign);
         }
@@ -1990,7 +1981,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
 
         if (inviteFriendNum > 0)
         {
-            UnityEngine.PlayerPrefs.SetInt("oldInviteFriNum", (int)inviteFriendNum);
+            PlayerPrefs.SetInt("oldInviteFriNum", (int)inviteFriendNum);
             Debuger.Log("儲存的s15-8人數是:" + inviteFriendNum);
         }
         isPass1508 = true;
@@ -2181,7 +2172,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
     void NetMsg_015_023(TByteArray aMsg)
     {
 		int i=0;
-        sumInvited = UnityEngine.PlayerPrefs.GetInt("SumInvited");
+        sumInvited = PlayerPrefs.GetInt("SumInvited");
         reInvitedFri_FBID = new string[showFriends.num];
         myRes = new byte[showFriends.num];
         canSucessInvited = new bool[showFriends.num];
@@ -2225,8 +2216,8 @@ public   class TALRIVIAProtocol  : MonoBehaviour
         }
         tempInt = showFriends.num;
         sumInvited += i;
-        UnityEngine.PlayerPrefs.SetInt("SumInvited", sumInvited);
-        Debuger.Log("目前總邀請人數: " + UnityEngine.PlayerPrefs.GetInt("SumInvited"));
+        PlayerPrefs.SetInt("SumInvited", sumInvited);
+        Debuger.Log("目前總邀請人數: " + PlayerPrefs.GetInt("SumInvited"));
         finish1523 = true;
     }
     public static bool[] canSucessInvited;
@@ -2303,7 +2294,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 Debuger.Log("LoginBitString = " + LoginBitString);
                 char[] charArray = LoginBitString.ToCharArray();
                 Debuger.Log(charArray.Length);
-                System.Array.Reverse(charArray);
+                Array.Reverse(charArray);
                 D = ReadData.loginaward.Award.Count;
                 Debuger.Log("D = " + D);
                 break;
