@@ -49,8 +49,8 @@ public   class TALRIVIAProtocol  : MonoBehaviour
     public static uint[] starNum = new uint[20];  
     public static bool isStartGetQQFriend = false;
     public static int isBindingSuccess;
-    PlayMakerArrayListProxy[] arr, hashs;
-    PlayMakerHashTableProxy[] proxys, h;
+    PlayMakerArrayListProxy[] loginAwardLists, actionLists;
+    PlayMakerHashTableProxy[] itemTables, loginAwardTables;
     public static bool isEntryInfoLevel;
     public static bool isResponse42 = false;
     public static int CanBePlayLevel = 0;
@@ -160,10 +160,10 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     Debuger.Log(PLAY_GAME_TIME);
                     Debuger.Log(TODAYDATE);
                     Debuger.Log("1_0.openId : " + ValueSetting.MyQQ.openId);
-                    arr = ValueSetting.H_BAG.GetComponents<PlayMakerArrayListProxy>();
-                    hashs = ValueSetting.G_BAG.gameObject.GetComponents<PlayMakerArrayListProxy>();
-                    proxys = ValueSetting.A_BAG.GetComponents<PlayMakerHashTableProxy>();
-                    h = ValueSetting.H_BAG.GetComponents<PlayMakerHashTableProxy>();
+                    loginAwardLists = ValueSetting.H_BAG.GetComponents<PlayMakerArrayListProxy>();
+                    actionLists = ValueSetting.G_BAG.gameObject.GetComponents<PlayMakerArrayListProxy>();
+                    itemTables = ValueSetting.A_BAG.GetComponents<PlayMakerHashTableProxy>();
+                    loginAwardTables = ValueSetting.H_BAG.GetComponents<PlayMakerHashTableProxy>();
                     MyQQData.RUN_FRIST_LOGIN = false;
                     if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.custom_Type)
                     {
@@ -446,10 +446,10 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                         }
                     }
 
-                    int test = Convert.ToInt32(rolePic) - 200;
+                    int showModelId = Convert.ToInt32(rolePic) - 200;
                     for (int i = 0; i < ReadData.showmodelarray.Length; i++)
                     {
-                        if (test == ReadData.showmodelarray[i].Id)
+                        if (showModelId == ReadData.showmodelarray[i].Id)
                         {
                             START_SHOW_MODEL = ReadData.showmodelarray[i].ClientNo;
                         }
@@ -1672,13 +1672,13 @@ public   class TALRIVIAProtocol  : MonoBehaviour
 
         if ((readWrite.Instance.LoadFile(Application.persistentDataPath, DontFBID_File)) != null)
         {
-            string[] muticolorString = (string[])readWrite.Instance.LoadFile(Application.persistentDataPath, DontFBID_File).ToArray(typeof(string));
+            string[] dontFBIDs = (string[])readWrite.Instance.LoadFile(Application.persistentDataPath, DontFBID_File).ToArray(typeof(string));
             readWrite.Instance.deleteFile(Application.persistentDataPath, DontFBID_File);
-            for (int i = 0; i < muticolorString.Length; i++)
+            for (int i = 0; i < dontFBIDs.Length; i++)
             {
-                if(muticolorString[i]!=addFriend_FBID)
+                if(dontFBIDs[i]!=addFriend_FBID)
                 {
-                readWrite.Instance.CreateFile<string>(Application.persistentDataPath, DontFBID_File, muticolorString[i]);
+                readWrite.Instance.CreateFile<string>(Application.persistentDataPath, DontFBID_File, dontFBIDs[i]);
                 }
                 else
                 {
@@ -1727,7 +1727,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
     List<uint> tempPlayID_True_requestGift = new List<uint>();
     void NetMsg_015_004(TByteArray aMsg)
     {
-        string temp=string.Empty;
+        string removedFBID=string.Empty;
         DelIndexNum = MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg);
         DelFriendID = MonoSingleton<TALRIVIASocket>.Inst.Get<uint>(ref aMsg);
         DeleResult = MonoSingleton<TALRIVIASocket>.Inst.Get<byte>(ref aMsg);
@@ -1739,7 +1739,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 {
                  if(FriendsInfo.friendsDataList[i].Friend_ID==DelFriendID)
                  {
-                     temp = FriendsInfo.friendsDataList[i].Friend_FBID;
+                     removedFBID = FriendsInfo.friendsDataList[i].Friend_FBID;
                      FriendsInfo.friendsDataList.RemoveAt(i);
                  }
                 }
@@ -1747,7 +1747,7 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 {
                     return;
                 }
-                readWrite.Instance.CreateFile<string>(Application.persistentDataPath, DontFBID_File, temp);
+                readWrite.Instance.CreateFile<string>(Application.persistentDataPath, DontFBID_File, removedFBID);
 
                 if ((readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.SEND_POWER_FILE)) != null)
                 {
@@ -1802,12 +1802,12 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                     {
                         if (FriendsInfo.friendsDataList[i].Friend_ID == DelFriendID)
                         {
-                            temp = FriendsInfo.friendsDataList[i].Friend_FBID;
+                            removedFBID = FriendsInfo.friendsDataList[i].Friend_FBID;
                             FriendsInfo.friendsDataList.RemoveAt(i);
                         }
                     }
 
-                readWrite.Instance.CreateFile<string>(Application.persistentDataPath, DontFBID_File, temp);
+                readWrite.Instance.CreateFile<string>(Application.persistentDataPath, DontFBID_File, removedFBID);
                 if ((readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.SEND_POWER_FILE)) != null)
                 {
                     string[] ary = (string[])readWrite.Instance.LoadFile(Application.persistentDataPath, YJoin.SEND_POWER_FILE).ToArray(typeof(string));
@@ -2334,11 +2334,11 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 {
                     DateTime thisday = new DateTime(2000 + ReadData.loginaward.Year, ReadData.loginaward.Month, ReadData.loginaward.Day);
                     TimeSpan ts1 = thisDate.Subtract(thisday);
-                    for (int i = 0; i < arr.Length; i++)
+                    for (int i = 0; i < loginAwardLists.Length; i++)
                     {
-                        if (arr[i].referenceName == "CheckReceive")
+                        if (loginAwardLists[i].referenceName == "CheckReceive")
                         {
-                            arr[i].arrayList[ts1.Days] = 1;
+                            loginAwardLists[i].arrayList[ts1.Days] = 1;
                         }
                     }
                 }
@@ -2351,15 +2351,15 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                             actionTiming++;
                             if (Act_Id_S == ReadData.actiondataarray[i].ActId.ToString())
                             {
-                                for (int j = 0; j < hashs.Length; j++)
+                                for (int j = 0; j < actionLists.Length; j++)
                                 {
-                                    if (hashs[j].referenceName == "ReceiveOut")
+                                    if (actionLists[j].referenceName == "ReceiveOut")
                                     {
-                                        hashs[j].arrayList[actionTiming - 1] = 0;
+                                        actionLists[j].arrayList[actionTiming - 1] = 0;
                                     }
-                                    if (hashs[j].referenceName == "PlayNub")
+                                    if (actionLists[j].referenceName == "PlayNub")
                                     {
-                                        hashs[j].arrayList[actionTiming - 1] = 0;
+                                        actionLists[j].arrayList[actionTiming - 1] = 0;
                                     }
                                 }
                                 i = ReadData.actiondataarray.Length;
@@ -2377,12 +2377,12 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                         actionTiming++;
                         if (Act_Id_S == ReadData.actiondataarray[i].ActId.ToString())
                         {
-                            for (int j = 0; j < hashs.Length; j++)
+                            for (int j = 0; j < actionLists.Length; j++)
                             {
-                                if (hashs[j].referenceName == "OffOn")
+                                if (actionLists[j].referenceName == "OffOn")
                                 {
-                                    hashs[j].arrayList[actionTiming - 1] = 0;
-                                    j = hashs.Length;
+                                    actionLists[j].arrayList[actionTiming - 1] = 0;
+                                    j = actionLists.Length;
                                 }
                             }
                             i = ReadData.actiondataarray.Length;
@@ -2398,15 +2398,15 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                         actionTiming++;
                         if (Act_Id_S == ReadData.actiondataarray[i].ActId.ToString())
                         {
-                            for (int j = 0; j < hashs.Length; j++)
+                            for (int j = 0; j < actionLists.Length; j++)
                             {
-                                if (hashs[j].referenceName == "ReceiveOut")
+                                if (actionLists[j].referenceName == "ReceiveOut")
                                 {
-                                    hashs[j].arrayList[actionTiming - 1] = 0;
+                                    actionLists[j].arrayList[actionTiming - 1] = 0;
                                 }
-                                if (hashs[j].referenceName == "PlayNub")
+                                if (actionLists[j].referenceName == "PlayNub")
                                 {
-                                    hashs[j].arrayList[actionTiming - 1] = 0;
+                                    actionLists[j].arrayList[actionTiming - 1] = 0;
                                 }
                             }
                             i = ReadData.actiondataarray.Length;
