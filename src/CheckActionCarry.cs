@@ -187,7 +187,7 @@ public class CheckActionCarry : FsmStateAction
                                                     int levelProTemp = System.Convert.ToInt32(FunMacro.user.levelPro);
                                                     int nowLevel = (System.Convert.ToInt32(levelProTemp * 0.01f) - 1) * 10 + (System.Convert.ToInt32(levelProTemp.ToString().Substring(1, 2)) - 1);
 
-                                                    int limitNo01Temp = System.Convert.ToInt32(ReadData.achievementsarray[j].limitNo01);
+                                                    int limitNo01Temp = ReadData.achievementsarray[j].limitNo01;
                                                     int targetLevel = (System.Convert.ToInt32(limitNo01Temp * 0.01f) - 1) * 10 + (System.Convert.ToInt32(limitNo01Temp.ToString().Substring(1, 2)) - 1);
 
                                                     ValueSetting.SHOW_ACH_DATA.TitleNub.Add(10 - (targetLevel - nowLevel));
@@ -199,7 +199,7 @@ public class CheckActionCarry : FsmStateAction
                                                     int levelProTemp = System.Convert.ToInt32(FunMacro.user.levelPro);
                                                     int nowLevel = (System.Convert.ToInt32(levelProTemp * 0.01f) - 1) * 10 + (System.Convert.ToInt32(levelProTemp.ToString().Substring(2, 2)) - 1);
 
-                                                    int limitNo01Temp = System.Convert.ToInt32(ReadData.achievementsarray[j].limitNo01);
+                                                    int limitNo01Temp = ReadData.achievementsarray[j].limitNo01;
                                                     int targetLevel = (System.Convert.ToInt32(limitNo01Temp * 0.01f) - 1) * 10 + (System.Convert.ToInt32(limitNo01Temp.ToString().Substring(2, 2)) - 1);
 
                                                     ValueSetting.SHOW_ACH_DATA.TitleNub.Add(10 - (targetLevel - nowLevel));

@@ -157,9 +157,9 @@ public class CheckAppPause : MonoBehaviour
         Debuger.Log("scenename :" + scenename);
         if (scenename != "Main")
         {
-            int anima_limit = Convert.ToInt32(FsmVariables.GlobalVariables.GetFsmInt("Anima_Limit").Value.ToString());
+            int anima_limit = FsmVariables.GlobalVariables.GetFsmInt("Anima_Limit").Value;
             Debuger.Log("行動上限 : " + anima_limit);
-            int anima_nub = Convert.ToInt32(FsmVariables.GlobalVariables.GetFsmInt("Anima_Nub").Value.ToString());
+            int anima_nub = FsmVariables.GlobalVariables.GetFsmInt("Anima_Nub").Value;
             Debuger.Log("當前行動 : " + anima_nub);
             //未滿額
             if (anima_limit > anima_nub)

@@ -10,7 +10,7 @@ public class CheckPlayBoxLevel : FsmStateAction {
 	
 	public override void OnEnter(){
 		Debuger.Log("CheckPlayBoxLevel");
-		if(System.Convert.ToInt32(PlayerPrefs.GetInt("PLAY_BOX_LEVEL")) == 1)
+		if(PlayerPrefs.GetInt("PLAY_BOX_LEVEL") == 1)
 		{
 			PlayerPrefs.SetInt("PLAY_BOX_LEVEL",0);
 			FunMacro.user.boxType = "0";
