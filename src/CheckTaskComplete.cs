@@ -16,8 +16,7 @@ public class CheckTaskComplete : FsmStateAction
     }
     private void DoStringCompare()
     {
-        bool result = SetEveryDayTask.mTaskFlag;
-        if (result)
+        if (SetEveryDayTask.mTaskFlag)
         {
 
             if (System.Convert.ToInt32(FunMacro.user.levelPro) >= 103 && SetEveryDayTask.mSetContinous == true)

@@ -19,8 +19,7 @@ public class CheckUpdateComplete : FsmStateAction
     }
     void DoStringCompare()
     {
-        bool b = SetTurnRole.mTurnFlag;
-        if (b == true)
+        if (SetTurnRole.mTurnFlag)
         {
             Fsm.Event("Yes");
         }

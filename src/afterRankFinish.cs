@@ -25,9 +25,7 @@ public class afterRankFinish : FsmStateAction
     {
         if (myLevelRecord.loginTypeNum == 1 && FunctionExtension.CheckNet() || timeout < Time.time)
         {
-            var result = TableRank.isShowRank;
-
-            if (result && MonoSingleton<TALRIVIASocket>.Inst.ConnectError == 0)
+            if (TableRank.isShowRank && MonoSingleton<TALRIVIASocket>.Inst.ConnectError == 0)
             {
                 TableRank.isShowRank = false;
                 TALRIVIAProtocol.isEntryInfoLevel = false;
