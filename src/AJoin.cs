@@ -124,7 +124,7 @@ public class AJoin : MonoBehaviour
 					// The photo source depends on the login type: 1 reads Load_Pic.myDict and 4
 					// reads MyQQData.QQPic_Dict, both keyed by Friend_FBID; for any other type no
 					// photo entry is added for this inviter.
-					if(myLevelRecord.loginTypeNum == 1)
+					if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)
 					{
 						if (Load_Pic.myDict.TryGetValue(FriendsInfo.friendsInviteData[i].Friend_FBID,out tx))
 						{
@@ -139,7 +139,7 @@ public class AJoin : MonoBehaviour
 							PMAL_FriendPhoto.arrayList.Add(listTexture[rangeNum]);
 						}
 					}
-					if(myLevelRecord.loginTypeNum == 4)
+					if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type)
 					{
 						if (MyQQData.QQPic_Dict.TryGetValue(FriendsInfo.friendsInviteData[i].Friend_FBID,out tx))
 						{

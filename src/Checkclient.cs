@@ -43,7 +43,7 @@ public class Checkclient : FsmStateAction
 	{
 		//FB模式登入
 		bool result = false;
-		if(myLevelRecord.loginTypeNum != 0){
+		if(myLevelRecord.loginTypeNum != (int)myLevelRecord.LoginType.custom_Type){
 			//檢查網路有沒有開
 			if(FunctionExtension.CheckNet()){
 				result = TALRIVIAProtocol.isGameLoginSuccess;
@@ -70,14 +70,14 @@ public class Checkclient : FsmStateAction
 			getAccountName.Value = PlayerPrefs.GetString("MyAccountName");
 
 			//2(≦0≦)2 依照登入模式建置玩家資料
-			if(myLevelRecord.loginTypeNum == 0){
+			if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.custom_Type){
 				Debuger.Log("直接登入 寫入基本玩家資料");
 				FunMacro.user.userId = "1000";
 				FunMacro.user.account = "000001";
 				FunMacro.user.communityCode = string.Empty;
 				PlayerPrefs.SetInt("MyPlayID",Convert.ToInt32(FunMacro.user.userId));
 			}
-			if(myLevelRecord.loginTypeNum == 1){
+			if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type){
 				//FB登入
 				if(FunctionExtension.CheckNet()){
 					Debuger.Log("FB登入 寫入基本玩家資料");
@@ -100,7 +100,7 @@ public class Checkclient : FsmStateAction
 				}
 				
 			}
-			if(myLevelRecord.loginTypeNum == 4){
+			if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type){
 				//QQ登入
 				if(FunctionExtension.CheckNet()){
 					Debuger.Log("QQ登入 寫入基本玩家資料");

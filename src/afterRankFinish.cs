@@ -11,7 +11,7 @@ public class afterRankFinish : FsmStateAction
     {
         timeout = Time.time + waitTime;
         Debuger.Log("afterRank OnEnter01");
-        if (myLevelRecord.loginTypeNum == 0 || !FunctionExtension.CheckNet() || !TALRIVIAProtocol.isConnectServer)
+        if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.custom_Type || !FunctionExtension.CheckNet() || !TALRIVIAProtocol.isConnectServer)
         {
             Debuger.Log("afterRank OnEnter");
             TableRank.isShowRank = false;
@@ -23,7 +23,7 @@ public class afterRankFinish : FsmStateAction
 
     public override void OnUpdate()
     {
-        if (myLevelRecord.loginTypeNum == 1 && FunctionExtension.CheckNet() || timeout < Time.time)
+        if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type && FunctionExtension.CheckNet() || timeout < Time.time)
         {
             if (TableRank.isShowRank && MonoSingleton<TALRIVIASocket>.Inst.ConnectError == 0)
             {
