@@ -30,7 +30,7 @@ public class GDataReader
     {
         object objStruct = structObj;
         Type structType = objStruct.GetType();
-        System.Reflection.FieldInfo[] fInfAy = structType.GetFields(BindingFlags.Public | BindingFlags.Instance);
+        FieldInfo[] fInfAy = structType.GetFields(BindingFlags.Public | BindingFlags.Instance);
         
         foreach (FieldInfo fInf in fInfAy)
         {
@@ -44,7 +44,7 @@ public class GDataReader
                 if (subType.IsArray == true)
                 {
                     //unsupported
-                    UnityEngine.Debug.LogWarning("array of array unsupported: " + fInf.ToString());
+                    Debug.LogWarning("array of array unsupported: " + fInf.ToString());
                 }
                 else if (subType.IsValueType == true)
                 {
@@ -53,12 +53,12 @@ public class GDataReader
                 else if (subType.IsClass == true)
                 {
                     //unsupported
-                    UnityEngine.Debug.LogWarning("invalid field type: " + fInf.ToString());
+                    Debug.LogWarning("invalid field type: " + fInf.ToString());
                 }
                 else
                 {
                     //unsupported
-                    UnityEngine.Debug.LogWarning("invalid field type: " + fInf.ToString());
+                    Debug.LogWarning("invalid field type: " + fInf.ToString());
                 }
 
                 
@@ -77,14 +77,14 @@ public class GDataReader
                 else
                 {
                     //unsupported
-                    UnityEngine.Debug.LogWarning("invalid field type: " + fInf.ToString());
+                    Debug.LogWarning("invalid field type: " + fInf.ToString());
                 }
                 
             }
             else
             {
                 //unsupported
-                UnityEngine.Debug.LogWarning("invalid field type: " + fInf.ToString());
+                Debug.LogWarning("invalid field type: " + fInf.ToString());
             }
             
         }
@@ -141,7 +141,7 @@ public class GDataReader
             }
         }
 
-        UnityEngine.Debug.LogWarning("array field no marshal attribute: " + fInf.ToString());
+        Debug.LogWarning("array field no marshal attribute: " + fInf.ToString());
         return 0;
     }
 
@@ -159,7 +159,7 @@ public class GDataReader
         }
         //preprocess
         Encoding charset = Encoding.UTF8;
-        string strValue = charset.GetString(biReader.ReadBytes(len)); ;
+        string strValue = charset.GetString(biReader.ReadBytes(len));
         fInf.SetValue(structObj, strValue);
     }
 
@@ -171,10 +171,10 @@ public class GDataReader
     private static void ReadStructArray<T>(BinaryReader biReader, ref T structObj, FieldInfo fInf, Type subType, int ayLength)
     {
         //preprocess
-        Array objArray = System.Array.CreateInstance(subType, ayLength);
+        Array objArray = Array.CreateInstance(subType, ayLength);
         for (int i = 0; i < objArray.Length; i++)
         { 
-            object varObject = System.Activator.CreateInstance(subType);
+            object varObject = Activator.CreateInstance(subType);
             ReadStruct<object>(biReader,ref varObject);
             objArray.SetValue(varObject, i);
         }
@@ -202,10 +202,10 @@ public class GDataReader
             subType == typeof(double))
         {
             //preprocess
-            Array objArray = System.Array.CreateInstance(subType, ayLength);
+            Array objArray = Array.CreateInstance(subType, ayLength);
             for (int i = 0; i < objArray.Length; i++)
             {
-                object varObject = System.Activator.CreateInstance(subType);
+                object varObject = Activator.CreateInstance(subType);
                 if (subType == typeof(bool))
                 {
                     varObject = biReader.ReadBoolean();
@@ -248,7 +248,7 @@ public class GDataReader
                 }
                 else
                 {
-                    UnityEngine.Debug.LogWarning("invalid element type : " + subType);
+                    Debug.LogWarning("invalid element type : " + subType);
                 }
 
                 objArray.SetValue(varObject, i);
@@ -290,7 +290,7 @@ public class GDataReader
         else
         {
             //preprocess
-            varObject = System.Activator.CreateInstance(fInf.FieldType);
+            varObject = Activator.CreateInstance(fInf.FieldType);
             ReadStruct(biReader,ref varObject);
             fInf.SetValue(structObj, varObject);
         }
