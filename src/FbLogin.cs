@@ -120,7 +120,7 @@ public class FBLogin : MonoBehaviour {
         }
         Debug.Log("取得我的個人資料:" + response.Text);
         // Facebook.MiniJSON
-        IDictionary jsonObj = Facebook.MiniJSON.Json.Deserialize(response.Text) as IDictionary;
+        IDictionary jsonObj = Json.Deserialize(response.Text) as IDictionary;
 
         // Missing fields print as empty, because the non-generic IDictionary indexer returns null
         // for an absent key.

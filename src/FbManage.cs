@@ -227,7 +227,7 @@ public class FbManage : MonoBehaviour
         // MiniJSON turns a JSON object into a dictionary; through the non-generic IDictionary
         // indexer an absent key yields null, so fields the response lacks print as empty slots in
         // the format string.
-        IDictionary users = (IDictionary)Facebook.MiniJSON.Json.Deserialize(response.Text);
+        IDictionary users = (IDictionary)Json.Deserialize(response.Text);
 		Debug.Log(string.Format("AppInfo: {0} : {1} : {2} : {3} : {4} : {5} : {6} : {7} : {8} : {9} : {10} : {11} : {12}",
                                                                     users["id"],
                                                                     users["name"],
@@ -300,7 +300,7 @@ public class FbManage : MonoBehaviour
         }
 
 		Debug.Log("取得我的個人資料:" + response.Text);
-        IDictionary users = (IDictionary)Facebook.MiniJSON.Json.Deserialize(response.Text);
+        IDictionary users = (IDictionary)Json.Deserialize(response.Text);
 
 
 		Debug.Log(string.Format("SelfInfo: {0} : {1} : {2} : {3} : {4} : {5} : {6} : {7} : {8} : {9} : {10} : {11}",
@@ -410,7 +410,7 @@ public class FbManage : MonoBehaviour
 
         // For example, a body of {"data":[{"id":"1","name":"A"},{"id":"2","name":"B"}]} yields a
         // two-entry array filled in order at indices 0 and 1.
-        IDictionary users = (IDictionary)Facebook.MiniJSON.Json.Deserialize(response.Text);
+        IDictionary users = (IDictionary)Json.Deserialize(response.Text);
         IList friendsData = (IList)users["data"];
 
         int index = 0;
@@ -698,11 +698,10 @@ public class FbManage : MonoBehaviour
     {
         if (FB.IsLoggedIn)
         {
-            string to=link;
             // The caller's link is the second argument, after an empty first string, followed by
             // the link name, caption, description and picture URL; the remaining string options
             // are empty and properties are null.
-            FB.Feed(string.Empty, to, linkName, linkCaption, linkDescription, picUrl, string.Empty, string.Empty, string.Empty, string.Empty, null, Feed_Callback);
+            FB.Feed(string.Empty, link, linkName, linkCaption, linkDescription, picUrl, string.Empty, string.Empty, string.Empty, string.Empty, null, Feed_Callback);
         }
         else
         {
