@@ -19,7 +19,7 @@ public class AJoin : MonoBehaviour
 	/// Snapshot of the invite count taken when showInviteList starts; the fill loop uses this
 	/// value, not the live count.
 	/// </summary>
-	private int num;
+	private int inviteCount;
 	/// <summary>
 	/// Parallel lists: every pass of the fill loop appends to all of them in the same order as
 	/// FriendsInfo.friendsInviteData.
@@ -81,11 +81,11 @@ public class AJoin : MonoBehaviour
 	
     IEnumerator showInviteList()
     {
-		num = TALRIVIAProtocol.inviteFriendNum;
-		Debuger.Log ("邀請者的人數是:" + num);
+		inviteCount = TALRIVIAProtocol.inviteFriendNum;
+		Debuger.Log ("邀請者的人數是:" + inviteCount);
 		// With zero invites the lists are emptied and the run ends, leaving the shared flags to the
 		// next run that has invites to add.
-		if(num == 0)
+		if(inviteCount == 0)
 		{
 			PMAL_FriendID.arrayList.Clear();
 	        PMAL_FriendName.arrayList.Clear();
@@ -95,7 +95,7 @@ public class AJoin : MonoBehaviour
 			PMAL_ApplicationTime.arrayList.Clear();
 			yield break;
 		}
-        // Removes entries left from an earlier run when num is nonzero, so the new fill does not
+        // Removes entries left from an earlier run when inviteCount is nonzero, so the new fill does not
         // append to stale data.
         if(PMAL_FriendID.arrayList.Count != 0)
         {
@@ -113,8 +113,8 @@ public class AJoin : MonoBehaviour
             // yields to the end of the frame and checks again, with no timeout.
             if(TALRIVIAProtocol.inviteFriendNum>0 && requestInviteFriendList.isOk && Load_Pic.isLoadApplicationPhotoOk && TALRIVIAProtocol.isPass1508)
             {
-                // Runs num times, so friendsInviteData must hold at least num entries.
-                for(int i=0;i<num;i++)
+                // Runs inviteCount times, so friendsInviteData must hold at least inviteCount entries.
+                for(int i=0;i<inviteCount;i++)
                 {
 					PMAL_FriendID.arrayList.Add(FriendsInfo.friendsInviteData[i].Friend_ID.ToString());
 					Debuger.Log("名字是: " + FriendsInfo.friendsInviteData[i].Friend_Name);
