@@ -459,27 +459,27 @@ public static class FunctionExtension
 	//----取得最大關卡數----
 	public static void SetUserLevel( int aLevel )
 	{
-		string LilLevel = aLevel.ToString();
+		string levelText = aLevel.ToString();
 		
 		string Level;
 		
-		if(LilLevel.Length == 3)
+		if(levelText.Length == 3)
 		{
-			Level = LilLevel.Substring(1, 2);
+			Level = levelText.Substring(1, 2);
 			
 			Debuger.Log(Level);
 			
-			aLevel = (Convert.ToInt32(LilLevel.Substring(0, 1)) - 1) * 10 + (Convert.ToInt32(Level.Substring(0, Level.Length)) + 1);
+			aLevel = (Convert.ToInt32(levelText.Substring(0, 1)) - 1) * 10 + (Convert.ToInt32(Level.Substring(0, Level.Length)) + 1);
 			
 			
 		}
-		else if(LilLevel.Length == 4)
+		else if(levelText.Length == 4)
 		{
-			Level = LilLevel.Substring(2, 2);
+			Level = levelText.Substring(2, 2);
 			
 			Debuger.Log(Level);
 			
-			aLevel = (Convert.ToInt32(LilLevel.Substring(0, 2)) - 1) * 10 + (Convert.ToInt32(Level.Substring(0, Level.Length)) + 1);
+			aLevel = (Convert.ToInt32(levelText.Substring(0, 2)) - 1) * 10 + (Convert.ToInt32(Level.Substring(0, Level.Length)) + 1);
 		}
 		
 		Debuger.Log(aLevel);
