@@ -463,9 +463,9 @@ public struct ActionData
         Ed_mDate = mydata.SubByteArray(1).ByteToInt();
         mydata = mydata.CaptureByteArray(1);
 
-        short Result = mydata.SubByteArray(1).ByteToShort();
+        short weekBits = mydata.SubByteArray(1).ByteToShort();
         mydata = mydata.CaptureByteArray(1);
-        Week = System.Convert.ToString(Result, 2);
+        Week = System.Convert.ToString(weekBits, 2);
         char[] wc = Week.ToCharArray();
         System.Array.Reverse(wc);
         Week = string.Empty;
