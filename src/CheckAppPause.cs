@@ -49,8 +49,8 @@ public class CheckAppPause : MonoBehaviour
                 FunMacro.UpdateUserData();
             }
 
-            GameObject style = Resources.Load("MessagePrefab/27Message") as GameObject;
-            GameObject MessageBoxObj = Instantiate(style) as GameObject;
+            GameObject messageBoxPrefab = Resources.Load("MessagePrefab/27Message") as GameObject;
+            GameObject MessageBoxObj = Instantiate(messageBoxPrefab) as GameObject;
             MessageBoxObj.transform.parent = GameObject.Find("UI Root (2D)").transform.Find("Camera/Anchor").gameObject.transform;
             MessageBoxObj.transform.localScale = Vector3.one;
             MessageBoxObj.transform.localPosition = new Vector3(0, 0, 0);
