@@ -49,8 +49,8 @@ public class CheckAppPause : MonoBehaviour
                 FunMacro.UpdateUserData();
             }
 
-            GameObject style = Resources.Load("MessagePrefab/27Message") as GameObject;
-            GameObject MessageBoxObj = Instantiate(style) as GameObject;
+            GameObject messageBoxPrefab = Resources.Load("MessagePrefab/27Message") as GameObject;
+            GameObject MessageBoxObj = Instantiate(messageBoxPrefab) as GameObject;
             MessageBoxObj.transform.parent = GameObject.Find("UI Root (2D)").transform.Find("Camera/Anchor").gameObject.transform;
             MessageBoxObj.transform.localScale = Vector3.one;
             MessageBoxObj.transform.localPosition = new Vector3(0, 0, 0);
@@ -157,9 +157,9 @@ public class CheckAppPause : MonoBehaviour
         Debuger.Log("scenename :" + scenename);
         if (scenename != "Main")
         {
-            int anima_limit = Convert.ToInt32(FsmVariables.GlobalVariables.GetFsmInt("Anima_Limit").Value.ToString());
+            int anima_limit = FsmVariables.GlobalVariables.GetFsmInt("Anima_Limit").Value;
             Debuger.Log("行動上限 : " + anima_limit);
-            int anima_nub = Convert.ToInt32(FsmVariables.GlobalVariables.GetFsmInt("Anima_Nub").Value.ToString());
+            int anima_nub = FsmVariables.GlobalVariables.GetFsmInt("Anima_Nub").Value;
             Debuger.Log("當前行動 : " + anima_nub);
             //未滿額
             if (anima_limit > anima_nub)
