@@ -1,5 +1,4 @@
 using UnityEngine;
-using Datainit = ReadLocalData;
 
 
 namespace HutongGames.PlayMaker.Actions
