@@ -42,7 +42,7 @@ namespace HutongGames.PlayMaker.Actions
         [Tooltip("動 作 延 遲 的 時 間")]
         public float delayTime;
         public bool isLoop;
-        public Holoville.HOTween.LoopType loopType;
+        public LoopType loopType;
 
         [Tooltip("循 環 的 次 數")]
         public int LoopCount;
