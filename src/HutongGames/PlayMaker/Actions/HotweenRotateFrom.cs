@@ -69,17 +69,17 @@ namespace HutongGames.PlayMaker.Actions
 
         private void RotateItem()
         {
-            Vector3 pos = vector3Rotate.IsNone ? Vector3.zero : vector3Rotate.Value;
+            Vector3 angles = vector3Rotate.IsNone ? Vector3.zero : vector3Rotate.Value;
 
             if (!transformRotate.IsNone && transformRotate.Value)
             {
-                pos = transformRotate.Value.transform.eulerAngles + pos;
+                angles = transformRotate.Value.transform.eulerAngles + angles;
 
             }
 
             TweenParms parms = new TweenParms();
 
-            parms.Prop("rotation", new Vector3(pos.x, pos.y, pos.z))
+            parms.Prop("rotation", new Vector3(angles.x, angles.y, angles.z))
                 .OnComplete(CompleteCallBack);
 
             parms.Ease(easeType);

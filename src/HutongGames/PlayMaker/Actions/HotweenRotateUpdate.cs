@@ -66,17 +66,17 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            Vector3 pos = vector3Rotate.IsNone ? Vector3.zero : vector3Rotate.Value;
+            Vector3 angles = vector3Rotate.IsNone ? Vector3.zero : vector3Rotate.Value;
 
             if (!transformRotation.IsNone && transformRotation.Value)
             {
                 if (space == Space.World || go.transform.parent == null)
                 {
-                    pos = transformRotation.Value.transform.eulerAngles + pos;
+                    angles = transformRotation.Value.transform.eulerAngles + angles;
                 }
                 else
                 {
-                    pos = transformRotation.Value.transform.eulerAngles - go.transform.parent.eulerAngles + pos;
+                    angles = transformRotation.Value.transform.eulerAngles - go.transform.parent.eulerAngles + angles;
                 }
 
             }
@@ -85,11 +85,11 @@ namespace HutongGames.PlayMaker.Actions
 
             if (space == Space.Self)
             {
-                parms.Prop("localRotation", new Vector3(pos.x, pos.y, pos.z));
+                parms.Prop("localRotation", new Vector3(angles.x, angles.y, angles.z));
             }
             else
             {
-                parms.Prop("rotation", new Vector3(pos.x, pos.y, pos.z));
+                parms.Prop("rotation", new Vector3(angles.x, angles.y, angles.z));
             }
 
             parms.UpdateType(updateType);

@@ -72,12 +72,12 @@ namespace HutongGames.PlayMaker.Actions
 
         private void ScaleItem(FsmVector3 vector3ScaleSum)
         {
-            Vector3 pos = vector3ScaleSum.IsNone ? Vector3.zero : vector3ScaleSum.Value;
-            pos = Fsm.GetOwnerDefaultTarget(obj01).transform.localScale + pos;
+            Vector3 scale = vector3ScaleSum.IsNone ? Vector3.zero : vector3ScaleSum.Value;
+            scale = Fsm.GetOwnerDefaultTarget(obj01).transform.localScale + scale;
 
             TweenParms parms = new TweenParms();
 
-            parms.Prop("localScale", new Vector3(pos.x, pos.y, pos.z))
+            parms.Prop("localScale", new Vector3(scale.x, scale.y, scale.z))
                 .OnComplete(CompleteCallBack);
             parms.Ease(easeType);
 

@@ -72,16 +72,16 @@ namespace HutongGames.PlayMaker.Actions
 
         private void ScaleItem()
         {
-            Vector3 pos = vector3Scale.IsNone ? Vector3.zero : vector3Scale.Value;
+            Vector3 scale = vector3Scale.IsNone ? Vector3.zero : vector3Scale.Value;
 
             if (!transformScale.IsNone && transformScale.Value)
             {
-                pos = transformScale.Value.transform.localScale + pos;
+                scale = transformScale.Value.transform.localScale + scale;
             }
 
             TweenParms parms = new TweenParms();
 
-            parms.Prop("localScale", new Vector3(pos.x, pos.y, pos.z))
+            parms.Prop("localScale", new Vector3(scale.x, scale.y, scale.z))
                 .OnComplete(CompleteCallBack);
             parms.Ease(easeType);
 
