@@ -139,8 +139,7 @@ namespace HutongGames.PlayMaker.Actions
 						}
 						else
 						{
-							Vector3 tempVC = (vector3 + vector3Add.Value);
-							sumVector3 = tempVC + new Vector3(0, 0.3f, 0);
+							sumVector3 = vector3 + vector3Add.Value + new Vector3(0, 0.3f, 0);
 							Debuger.Log("往後:" + sumVector3);
 						}
 						return;
@@ -152,8 +151,7 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					if(vector3Add.Value.x == 0)
 					{
-						Vector3 tempVC = (vector3 + vector3Add.Value);
-						sumVector3 = tempVC - new Vector3(0, 0.3f, 0);
+						sumVector3 = vector3 + vector3Add.Value - new Vector3(0, 0.3f, 0);
 						Debuger.Log("往前" + sumVector3);
 						return;
 					}
@@ -188,8 +186,7 @@ namespace HutongGames.PlayMaker.Actions
 						}
 						else
 						{
-							Vector3 tempVC = (vector3 + vector3Add.Value);
-							sumVector3 = tempVC + new Vector3(0, 0.3f, 0);
+							sumVector3 = vector3 + vector3Add.Value + new Vector3(0, 0.3f, 0);
 							Debuger.Log("往前:" + sumVector3);
 						}
 						return;
@@ -201,8 +198,7 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					if(vector3Add.Value.x == 0)
 					{
-						Vector3 tempVC = (vector3 + vector3Add.Value);
-						sumVector3 = tempVC - new Vector3(0, 0.3f, 0);
+						sumVector3 = vector3 + vector3Add.Value - new Vector3(0, 0.3f, 0);
 						Debuger.Log("往後" + sumVector3);
 						return;
 					}
@@ -238,8 +234,7 @@ namespace HutongGames.PlayMaker.Actions
 						}
 						else
 						{
-							Vector3 tempVC = (vector3 + vector3Add.Value);
-							sumVector3 = tempVC + new Vector3(0, 0.3f, 0);
+							sumVector3 = vector3 + vector3Add.Value + new Vector3(0, 0.3f, 0);
 							Debuger.Log("往左:" + sumVector3);
 						}
 						return;
@@ -251,8 +246,7 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					if(vector3Add.Value.z == 0)
 					{
-						Vector3 tempVC = (vector3 + vector3Add.Value);
-						sumVector3 = tempVC - new Vector3(0, 0.3f, 0);
+						sumVector3 = vector3 + vector3Add.Value - new Vector3(0, 0.3f, 0);
 						Debuger.Log("往右" + sumVector3);
 						return;
 					}
@@ -287,8 +281,7 @@ namespace HutongGames.PlayMaker.Actions
 						}
 						else
 						{
-							Vector3 tempVC = (vector3 + vector3Add.Value);
-							sumVector3 = tempVC + new Vector3(0, 0.3f, 0);
+							sumVector3 = vector3 + vector3Add.Value + new Vector3(0, 0.3f, 0);
 							Debuger.Log("往右:" + sumVector3);
 						}
 						return;
@@ -300,8 +293,7 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					if(vector3Add.Value.z == 0)
 					{
-						Vector3 tempVC = (vector3 + vector3Add.Value);
-						sumVector3 = tempVC - new Vector3(0, 0.3f, 0);
+						sumVector3 = vector3 + vector3Add.Value - new Vector3(0, 0.3f, 0);
 						Debuger.Log("往右" + sumVector3);
 						return;
 					}
