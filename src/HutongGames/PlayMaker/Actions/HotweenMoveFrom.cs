@@ -75,13 +75,13 @@ namespace HutongGames.PlayMaker.Actions
             if (go == null)
                 return;
 			
-			Vector3 val = vector3Position.IsNone ? Vector3.zero : vector3Position.Value;
+			Vector3 startPosition = vector3Position.IsNone ? Vector3.zero : vector3Position.Value;
 			
 			if (!transformPosition.IsNone && transformPosition.Value)
 			{
-				val = (space == Space.World || go.transform.parent == null)
-					? transformPosition.Value.transform.position + val
-						: go.transform.parent.InverseTransformPoint(transformPosition.Value.transform.position) + val;
+				startPosition = (space == Space.World || go.transform.parent == null)
+					? transformPosition.Value.transform.position + startPosition
+						: go.transform.parent.InverseTransformPoint(transformPosition.Value.transform.position) + startPosition;
 			}
 			
 			
@@ -89,11 +89,11 @@ namespace HutongGames.PlayMaker.Actions
 			TweenParms parms = new TweenParms();
 			if (space == Space.Self)
 			{
-				parms.Prop("localPosition", new Vector3(val.x,val.y,val.z)).OnComplete(CompleteCallBack);
+				parms.Prop("localPosition", new Vector3(startPosition.x,startPosition.y,startPosition.z)).OnComplete(CompleteCallBack);
 			}
 			else
 			{
-				parms.Prop("position", new Vector3(val.x*((float)Screen.width/(float)Screen.height) - machineStyleDetective.fixHotweenValue,val.y + machineStyleDetective.fixHotweenValue,val.z)).OnComplete(CompleteCallBack);
+				parms.Prop("position", new Vector3(startPosition.x*((float)Screen.width/(float)Screen.height) - machineStyleDetective.fixHotweenValue,startPosition.y + machineStyleDetective.fixHotweenValue,startPosition.z)).OnComplete(CompleteCallBack);
 			}
 			
 			parms.Ease(easeType);
