@@ -18,7 +18,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public EaseType easeType = EaseType.Linear;
 
-        Vector3 myVector3;
+        Vector3 targetAngles;
 
         float realtime;
 
@@ -80,18 +80,18 @@ namespace HutongGames.PlayMaker.Actions
 
         private void RotateItem()
         {
-            myVector3 = vector3Rotate.IsNone ? Vector3.zero : vector3Rotate.Value;
+            targetAngles = vector3Rotate.IsNone ? Vector3.zero : vector3Rotate.Value;
 
             if (!transformRotate.IsNone && transformRotate.Value)
             {
-                myVector3 = transformRotate.Value.transform.eulerAngles + myVector3;
+                targetAngles = transformRotate.Value.transform.eulerAngles + targetAngles;
             }
 
             TweenParms parms = new TweenParms();
 
             local = true;
 
-            parms.Prop("rotation", new Vector3(myVector3.x, myVector3.y, myVector3.z))
+            parms.Prop("rotation", new Vector3(targetAngles.x, targetAngles.y, targetAngles.z))
                 .OnComplete(CompleteCallBack);
 
             parms.Ease(easeType);
@@ -119,11 +119,11 @@ namespace HutongGames.PlayMaker.Actions
                 Debuger.Log("TimeOut");
                 if (local)
                 {
-                    Fsm.GetOwnerDefaultTarget(obj01).transform.eulerAngles = new Vector3(myVector3.x, myVector3.y, myVector3.z);
+                    Fsm.GetOwnerDefaultTarget(obj01).transform.eulerAngles = new Vector3(targetAngles.x, targetAngles.y, targetAngles.z);
                 }
                 else
                 {
-                    obj01.GameObject.Value.transform.position = new Vector3((myVector3.x * ((float)Screen.width / (float)Screen.height)) - machineStyleDetective.fixHotweenValue, myVector3.y + machineStyleDetective.fixHotweenValue, myVector3.z);
+                    obj01.GameObject.Value.transform.position = new Vector3((targetAngles.x * ((float)Screen.width / (float)Screen.height)) - machineStyleDetective.fixHotweenValue, targetAngles.y + machineStyleDetective.fixHotweenValue, targetAngles.z);
                 }
                 local = false;
                 Fsm.Event(finishEvent);
