@@ -119,9 +119,9 @@ namespace HutongGames.PlayMaker.Actions
 			return this.continueDaysNum;
 		}
 
-		private void GetDay(int mytime)
+		private void GetDay(int day)
 		{
-			switch (mytime)
+			switch (day)
 			{
 			case 0:
 				Debuger.Log("星期日");

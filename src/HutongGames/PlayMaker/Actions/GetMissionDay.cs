@@ -88,9 +88,9 @@ namespace HutongGames.PlayMaker.Actions
 			}
 		}
 
-		private void GetDay(int mytime)
+		private void GetDay(int day)
 		{
-			switch (mytime)
+			switch (day)
 			{
 			case 0:
 				Debuger.Log("星期日");
