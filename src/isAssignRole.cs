@@ -8,10 +8,8 @@ public class isAssignRole : FsmStateAction
 
 	public override void OnUpdate()
 	{
-		bool resusltbool = SetTurnRole.canUseRole;
-		
 		//is equal
-		if( resusltbool && equalEvent != null )
+		if( SetTurnRole.canUseRole && equalEvent != null )
 		{
 			SetTurnRole.canUseRole = false;
 			Fsm.Event(equalEvent);

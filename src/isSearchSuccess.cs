@@ -8,10 +8,8 @@ public class isSearchSuccess : FsmStateAction {
 	
 	public override void OnUpdate()
 	{
-		bool resusltbool = TALRIVIAProtocol.besure;
-		
 		//is equal
-		if( resusltbool && equalEvent != null )
+		if( TALRIVIAProtocol.besure && equalEvent != null )
 		{
 			Fsm.Event(equalEvent);
 		}

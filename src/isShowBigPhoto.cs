@@ -16,9 +16,7 @@ public class isShowBigPhoto : FsmStateAction {
 	public override void OnUpdate()
 	{   
 
-		bool resusltbool = TF.isShowBigMapPhoto;
-
-		if(resusltbool && elapseTime < Time.time)
+		if(TF.isShowBigMapPhoto && elapseTime < Time.time)
 		{
 			TF.isShowBigMapPhoto = false;
 			Fsm.Event( "Yes");

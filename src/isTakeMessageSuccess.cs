@@ -24,9 +24,7 @@ public class isTakeMessageSuccess : FsmStateAction {
 	
 	void DoCompare()
 	{
-		bool resusltbool = TALRIVIAProtocol.isSuccessTakeMessage;
-
-		if( resusltbool && equalEvent != null )
+		if( TALRIVIAProtocol.isSuccessTakeMessage && equalEvent != null )
 		{
 			message.Value = "領取訊息成功";
 			Fsm.Event(equalEvent);

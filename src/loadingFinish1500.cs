@@ -7,10 +7,8 @@ public class loadingFinish1500 : FsmStateAction {
 	
 	public override void OnUpdate()
 	{
-		bool resusltbool = SJoin_2 .isFinish1500;
-		
 		//is equal
-		if( resusltbool && equalEvent != null )
+		if( SJoin_2.isFinish1500 && equalEvent != null )
 		{
 			SJoin_2.isFinish1500 = false;
 			Fsm.Event(equalEvent);

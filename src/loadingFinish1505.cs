@@ -7,10 +7,8 @@ public class loadingFinish1505 : FsmStateAction {
 	
 	public override void OnUpdate()
 	{
-		bool resusltbool = YJoin .isFinish1505;
-		
 		//is equal
-		if( resusltbool && equalEvent != null )
+		if( YJoin.isFinish1505 && equalEvent != null )
 		{
 			YJoin.isFinish1505 = false;
 			Fsm.Event(equalEvent);

@@ -7,10 +7,8 @@ public class loadingFinish1508 : FsmStateAction {
 	
 	public override void OnUpdate()
 	{
-		bool resusltbool = AJoin .isFinish1508;
-		
 		//is equal
-		if( resusltbool && equalEvent != null )
+		if( AJoin.isFinish1508 && equalEvent != null )
 		{
 			AJoin.isFinish1508 = false;
 			Fsm.Event(equalEvent);

@@ -8,10 +8,8 @@ public class loadingFinish1510 : FsmStateAction {
 	
 	public override void OnUpdate()
 	{
-		bool resusltbool = MJoin .isFinish1510;
-		
 		//is equal
-		if( resusltbool && equalEvent != null )
+		if( MJoin.isFinish1510 && equalEvent != null )
 		{
 			Debuger.Log(" mjoin 可通過 ");
 			MJoin.isFinish1510 = false;
