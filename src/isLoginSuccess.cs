@@ -27,16 +27,16 @@ public class isLoginSuccess : FsmStateAction {
 	
 	void DoStringCompare()
 	{
-		bool resusltbool = TALRIVIAProtocol.canPlayGame;
-		Debuger.Log("檢查是否是可玩狀態 :" + resusltbool);
+		bool canPlay = TALRIVIAProtocol.canPlayGame;
+		Debuger.Log("檢查是否是可玩狀態 :" + canPlay);
 		//is equal
-		if( resusltbool && equalEvent != null )
+		if( canPlay && equalEvent != null )
 		{
 			Fsm.Event( equalEvent);
 		}
 		
 		//not equal
-		if( !resusltbool && notEqualEvent != null )
+		if( !canPlay && notEqualEvent != null )
 		{
 			Fsm.Event( notEqualEvent);
 		}

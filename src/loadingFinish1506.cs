@@ -8,10 +8,10 @@ public class loadingFinish1506 : FsmStateAction {
 	
 	public override void OnUpdate()
 	{
-		bool resusltbool = SJoin_1 .isFinish1506;
-		Debuger.Log("1506是:" + resusltbool);
+		bool finished = SJoin_1.isFinish1506;
+		Debuger.Log("1506是:" + finished);
 		//is equal
-		if( resusltbool && equalEvent != null )
+		if( finished && equalEvent != null )
 		{
 			SJoin_1.isFinish1506 = false;
 			Fsm.Event(equalEvent);
