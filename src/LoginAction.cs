@@ -216,8 +216,7 @@ public class GetFriendMessageIndex : FsmStateAction{
 	public override void OnEnter(){
 		Debuger.Log("GetFriendMessageIndex");
 		ValueSetting.POWER_INPUT_TYPE = ValueSetting.SEND_POWER_TYPE.Message;
-		int mClientNo = Convert.ToInt32(mMessageIndex.Value);
-		ValueSetting.MESSAGE_INDEX = mClientNo;
+		ValueSetting.MESSAGE_INDEX = mMessageIndex.Value;
 		Fsm.Event("Yes");
 	}
 }
