@@ -24,15 +24,15 @@ public struct ItemData
 		Max = FunctionExtension.ByteToInt(FunctionExtension.SubByteArray(mydata , 4));
 		mydata = FunctionExtension.CaptureByteArray(mydata , 4);
 
-		short a = FunctionExtension.ByteToShort(FunctionExtension.SubByteArray(mydata , 1));
+		short propFlags = FunctionExtension.ByteToShort(FunctionExtension.SubByteArray(mydata , 1));
 		mydata = FunctionExtension.CaptureByteArray(mydata , 1);
 
-		Props = System.Convert.ToString(a, 2);
-		char[] _Charss = Props.ToCharArray();
-		System.Array.Reverse(_Charss);
+		Props = System.Convert.ToString(propFlags, 2);
+		char[] bits = Props.ToCharArray();
+		System.Array.Reverse(bits);
 		Props = string.Empty;
-		for (int i = 0; i < _Charss.Length; i++)
-				Props += _Charss[i].ToString();
+		for (int i = 0; i < bits.Length; i++)
+				Props += bits[i].ToString();
 		Props = Props.PadRight(8, '0');
 
 		length = FunctionExtension.ByteToInt(FunctionExtension.SubByteArray(mydata , 2));
