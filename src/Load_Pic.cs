@@ -50,7 +50,7 @@ public class Load_Pic : MonoBehaviour{
 	/// Index in FriendsInfo.friendsDataList where the next myFriendsList pass resumes. It is kept
 	/// between passes and reset when a run starts.
 	/// </summary>
-	private int temp;
+	private int nextFriendIndex;
 	private Texture2D MyPic;
 	/// <summary>
 	/// Downloads completed in each mode (indexed by mode). When one reaches that mode's target, the
@@ -93,19 +93,19 @@ public class Load_Pic : MonoBehaviour{
 		Debuger.Log("解出為:"+TALRIVIAProtocol.AllFriendNub+"  "+FriendsInfo.friendsDataList.Count);
 		myOtherNeedCount = TALRIVIAProtocol.AllFriendNub;
 		switchNum = 1;
-		temp = 0;
+		nextFriendIndex = 0;
 		// Runs in passes 0.1 s apart until every friend index has been visited. While AllFriendNub
 		// is zero or less, nothing advances and the loop keeps polling.
-		while(temp<FriendsInfo.friendsDataList.Count){
+		while(nextFriendIndex<FriendsInfo.friendsDataList.Count){
 			if(TALRIVIAProtocol.AllFriendNub>0){
-				for(int i=temp;i<FriendsInfo.friendsDataList.Count;i++){
+				for(int i=nextFriendIndex;i<FriendsInfo.friendsDataList.Count;i++){
 					if(myLevelRecord.loginTypeNum==1){
 						#region FB平台
 						if(showFriends.dictName.ContainsKey(FriendsInfo.friendsDataList[i].Friend_FBID)){
 							Debuger.Log("己有FB頭像,跳過計算");
 							myOtherNeedCount-=1;
 						}else{
-							// Breaking here leaves temp on this friend, so the next pass retries
+							// Breaking here leaves nextFriendIndex on this friend, so the next pass retries
 							// it. Starting from count_Coroutine at 0, six downloads start (0
 							// through 5) before 6 > 5 ends the pass.
 							if(count_Coroutine>max_Coroutine){
@@ -132,9 +132,9 @@ public class Load_Pic : MonoBehaviour{
 						}
 						#endregion
 					}
-					// temp also advances for login types other than 1 and 4, so the loop still
+					// nextFriendIndex also advances for login types other than 1 and 4, so the loop still
 					// ends for them.
-					temp++;
+					nextFriendIndex++;
 				}
 				
 			}
