@@ -227,7 +227,7 @@ public class MyQQData : MonoBehaviour
                     }
                     else if (j == delFBID.Length - 1)
                     {
-                        MonoSingleton<TALRIVIASocket>.Inst.Push((string)QQFriendList[i]);
+                        MonoSingleton<TALRIVIASocket>.Inst.Push(QQFriendList[i]);
                         Debuger.Log("匹配不自動後 其餘的 ID[" + i + " ]是: " + QQFriendList[i]);
                     }
 
@@ -235,7 +235,7 @@ public class MyQQData : MonoBehaviour
             }
             else
             {
-                MonoSingleton<TALRIVIASocket>.Inst.Push((string)QQFriendList[i]);
+                MonoSingleton<TALRIVIASocket>.Inst.Push(QQFriendList[i]);
                 Debuger.Log(" ID[" + i + " ]是: " + QQFriendList[i]);
             }
 
@@ -251,7 +251,7 @@ public class MyQQData : MonoBehaviour
     {
         print("***************************************filterQQID");
         int i = 0;
-        int num = 0;
+        int qqFriendCount = 0;
 
         if (TALRIVIAProtocol.AllFriendNub==0)
             return;
@@ -260,12 +260,12 @@ public class MyQQData : MonoBehaviour
         {
             if (QQFriendList.Count(s => s == FriendsInfo.friendsDataList[i].Friend_FBID) >= 1)
             {
-                num+=1;
-                Debuger.Log("**篩選結果Linq:有單純的QQ好友" + num+"人 "+FriendsInfo.friendsDataList[i].Friend_FBID);
+                qqFriendCount+=1;
+                Debuger.Log("**篩選結果Linq:有單純的QQ好友" + qqFriendCount+"人 "+FriendsInfo.friendsDataList[i].Friend_FBID);
             }
 
         }
-        if (TALRIVIAProtocol.AllFriendNub == num)
+        if (TALRIVIAProtocol.AllFriendNub == qqFriendCount)
         {
             hasOnlyQQFriend = true;
         }
