@@ -30,14 +30,14 @@ public class newFTPDownload : MonoBehaviour
 	{
 		StartCoroutine(getPointLevel());
 		j_innerLevel = PlayerPrefs.GetInt("innerLevel");
-		string Flag = PlayerPrefs.GetString("downloadPoint");
-		print(Flag);
+		string downloadPoint = PlayerPrefs.GetString("downloadPoint");
+		print(downloadPoint);
 		// A non-empty "downloadPoint" holds the checkpoint key of a pack whose fetch did not reach
 		// its end; the loop resumes at the saved innerLevel.
-		if(Flag != string.Empty)
+		if(downloadPoint != string.Empty)
 		{
-			StartCoroutine(downloadMap(Flag));
-			print("沒載完續載大關卡Flag: "+Flag);
+			StartCoroutine(downloadMap(downloadPoint));
+			print("沒載完續載大關卡Flag: "+downloadPoint);
 		}
 	}
 	
@@ -55,8 +55,7 @@ public class newFTPDownload : MonoBehaviour
 				if(levelNumber == comparedNumber)
 				{
 					isReachGoal = true;
-					int myint = HutongGames.PlayMaker.FsmVariables.GlobalVariables.GetFsmInt("Level_Nub").Value;
-					wantDownloadLevelPoint = LevelDecoding(myint);
+					wantDownloadLevelPoint = LevelDecoding(HutongGames.PlayMaker.FsmVariables.GlobalVariables.GetFsmInt("Level_Nub").Value);
 					// Each matching poll starts another startBtn, but only the first to see the
 					// button flag consumes it, because it clears the flag before leaving.
 					StartCoroutine(startBtn());
@@ -90,8 +89,7 @@ public class newFTPDownload : MonoBehaviour
 				// returns "201".
 				string latterStr = level.Remove(2, 1); // 02-01 ==>0201
 				int level_int = int.Parse(latterStr);
-				string returnValue = level_int.ToString();
-				return returnValue;	
+				return level_int.ToString();	
 	}
 	
 	private string LevelDecoding(int level) {
