@@ -171,10 +171,10 @@ public class ReadAndSetActionData : FsmStateAction
                                                                     ReadData.actiondataarray[i].Ed_mDate,
                     0);
 
-                    long nowDatetime = System.Convert.ToInt64(dateTimeSt.ToFileTime() * 0.0000001);
+                    long startDatetime = System.Convert.ToInt64(dateTimeSt.ToFileTime() * 0.0000001);
                     long endDatetime = System.Convert.ToInt64(dateTimeEd.ToFileTime() * 0.0000001);
                     long myDatetime = System.Convert.ToInt64(FunMacro.myDate.ToFileTime() * 0.0000001);
-                    if (myDatetime >= nowDatetime && myDatetime < endDatetime)
+                    if (myDatetime >= startDatetime && myDatetime < endDatetime)
                     {
                         switch (refName)
                         {
