@@ -188,17 +188,17 @@ public class ReadLocalData : MonoBehaviour
 	static void ReadRoleUpLevelPriceData()
 	{
 		Debuger.Log("ReadRoleUpLevelPriceData");
-		TextAsset roleData = Resources.Load ("file/byte/BUpLvPrice") as TextAsset;
-		byte[] roleDataArray = roleData.bytes;
-		Debuger.Log(roleDataArray.Length);
+		TextAsset priceData = Resources.Load ("file/byte/BUpLvPrice") as TextAsset;
+		byte[] priceDataArray = priceData.bytes;
+		Debuger.Log(priceDataArray.Length);
 		
-		ReadData.roleuparray = new RoleUpLevelPrice[FunctionExtension.ByteToInt(FunctionExtension.SubByteArray(roleDataArray,4))];
-		roleDataArray = FunctionExtension.CaptureByteArray(roleDataArray,4);
+		ReadData.roleuparray = new RoleUpLevelPrice[FunctionExtension.ByteToInt(FunctionExtension.SubByteArray(priceDataArray,4))];
+		priceDataArray = FunctionExtension.CaptureByteArray(priceDataArray,4);
 		Debuger.Log(ReadData.roleuparray.Length);
 		
 		for(int i = 0; i < ReadData.roleuparray.Length; ++i)
 		{
-			ReadData.roleuparray[i].ParsingRoleUpLevelPriceData(ref roleDataArray);
+			ReadData.roleuparray[i].ParsingRoleUpLevelPriceData(ref priceDataArray);
 		}
 	}
 	
@@ -285,10 +285,10 @@ public class ReadLocalData : MonoBehaviour
 		ReadData.loginaward = new LoginAwardData();
 		ReadData.loginaward.ParsingLogin_DayData();
 		
-		int num = FunctionExtension.ByteToInt(FunctionExtension.SubByteArray(actionDataArray,4));
+		int awardCount = FunctionExtension.ByteToInt(FunctionExtension.SubByteArray(actionDataArray,4));
 		actionDataArray = FunctionExtension.CaptureByteArray(actionDataArray,4);
 
-		ReadData.loginaward.ParsingLogin_AwardData(ref actionDataArray,num);
+		ReadData.loginaward.ParsingLogin_AwardData(ref actionDataArray,awardCount);
 		
 		actionDataArray = FunctionExtension.CaptureByteArray(actionDataArray,4);
 		ReadData.loginaward.ParsingLogin_ExtraData(ref actionDataArray);
@@ -393,17 +393,17 @@ public class ReadLocalData : MonoBehaviour
 	void ReadAchievementData()
 	{
 		Debuger.Log ("ReadAchievementData");
-		TextAsset firstRoleData = Resources.Load ("file/byte/Achievements_C") as TextAsset;
-		byte[] frd = firstRoleData.bytes;
-		Debuger.Log(frd.Length);
+		TextAsset achievementData = Resources.Load ("file/byte/Achievements_C") as TextAsset;
+		byte[] achievementDataArray = achievementData.bytes;
+		Debuger.Log(achievementDataArray.Length);
 		
-		ReadData.achievementsarray = new AchievementsData[FunctionExtension.ByteToInt(FunctionExtension.SubByteArray(frd,4))];
-		frd = FunctionExtension.CaptureByteArray(frd,4);
+		ReadData.achievementsarray = new AchievementsData[FunctionExtension.ByteToInt(FunctionExtension.SubByteArray(achievementDataArray,4))];
+		achievementDataArray = FunctionExtension.CaptureByteArray(achievementDataArray,4);
 		Debuger.Log(ReadData.achievementsarray.Length);
 		
 		for(int i = 0; i < ReadData.achievementsarray.Length; ++i)
 		{
-			ReadData.achievementsarray[i].ParsingAchievementsData(ref frd);
+			ReadData.achievementsarray[i].ParsingAchievementsData(ref achievementDataArray);
 		}
 	}
 	
