@@ -27,8 +27,8 @@ public class ReceiveAllMail : FsmStateAction
 		nowtime = Time.realtimeSinceStartup;
 		for (i = 0; i < ValueSetting.GET_MAIL_AWARD_DATA.idx.Count; i++)
 		{
-			int id = (int)ValueSetting.GET_MAIL_AWARD_DATA.idx[i];
-			int sn = (int)ValueSetting.GET_MAIL_AWARD_DATA.sn[i];
+			int id = ValueSetting.GET_MAIL_AWARD_DATA.idx[i];
+			int sn = ValueSetting.GET_MAIL_AWARD_DATA.sn[i];
 			
 			MonoSingleton<TALRIVIASocket>.Inst.Push<ushort>((ushort)id);
 			MonoSingleton<TALRIVIASocket>.Inst.Push<uint>((uint)sn);
@@ -49,8 +49,8 @@ public class ReceiveAllMail : FsmStateAction
 						nowtime = Time.realtimeSinceStartup;
 						for (i = 0; i < ValueSetting.GET_MAIL_AWARD_DATA.idx.Count; i++)
 							{
-							int id = (int)ValueSetting.GET_MAIL_AWARD_DATA.idx[i];
-							int sn = (int)ValueSetting.GET_MAIL_AWARD_DATA.sn[i];
+							int id = ValueSetting.GET_MAIL_AWARD_DATA.idx[i];
+							int sn = ValueSetting.GET_MAIL_AWARD_DATA.sn[i];
 				
 							MonoSingleton<TALRIVIASocket>.Inst.Push<ushort>((ushort)id);
 							MonoSingleton<TALRIVIASocket>.Inst.Push<uint>((uint)sn);
@@ -100,7 +100,7 @@ public class ReceiveAllMail : FsmStateAction
 						Debuger.Log("Message : " + ReadData.systemmessagearray[j].Message);
 						if (ValueSetting.GET_MAIL_AWARD_DATA.message[i] == "6" || ValueSetting.GET_MAIL_AWARD_DATA.message[i] == "7")
 						{
-							if (HutongGames.PlayMaker.FsmVariables.GlobalVariables.GetFsmString("UI_Version").ToString() == "CT")
+							if (FsmVariables.GlobalVariables.GetFsmString("UI_Version").ToString() == "CT")
 							{
 
 								for (k = 0; k + 1 < ValueSetting.CN_ITEM_LIST_ARRAY.Length; k+=2)
@@ -116,7 +116,7 @@ public class ReceiveAllMail : FsmStateAction
 							{
 								for (k = 0; k < ReadData.itemarray.Length; k++)
 									{
-										if(ReadData.itemarray[k].ItemId == (int)ValueSetting.GET_MAIL_AWARD_DATA.award[i])
+										if(ReadData.itemarray[k].ItemId == ValueSetting.GET_MAIL_AWARD_DATA.award[i])
 										{
 											itemName = ReadData.itemarray[k].ItemName;
 											k = ReadData.itemarray.Length;
