@@ -578,7 +578,7 @@ public class RMS : MonoSingleton<RMS>
 
 		string str = string.Empty;
 		Object reObj = null;
-		LoadType type = GetLaodType();
+		LoadType type = GetLoadType();
 		if (iLoadType != LoadType.None )
 		{
 			type = iLoadType;
@@ -746,10 +746,10 @@ public class RMS : MonoSingleton<RMS>
 	/// 結束時必須要被呼叫的 function
 	/// </summary>
 	/// <param name="obj"></param>
-	public void DestroyObj(UnityEngine.Object obj)
+	public void DestroyObj(Object obj)
 	{
 		string astName = string.Empty;
-		LoadType ltp = GetLaodType();
+		LoadType ltp = GetLoadType();
 		if (ltp != LoadType.Res && GetList.ContainsKey(obj))
 		{
 			GetData data = GetList[obj];
@@ -764,7 +764,7 @@ public class RMS : MonoSingleton<RMS>
 				}
 			}
 		}
-		else if (GetLaodType() == LoadType.Ast)
+		else if (GetLoadType() == LoadType.Ast)
 		{
 			Debug.Log("ResourcesMag DestroyObj Not Find : " + obj.name);
 		}
@@ -782,7 +782,7 @@ public class RMS : MonoSingleton<RMS>
         return false;
 	}
 
-	private LoadType GetLaodType()
+	private LoadType GetLoadType()
 	{
 		LoadType type = LoadType.Ast;
 
@@ -977,7 +977,7 @@ public class RMS : MonoSingleton<RMS>
 
 	public bool ChkLoadEnd(string name)
 	{
-		if (GetLaodType() == LoadType.Res)
+		if (GetLoadType() == LoadType.Res)
 		{
 			return true;
 		}
