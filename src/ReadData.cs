@@ -391,12 +391,12 @@ public class ReadData : MonoBehaviour
 		Debuger.Log ("apkVersion : "+apkVersion);
 		player_v = apkVersion.Split ('.');
 		
-		TextAsset js = ValueSetting.BUNDLE_VERSION.assetBundle.Load("Version") as TextAsset;
-		if(js!=null)
+		TextAsset versionXml = ValueSetting.BUNDLE_VERSION.assetBundle.Load("Version") as TextAsset;
+		if(versionXml!=null)
 		{
 			XmlDocument xmlDoc = new XmlDocument();			
 			xmlDoc.XmlResolver = null;
-			xmlDoc.Load(new MemoryStream(js.bytes));					 		
+			xmlDoc.Load(new MemoryStream(versionXml.bytes));					 		
 			XmlNode node = xmlDoc.FirstChild;
 			
 			//資料結構
