@@ -7,9 +7,7 @@ public class waitResponseEntryLevel : FsmStateAction {
 	
 	public override void OnUpdate()
 	{
-		bool resusltbool = TALRIVIAProtocol.isResponse42  ;
-		
-		if( resusltbool && MonoSingleton<TALRIVIASocket>.Inst.ConnectError  == (uint)SocketState .CONNECT_SUCCESS)
+		if( TALRIVIAProtocol.isResponse42 && MonoSingleton<TALRIVIASocket>.Inst.ConnectError  == (uint)SocketState .CONNECT_SUCCESS)
 		{
 			Debuger .Log("server己回應是否可進關卡");
 			TALRIVIAProtocol.isResponse42 = false;

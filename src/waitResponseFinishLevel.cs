@@ -11,9 +11,7 @@ public class waitResponseFinishLevel : FsmStateAction {
 		timeout+=Time.deltaTime;
 		if(timeout>2.0f)
 		{
-			bool resusltbool = TALRIVIAProtocol.isResponse44  ;
-			
-			if( resusltbool && MonoSingleton<TALRIVIASocket>.Inst.ConnectError  == (uint)SocketState .CONNECT_SUCCESS)
+			if( TALRIVIAProtocol.isResponse44 && MonoSingleton<TALRIVIASocket>.Inst.ConnectError  == (uint)SocketState .CONNECT_SUCCESS)
 			{
 				Debuger .Log("確定連線狀態結算關卡");
 				DebugManager.Inst.AddDebug("確定s4-4己回傳結算關卡");
