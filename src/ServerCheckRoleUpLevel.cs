@@ -34,10 +34,8 @@ public class ServerCheckRoleUpLevel : FsmStateAction
 
         Debuger.Log("----------------------");
         Debuger.Log(id);
-        int i1 = mRoleLv.Value;
-        Debuger.Log(i1.ToString());
-        int i2 = mRoleUpLvPrice.Value;
-        Debuger.Log(i2.ToString());
+        Debuger.Log(mRoleLv.Value.ToString());
+        Debuger.Log(mRoleUpLvPrice.Value.ToString());
 
         if (ValueSetting.PUMP == false)
         {
