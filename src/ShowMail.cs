@@ -107,7 +107,7 @@ public class ShowMail : FsmStateAction
 		Debuger.Log(ValueSetting.GET_MAIL_AWARD_DATA.idx.Count);
 
 		itemName = String.Empty;
-		string uiversion = HutongGames.PlayMaker.FsmVariables.GlobalVariables.FindFsmString("UI_Version").Value;
+		string uiversion = FsmVariables.GlobalVariables.FindFsmString("UI_Version").Value;
 
 		GameObject go = ValueSetting.E_SERVER;
 		PlayMakerArrayListProxy[] arr = go.GetComponents<PlayMakerArrayListProxy>();

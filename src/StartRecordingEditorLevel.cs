@@ -4,7 +4,7 @@ using HutongGames.PlayMaker;
 
 
 [ActionCategory("LevelEditor")]
-[HutongGames.PlayMaker.Tooltip("開始錄製")]
+[Tooltip("開始錄製")]
 public class StartRecordingEditorLevel : FsmStateAction
 {
     public override void OnEnter()

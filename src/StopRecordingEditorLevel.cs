@@ -4,7 +4,7 @@ using HutongGames.PlayMaker;
 
 
 [ActionCategory("LevelEditor")]
-[HutongGames.PlayMaker.Tooltip("停止錄製.上傳")]
+[Tooltip("停止錄製.上傳")]
 public class StopRecordingEditorLevel : FsmStateAction
 {
     public override void OnEnter()
