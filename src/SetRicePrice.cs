@@ -101,11 +101,10 @@ public class SetRicePrice : MonoBehaviour
     void ExtensionPowerNumber()
     {
         Debuger.Log("ExtensionPowerNumber");
-        int _limitheart = (int)FunMacro.user.limitEnergy;
-        int _n = System.Convert.ToInt32((_limitheart - 5) * 0.2f);
+        int limitLevel = System.Convert.ToInt32((FunMacro.user.limitEnergy - 5) * 0.2f);
 
-        Debuger.Log("-----------------------------------------" + _n);
-        mPrice_G.hashTable["Anima_LvNub"] = _n;
+        Debuger.Log("-----------------------------------------" + limitLevel);
+        mPrice_G.hashTable["Anima_LvNub"] = limitLevel;
 
     }
     void SETBUYPOWER()
