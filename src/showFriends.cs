@@ -51,11 +51,11 @@ public class showFriends : MonoBehaviour
     string[] FBfriendSelected;
     public static bool hasOnlyFBFriend;
     bool isAppRunOne;
-    int tempApp;
+    int nextAppPicIndex;
     public int tempAppCount;
 
     bool isRunOne;
-    int temp;
+    int nextPicIndex;
     bool isSecond;
 
     int LoadCount;
@@ -165,7 +165,7 @@ public class showFriends : MonoBehaviour
 
     void getFBFriend()
     {
-        string[] sa = new string[0], inputtingString = new string[0];
+        string[] dontAddIds = new string[0], inputtingString = new string[0];
         FB_FriendsNum = friendFBID.Count;
         Debuger.Log("FB_FriendsNum: " + FB_FriendsNum);
         Debuger.Log("FB App 好友總人數是:" + FB_FriendsNum);
@@ -176,27 +176,27 @@ public class showFriends : MonoBehaviour
 
         if (readWrite.Instance.LoadFile(Application.persistentDataPath, TALRIVIAProtocol.DontFBID_File) != null)
         {
-            sa = (string[])(readWrite.Instance.LoadFile(Application.persistentDataPath, TALRIVIAProtocol.DontFBID_File).ToArray(typeof(string)));
+            dontAddIds = (string[])(readWrite.Instance.LoadFile(Application.persistentDataPath, TALRIVIAProtocol.DontFBID_File).ToArray(typeof(string)));
 
         }
         else
         {
-            sa = new string[0];
+            dontAddIds = new string[0];
         }
-        MonoSingleton<TALRIVIASocket>.Inst.Push((ushort)friendFBID.Count(f => !sa.Contains(f)));
+        MonoSingleton<TALRIVIASocket>.Inst.Push((ushort)friendFBID.Count(f => !dontAddIds.Contains(f)));
 
         for (int j = 0; j < FB_FriendsNum; j++)
         {
-            if (sa.Length > 0)
+            if (dontAddIds.Length > 0)
             {
-                for (int i = 0; i < sa.Length; i++)
+                for (int i = 0; i < dontAddIds.Length; i++)
                 {
-                    if (friendFBID[j] == sa[i])
+                    if (friendFBID[j] == dontAddIds[i])
                     {
-                        Debuger.Log("匹配不自動加FBID為好友是:" + sa[i]);
+                        Debuger.Log("匹配不自動加FBID為好友是:" + dontAddIds[i]);
                         break;
                     }
-                    else if (i == sa.Length - 1)
+                    else if (i == dontAddIds.Length - 1)
                     {
                         MonoSingleton<TALRIVIASocket>.Inst.Push(friendFBID[j]);
                     }
@@ -241,10 +241,10 @@ public class showFriends : MonoBehaviour
             dictNameNjoin.Clear();
             dictPicNjoin.Clear();
             RetrieveRealID.Clear();
-            tempApp = 0;
+            nextAppPicIndex = 0;
             tempAppCount = 0;
             isAppRunOne = false;
-            temp = 0;
+            nextPicIndex = 0;
             FB.API("/me/friends", Facebook.HttpMethod.GET, GetAppFriendsInfo_Callback);
             FB.API("/me/invitable_friends?limit=150", Facebook.HttpMethod.GET, GetAllFriendsInfo_Callback);
         }
@@ -374,9 +374,9 @@ public class showFriends : MonoBehaviour
                 case DownloadKind.Multiplex:
                     if (FB_AppFriendInfo.Length < 100)
                     {
-                        while (tempApp < FB_AppFriendInfo.Length)
+                        while (nextAppPicIndex < FB_AppFriendInfo.Length)
                         {
-                            for (int a = tempApp; a < FB_AppFriendInfo.Length; a++)
+                            for (int a = nextAppPicIndex; a < FB_AppFriendInfo.Length; a++)
                             {
                                 if (CoroutineCount > Max_CoroutineLess)
                                 {
@@ -384,13 +384,13 @@ public class showFriends : MonoBehaviour
                                 }
                                 StartCoroutine(GetAppPic(a));
                                 CoroutineCount++;
-                                tempApp += 1;
+                                nextAppPicIndex += 1;
                             }
                             yield return new WaitForSeconds(GapTime / 30);
                         }
 
-                        Debuger.Log("***GetAppFriendsAvatar02tempA: " + tempApp + " FB_AppFriendInfo.Length: " + FB_AppFriendInfo.Length);
-                        if (tempApp == FB_AppFriendInfo.Length)
+                        Debuger.Log("***GetAppFriendsAvatar02tempA: " + nextAppPicIndex + " FB_AppFriendInfo.Length: " + FB_AppFriendInfo.Length);
+                        if (nextAppPicIndex == FB_AppFriendInfo.Length)
                         {
                             Debuger.Log("***GetAppFriendsAvatar01");
                             Debuger.Log("FB App好友小於100人下載完畢!");
@@ -406,9 +406,9 @@ public class showFriends : MonoBehaviour
                     if (FB_AppFriendInfo.Length > 100)
                     {
                         Debuger.Log("FB App好友總人數大於100是:" + FB_AppFriendInfo.Length);
-                        while (tempApp < 100)
+                        while (nextAppPicIndex < 100)
                         {
-                            for (int a = tempApp; a < 100; a++)
+                            for (int a = nextAppPicIndex; a < 100; a++)
                             {
                                 if (CoroutineCount > Max_Coroutine)
                                 {
@@ -416,14 +416,14 @@ public class showFriends : MonoBehaviour
                                 }
                                 StartCoroutine(GetAppPic(a));
                                 CoroutineCount++;
-                                tempApp += 1;
+                                nextAppPicIndex += 1;
 
                             }
                             yield return new WaitForSeconds(GapTime / 30);
                         }
-                        while (tempApp >= 100)
+                        while (nextAppPicIndex >= 100)
                         {
-                            for (int a = tempApp; a < FB_AppFriendInfo.Length; a++)
+                            for (int a = nextAppPicIndex; a < FB_AppFriendInfo.Length; a++)
                             {
                                 if (CoroutineCount > Max_Coroutine)
                                 {
@@ -431,7 +431,7 @@ public class showFriends : MonoBehaviour
                                 }
                                 StartCoroutine(GetAppPic(a));
                                 CoroutineCount++;
-                                tempApp += 1;
+                                nextAppPicIndex += 1;
                             }
                             yield return new WaitForSeconds(GapTime / 30);
                         }
@@ -509,10 +509,10 @@ public class showFriends : MonoBehaviour
                     DebugManager.Inst.AddDebug("開始下載FB頭像");
                     if (FB_FriendInfo.Length < 100)
                     {
-                        while (temp < FB_FriendInfo.Length)
+                        while (nextPicIndex < FB_FriendInfo.Length)
                         {
 
-                            for (int a = temp; a < FB_FriendInfo.Length; a++)
+                            for (int a = nextPicIndex; a < FB_FriendInfo.Length; a++)
                             {
                                 if (CoroutineCount > Max_CoroutineLess)
                                 {
@@ -521,7 +521,7 @@ public class showFriends : MonoBehaviour
 
                                 StartCoroutine(GetPic(a));
                                 CoroutineCount++;
-                                temp += 1;
+                                nextPicIndex += 1;
                             }
                             yield return new WaitForSeconds(GapTime / 30);
                         }
@@ -530,9 +530,9 @@ public class showFriends : MonoBehaviour
                     if (FB_FriendInfo.Length > 100)
                     {
                         Debuger.Log("FB好友總人數大於100是:" + FB_FriendInfo.Length);
-                        while (temp < 100)
+                        while (nextPicIndex < 100)
                         {
-                            for (int a = temp; a < 100; a++)
+                            for (int a = nextPicIndex; a < 100; a++)
                             {
                                 if (CoroutineCount > Max_Coroutine)
                                 {
@@ -541,13 +541,13 @@ public class showFriends : MonoBehaviour
                                 }
                                 StartCoroutine(GetPic(a));
                                 CoroutineCount++;
-                                temp += 1;
+                                nextPicIndex += 1;
                             }
                             yield return new WaitForSeconds(GapTime / 30);
                         }
-                        while (temp >= 100)
+                        while (nextPicIndex >= 100)
                         {
-                            for (int a = temp; a < FB_FriendInfo.Length; a++)
+                            for (int a = nextPicIndex; a < FB_FriendInfo.Length; a++)
                             {
                                 if (CoroutineCount > Max_Coroutine)
                                 {
@@ -557,7 +557,7 @@ public class showFriends : MonoBehaviour
 
                                 StartCoroutine(GetPic(a));
                                 CoroutineCount++;
-                                temp += 1;
+                                nextPicIndex += 1;
                             }
                             yield return new WaitForSeconds(GapTime / 30);
                         }
@@ -714,11 +714,11 @@ public class showFriends : MonoBehaviour
 
     private void GetRandomFriends()
     {
-        System.Random unkel = new System.Random();
+        System.Random random = new System.Random();
 
         for (int i = 0; i < increaseCount; i++)
         {
-            list[i] = list[unkel.Next(0, list.Count)];
+            list[i] = list[random.Next(0, list.Count)];
 
             //we prepare the comparison before picking another random entry.
             for (int j = 0; j < i; j++)
@@ -728,7 +728,7 @@ public class showFriends : MonoBehaviour
                 {
                     //reset iteration to check the new redrawed value with all the prior entries
                     j = 0;
-                    list[i] = list[unkel.Next(0, list.Count)];
+                    list[i] = list[random.Next(0, list.Count)];
                 }
             }
         }
