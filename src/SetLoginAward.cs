@@ -35,7 +35,7 @@ public class SetLoginAward : MonoBehaviour {
                 {
                     if (today_d >= d_s)
                     {
-                        SetLoain();
+                        SetDailyAwards();
                         SetExtraAward();
                     }
                 }
@@ -43,13 +43,13 @@ public class SetLoginAward : MonoBehaviour {
                 {
                     if (today_d >= d_s && today_d < d_e)
                     {
-                        SetLoain();
+                        SetDailyAwards();
                         SetExtraAward();
                     }
                 }
                 else if (today_d < d_e)
                 {
-                    SetLoain();
+                    SetDailyAwards();
                     SetExtraAward();
                 }
             }
@@ -57,9 +57,9 @@ public class SetLoginAward : MonoBehaviour {
 
     }
 
-    void SetLoain()
+    void SetDailyAwards()
     {
-        Debuger.Log("SetLoain");
+        Debuger.Log("SetDailyAwards");
         PlayMakerArrayListProxy[] arr = ValueSetting.H_BAG.GetComponents<PlayMakerArrayListProxy>();
         for (int i = 0; i < arr.Length; i++)
         {
