@@ -28,12 +28,12 @@ public class SetShowModelPrice : MonoBehaviour
 	{
 		Debuger.Log("SetOpenShowModelNumber");
 		
-		int temp01=0;
+		int modelCount=0;
 		for (int i = 0; i < ReadData.showmodelarray.Length; i++)
 		{
-			temp01++;
+			modelCount++;
 		}
-		mC_Bag.hashTable["OfOpenAdorn"]=temp01;
+		mC_Bag.hashTable["OfOpenAdorn"]=modelCount;
 		
 	}
 	
