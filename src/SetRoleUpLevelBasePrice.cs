@@ -8,9 +8,7 @@ public class SetRoleUpLevelBasePrice : FsmStateAction
     public override void OnEnter()
     {
         Debuger.Log("SetRoleUpLevelBasePrice");
-        GameObject obj;
-        obj = ValueSetting.C_BAG;
-        PlayMakerArrayListProxy[] components = obj.GetComponents<PlayMakerArrayListProxy>();
+        PlayMakerArrayListProxy[] components = ValueSetting.C_BAG.GetComponents<PlayMakerArrayListProxy>();
         for (int i = 0; i < 1; i++)
         {
             for (int y = 0; y < components.Length; y++)
