@@ -20,7 +20,7 @@ public class Table_friendsRank : MonoBehaviour
 
 	private void Start()
 	{
-		UnityEngine.Object[] objects = Resources.LoadAll("Textures");
+		Object[] objects = Resources.LoadAll("Textures");
 		Texture2D[] textures = new Texture2D[objects.Length];
 		for (int i = 0; i < objects.Length; i++)
 		{
@@ -34,7 +34,7 @@ public class Table_friendsRank : MonoBehaviour
 	{
 		TALRIVIAProtocol.SHOW_BUNS_PIC_FLAG = true;
 		Dictionary<int, string> levelNameStr = new Dictionary<int, string>();
-		parentName = base.transform.parent.parent.name;
+		parentName = transform.parent.parent.name;
 		if (PMAL_RankNames.arrayList.Count != 0)
 		{
 			PMAL_RankNames.arrayList.Clear();
@@ -47,7 +47,7 @@ public class Table_friendsRank : MonoBehaviour
 		for (int i = 0; i < FriendsInfo.friendsDataList.Count; i++)
 		{
 			levelNameStr.Add(i, ConvertNumToStringLevel(FriendsInfo.friendsDataList[i].Friend_MaxKun));
-			if (!(parentName != levelNameStr[i]))
+			if (parentName == levelNameStr[i])
 			{
 				Debuger.Log("****顯示出大地圖頭像了parentName****" + parentName + " " + FriendsInfo.friendsDataList[i].Friend_Name);
 				PMAL_RankNames.arrayList.Add(FriendsInfo.friendsDataList[i].Friend_Name);
@@ -64,7 +64,7 @@ public class Table_friendsRank : MonoBehaviour
 					}
 					else
 					{
-						int rangeNum = UnityEngine.Random.Range(0, 14);
+						int rangeNum = Random.Range(0, 14);
 						PMAL_RankPhoto.arrayList.Add(listTexture[rangeNum]);
 					}
 				}
@@ -76,8 +76,8 @@ public class Table_friendsRank : MonoBehaviour
 					}
 					else
 					{
-						int rangeNum2 = UnityEngine.Random.Range(0, 14);
-						PMAL_RankPhoto.arrayList.Add(listTexture[rangeNum2]);
+						int rangeNum = Random.Range(0, 14);
+						PMAL_RankPhoto.arrayList.Add(listTexture[rangeNum]);
 					}
 				}
 				Debuger.Log(FriendsInfo.friendsDataList[i].Friend_Name + " 所在關卡:" + ConvertNumToStringLevel(FriendsInfo.friendsDataList[i].Friend_MaxKun));
