@@ -37,8 +37,8 @@ public class Table_Rank : MonoBehaviour
 	private IEnumerator showBeforeRank()
 	{
 		string levelpoint = HutongGames.PlayMaker.FsmVariables.GlobalVariables.GetFsmString("LevelName").ToString();
-		parentName = base.transform.parent.parent.name;
-		if (!(levelpoint != parentName))
+		parentName = transform.parent.parent.name;
+		if (levelpoint == parentName)
 		{
 			while (true)
 			{
@@ -76,18 +76,18 @@ public class Table_Rank : MonoBehaviour
 							{
 								if (Convert.ToInt32(FunMacro.user.useRoleId) == ReadData.rolearray[j].Id)
 								{
-									PMAL_Models.arrayList.Add(Convert.ToInt32(ReadData.rolearray[j].ClientNo));
-									Debuger.Log("自己模型是:" + Convert.ToInt32(ReadData.rolearray[j].ClientNo));
+									PMAL_Models.arrayList.Add(ReadData.rolearray[j].ClientNo);
+									Debuger.Log("自己模型是:" + ReadData.rolearray[j].ClientNo);
 									break;
 								}
 							}
 						}
 						else
 						{
-							int tempnum = FD.Friend_Model;
-							PMAL_Models.arrayList.Add(tempnum);
-							Debuger.Log("朋友模型編號 " + tempnum);
-							DebugManager.Inst.AddDebug("模型編號 " + tempnum);
+							int friendModel = FD.Friend_Model;
+							PMAL_Models.arrayList.Add(friendModel);
+							Debuger.Log("朋友模型編號 " + friendModel);
+							DebugManager.Inst.AddDebug("模型編號 " + friendModel);
 						}
 						i++;
 					}
