@@ -103,7 +103,7 @@ public class TableRank : MonoBehaviour
 			{
 				if (Convert.ToInt32(FunMacro.user.useRoleId) == ReadData.rolearray[i].Id)
 				{
-					PMAL_Models.arrayList.Add(Convert.ToInt32(ReadData.rolearray[i].ClientNo));
+					PMAL_Models.arrayList.Add(ReadData.rolearray[i].ClientNo);
 					break;
 				}
 			}
@@ -131,7 +131,7 @@ public class TableRank : MonoBehaviour
 						{
 							if (Convert.ToInt32(FunMacro.user.useRoleId) == ReadData.rolearray[i].Id)
 							{
-								PMAL_Models.arrayList.Add(Convert.ToInt32(ReadData.rolearray[i].ClientNo));
+								PMAL_Models.arrayList.Add(ReadData.rolearray[i].ClientNo);
 								break;
 							}
 						}
@@ -169,8 +169,8 @@ public class TableRank : MonoBehaviour
 								{
 									if (Convert.ToInt32(FunMacro.user.useRoleId) == ReadData.rolearray[i].Id)
 									{
-										PMAL_Models.arrayList.Add(Convert.ToInt32(ReadData.rolearray[i].ClientNo));
-										Debuger.Log("自己模型是:" + Convert.ToInt32(ReadData.rolearray[i].ClientNo));
+										PMAL_Models.arrayList.Add(ReadData.rolearray[i].ClientNo);
+										Debuger.Log("自己模型是:" + ReadData.rolearray[i].ClientNo);
 										break;
 									}
 								}
