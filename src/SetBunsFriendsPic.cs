@@ -9,12 +9,12 @@ public class SetBunsFriendsPic : MonoBehaviour {
 
 	void Start () 
 	{
-		Object[] obj=Resources.LoadAll("Textures");
-		Texture2D[] tes=new Texture2D[obj.Length];
-		for(int i=0;i<obj.Length;i++)
+		Object[] objects=Resources.LoadAll("Textures");
+		Texture2D[] textures=new Texture2D[objects.Length];
+		for(int i=0;i<objects.Length;i++)
 		{
-			tes[i]=(Texture2D)obj[i];
-			listTexture.Add(i,tes[i]);
+			textures[i]=(Texture2D)objects[i];
+			listTexture.Add(i,textures[i]);
 		}
 	}
 	
@@ -47,7 +47,7 @@ public class SetBunsFriendsPic : MonoBehaviour {
 			{
 				for(int i=0;i<FunMacro.user.stageBunNum.Count;i++)
 				{
-					int index=UnityEngine.Random.Range(0,14);
+					int index=Random.Range(0,14);
 					string str="Textures/";
 					if(index>9)
 					{
@@ -86,7 +86,7 @@ public class SetBunsFriendsPic : MonoBehaviour {
 				    }
 				    else
 				    {
-					    int index=UnityEngine.Random.Range(0,14);
+					    int index=Random.Range(0,14);
 					    mBunsFriendsPic.arrayList.Add (listTexture[index]);
 	    			}
 				}
@@ -100,7 +100,7 @@ public class SetBunsFriendsPic : MonoBehaviour {
 					}
 					else
 					{
-						int index=UnityEngine.Random.Range(0,14);
+						int index=Random.Range(0,14);
 						mBunsFriendsPic.arrayList.Add (listTexture[index]);
 					}
 				}
