@@ -136,18 +136,18 @@ public class SetAchievements : FsmStateAction {
 									{
 										if(FunMacro.user.levelPro.Length == 3)
 										{
-											int userExprie = System.Convert.ToInt32(FunMacro.user.levelPro);
-											int userEnd = (System.Convert.ToInt32(userExprie * 0.01f)-1) *10 + (System.Convert.ToInt32(userExprie.ToString().Substring(1,2))-1);
-											int NeedEXpire = System.Convert.ToInt32(ReadData.achievementsarray[j].limitNo01);
-											int NeedEnd = (System.Convert.ToInt32(NeedEXpire * 0.01f)-1) *10 + (System.Convert.ToInt32(NeedEXpire.ToString().Substring(1,2))-1);
+											int userLevel = System.Convert.ToInt32(FunMacro.user.levelPro);
+											int userEnd = (System.Convert.ToInt32(userLevel * 0.01f)-1) *10 + (System.Convert.ToInt32(userLevel.ToString().Substring(1,2))-1);
+											int needLevel = ReadData.achievementsarray[j].limitNo01;
+											int NeedEnd = (System.Convert.ToInt32(needLevel * 0.01f)-1) *10 + (System.Convert.ToInt32(needLevel.ToString().Substring(1,2))-1);
 											ValueSetting.SHOW_ACH_DATA.TitleNub.Add(10-(NeedEnd-userEnd));
 										}
 										else
 										{
-											int userExprie = System.Convert.ToInt32(FunMacro.user.levelPro);
-											int userEnd = (System.Convert.ToInt32(userExprie * 0.01f)-1) *10 + (System.Convert.ToInt32(userExprie.ToString().Substring(2,2))-1);
-											int NeedEXpire = System.Convert.ToInt32(ReadData.achievementsarray[j].limitNo01);
-											int NeedEnd = (System.Convert.ToInt32(NeedEXpire * 0.01f)-1) *10 + (System.Convert.ToInt32(NeedEXpire.ToString().Substring(2,2))-1);
+											int userLevel = System.Convert.ToInt32(FunMacro.user.levelPro);
+											int userEnd = (System.Convert.ToInt32(userLevel * 0.01f)-1) *10 + (System.Convert.ToInt32(userLevel.ToString().Substring(2,2))-1);
+											int needLevel = ReadData.achievementsarray[j].limitNo01;
+											int NeedEnd = (System.Convert.ToInt32(needLevel * 0.01f)-1) *10 + (System.Convert.ToInt32(needLevel.ToString().Substring(2,2))-1);
 											ValueSetting.SHOW_ACH_DATA.TitleNub.Add(10-(NeedEnd-userEnd));
 										}
 									}
