@@ -65,22 +65,21 @@ public class SendKunID : FsmStateAction
     /// <param name="CurrentLevelName">Current level name.</param>
     int ConvertStringToInt(FsmString CurrentLevelName)
     {
-        int a = 0;
-        string b = CurrentLevelName.Value.Remove(2, 1);
-        bool _true = int.TryParse(b, out a);
+        int levelNum = 0;
+        int.TryParse(CurrentLevelName.Value.Remove(2, 1), out levelNum);
 
 
-        PlayerPrefs.SetInt("4_2CurrentPlayLevel", a);
+        PlayerPrefs.SetInt("4_2CurrentPlayLevel", levelNum);
 
-        return a;
+        return levelNum;
 
     }
     /// <param name="currentRole">Current role.</param>
     int ConvertRoleNumToServerNum(FsmInt currentRole)
     {
-        int a = currentRole.Value - 3000;
-        PlayerPrefs.SetInt("4_2CurrentRole", a);
-        return a;
+        int serverRoleNo = currentRole.Value - 3000;
+        PlayerPrefs.SetInt("4_2CurrentRole", serverRoleNo);
+        return serverRoleNo;
     }
 
     /// <summary>
