@@ -19,18 +19,18 @@ public class SetNGUI_SliderBar : FsmStateAction
     public bool everyFrame;
 
 
-    private int MaxfloatValue;
+    private int maxValue;
 
 
     public override void OnEnter()
     {
-        MaxfloatValue = floatValue.Value;
+        maxValue = floatValue.Value;
     }
 
 
     public override void OnUpdate()
     {
-        uisprite.fillAmount = (float)floatValue.Value / MaxfloatValue;
+        uisprite.fillAmount = (float)floatValue.Value / maxValue;
 
         if (!everyFrame)
         {
