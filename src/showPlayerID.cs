@@ -1,6 +1,6 @@
 /*
  * Shows the player ID saved under "MyPlayID" at start. Once TALRIVIAProtocol.playerID becomes positive,
- * it replaces the label with that ID a single time, since hasPlayerID is then non-empty.
+ * it replaces the label with that ID a single time, since shownPlayerID is then non-empty.
  */
 using UnityEngine;
 
@@ -8,7 +8,7 @@ public class showPlayerID : MonoBehaviour {
 	
 	public UILabel uiPlayerID;
 	string strHostName;
-	private string hasPlayerID;
+	private string shownPlayerID;
 	
 	void Start(){
 		uiPlayerID = GetComponent<UILabel>();
@@ -18,10 +18,10 @@ public class showPlayerID : MonoBehaviour {
 	
 	void Update(){
 		if(TALRIVIAProtocol.playerID > 0){
-			if(hasPlayerID == string.Empty || hasPlayerID == null){
-				hasPlayerID = TALRIVIAProtocol.playerID.ToString();
-				uiPlayerID.text = hasPlayerID;
-				Debuger.Log("2.MyPlayerID: "+hasPlayerID);
+			if(shownPlayerID == string.Empty || shownPlayerID == null){
+				shownPlayerID = TALRIVIAProtocol.playerID.ToString();
+				uiPlayerID.text = shownPlayerID;
+				Debuger.Log("2.MyPlayerID: "+shownPlayerID);
 			}
 		}
 	}
