@@ -157,30 +157,30 @@ public class SetRoleData : MonoBehaviour {
 	void UpdateShowModel()
 	{
 		Debuger.Log("UpdateShowModel");
-		List<int> BitArray=new List<int>();
-		char[] HideString=TALRIVIAProtocol.BIT_STRING.ToCharArray();
-		for (int i = 0; i < HideString.Length; i++)
+		List<int> ownedModelIds=new List<int>();
+		char[] bits=TALRIVIAProtocol.BIT_STRING.ToCharArray();
+		for (int i = 0; i < bits.Length; i++)
 		{
-			Debuger.Log(i+"="+HideString[i]);
-			if (HideString[i]=='1')
+			Debuger.Log(i+"="+bits[i]);
+			if (bits[i]=='1')
 			{
-				BitArray.Add(40-i);
+				ownedModelIds.Add(40-i);
 			}
 		}
 		
 
-		Debuger.Log("-------"+BitArray.Count);
+		Debuger.Log("-------"+ownedModelIds.Count);
 		
 		PlayMakerHashTableProxy[] PlayMakerHash=this.GetComponents<PlayMakerHashTableProxy>();
 		for (int j = 0; j < PlayMakerHash.Length; j++)
 		{
 			if(PlayMakerHash[j].referenceName=="AdornHave")
 			{
-				for (int k = 0; k < BitArray.Count; k++)
+				for (int k = 0; k < ownedModelIds.Count; k++)
 				{
 					for (int i = 0; i < ReadData.showmodelarray.Length; i++)
 					{
-						if(BitArray[k]==ReadData.showmodelarray[i].Id)
+						if(ownedModelIds[k]==ReadData.showmodelarray[i].Id)
 						{
 							PlayMakerHash[j].hashTable[ReadData.showmodelarray[i].ClientNo.ToString()]=1;
 							break;
