@@ -28,15 +28,15 @@ public class SendTaskToServer : FsmStateAction
 
                 PlayMakerHashTableProxy[] tableHash = go.GetComponents<PlayMakerHashTableProxy>();
 
-                foreach (PlayMakerHashTableProxy TestInfo1 in tableHash)
+                foreach (PlayMakerHashTableProxy table in tableHash)
                 {
 
-                    Debuger.Log(TestInfo1.referenceName);
+                    Debuger.Log(table.referenceName);
 
-                    if (TestInfo1.referenceName == "ID_Number")
+                    if (table.referenceName == "ID_Number")
                     {
 
-                        value = System.Convert.ToInt32(TestInfo1.hashTable[ValueSetting.EVERY_DAY_TASK_DATA.taskNo.ToString()]);
+                        value = System.Convert.ToInt32(table.hashTable[ValueSetting.EVERY_DAY_TASK_DATA.taskNo.ToString()]);
 
                         Debuger.Log(value);
 

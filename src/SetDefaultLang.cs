@@ -14,9 +14,9 @@ public class SetDefaultLang : FsmStateAction
 
         PlayMakerHashTableProxy[] pmht = obj.GetComponents<PlayMakerHashTableProxy>();
 
-        foreach (PlayMakerHashTableProxy temPt in pmht)
+        foreach (PlayMakerHashTableProxy table in pmht)
         {
-            if (temPt.referenceName == "Language")
+            if (table.referenceName == "Language")
             {
                 string lang;
 
@@ -30,9 +30,9 @@ public class SetDefaultLang : FsmStateAction
 
                 switch (lang)
                 {
-                    case "TW": temPt.hashTable["DefaultID"] = 2; break;
-                    case "HK": temPt.hashTable["DefaultID"] = 2; break;
-                    default: temPt.hashTable["DefaultID"] = 1; break;
+                    case "TW": table.hashTable["DefaultID"] = 2; break;
+                    case "HK": table.hashTable["DefaultID"] = 2; break;
+                    default: table.hashTable["DefaultID"] = 1; break;
                 }
             }
         }
