@@ -169,15 +169,15 @@ public class SetEveryDayTask : MonoBehaviour
     void SetContinousAward()
     {
         Debuger.Log("*********************SetContinousAward");
-        int KeyValue = 0;
+        int RewardNumberAll = 0;
         for (int j = 0; j < ValueSetting.CONTINOUS_AWARD_DATA.localScore.Count; j++)
         {
-            KeyValue += ValueSetting.CONTINOUS_AWARD_DATA.localScore[j];
+            RewardNumberAll += ValueSetting.CONTINOUS_AWARD_DATA.localScore[j];
         }
-        mID_Value.hashTable["RewardNumberAll"] = KeyValue;
+        mID_Value.hashTable["RewardNumberAll"] = RewardNumberAll;
         for (int i = 0; i < ReadData.taskawardarray.Length; i++)
         {
-            if (ReadData.taskawardarray[i].MinScore <= KeyValue && KeyValue <= ReadData.taskawardarray[i].MaxScore)
+            if (ReadData.taskawardarray[i].MinScore <= RewardNumberAll && RewardNumberAll <= ReadData.taskawardarray[i].MaxScore)
             {
                 for (int j = 0; j < ReadData.itemarray.Length; j++)
                 {
@@ -195,7 +195,7 @@ public class SetEveryDayTask : MonoBehaviour
         {
             for (int i = 0; i < ReadData.taskawardarray.Length; i++)
             {
-                if (ReadData.taskawardarray[i].MinScore <= KeyValue+FunMacro.task.dayTaskScore && KeyValue + FunMacro.task.dayTaskScore <= ReadData.taskawardarray[i].MaxScore)
+                if (ReadData.taskawardarray[i].MinScore <= RewardNumberAll+FunMacro.task.dayTaskScore && RewardNumberAll + FunMacro.task.dayTaskScore <= ReadData.taskawardarray[i].MaxScore)
                 {
                     for (int j = 0; j < ReadData.itemarray.Length; j++)
                     {
