@@ -10,8 +10,8 @@ public class RoleSynthesis : FsmStateAction
     public FsmInt mUseRole01;
     public FsmInt mUseRole02;
     public FsmInt mPrice;
-    List<int> resrole;
-    int srole;
+    List<int> usedRoleIds;
+    int newRoleId;
     int index;
     public override void OnEnter()
     {
@@ -19,7 +19,7 @@ public class RoleSynthesis : FsmStateAction
         Debuger.Log(mRoleNo.Value);
         Debuger.Log(mUseRole01.Value);
         Debuger.Log(mUseRole02.Value);
-        resrole = new List<int>();
+        usedRoleIds = new List<int>();
         index = 0;
 
 
@@ -41,21 +41,21 @@ public class RoleSynthesis : FsmStateAction
                     if (ReadData.rolearray[x].ClientNo == mRoleNo.Value)
                     {
 
-                        srole = ReadData.rolearray[x].Id;
+                        newRoleId = ReadData.rolearray[x].Id;
                         x = ReadData.rolearray.Length;
                     }
                     break;
                 case 2:
                     if (ReadData.rolearray[x].ClientNo == mUseRole01.Value)
                     {
-                        resrole.Add(ReadData.rolearray[x].Id);
+                        usedRoleIds.Add(ReadData.rolearray[x].Id);
                         x = ReadData.rolearray.Length;
                     }
                     break;
                 case 3:
                     if (ReadData.rolearray[x].ClientNo == mUseRole02.Value)
                     {
-                        resrole.Add(ReadData.rolearray[x].Id);
+                        usedRoleIds.Add(ReadData.rolearray[x].Id);
                         x = ReadData.rolearray.Length;
                     }
                     break;
@@ -69,16 +69,16 @@ public class RoleSynthesis : FsmStateAction
         else
         {
 
-            Debuger.Log(srole);
+            Debuger.Log(newRoleId);
 
             FunMacro.user.starGold = FunMacro.user.starGold - mPrice.Value;
-            FunMacro.role.isRoleId.Add(srole);
+            FunMacro.role.isRoleId.Add(newRoleId);
             FunMacro.role.isRoleLevel.Add(1);
-            for (int x = 0; x < resrole.Count; x++)
+            for (int x = 0; x < usedRoleIds.Count; x++)
             {
                 for (int y = 0; y < FunMacro.role.isRoleId.Count; y++)
                 {
-                    if (resrole[x] == FunMacro.role.isRoleId[y])
+                    if (usedRoleIds[x] == FunMacro.role.isRoleId[y])
                     {
 
                         FunMacro.role.isRoleLevel[y] = 1;
