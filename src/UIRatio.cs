@@ -22,20 +22,20 @@ public class UIRatio : MonoBehaviour
 	{
 		if (isTemp)
 		{
-			ratiox = tempX1 / (float)Screen.width;
-			ratioy = tempY1 / (float)Screen.height;
+			ratiox = tempX1 / Screen.width;
+			ratioy = tempY1 / Screen.height;
 		}
 		else
 		{
-			tempX1 = ratiox * (float)Screen.width;
-			tempY1 = ratioy * (float)Screen.height;
+			tempX1 = ratiox * Screen.width;
+			tempY1 = ratioy * Screen.height;
 		}
 	}
 
 	private void Update()
 	{
-		x1 = ratiox * (float)Screen.width;
-		y1 = ratioy * (float)Screen.height;
+		x1 = ratiox * Screen.width;
+		y1 = ratioy * Screen.height;
 		uipanel.transform.localPosition = new Vector3(x1, y1, 0f);
 	}
 }
