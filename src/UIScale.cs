@@ -6,7 +6,7 @@ public class UIScale : MonoBehaviour
 
 	private void Start()
 	{
-		mycamera = base.gameObject.GetComponent<Camera>();
+		mycamera = gameObject.GetComponent<Camera>();
 		suitScale();
 	}
 

@@ -6,7 +6,7 @@ public class UIScaleForAndroid : MonoBehaviour
 
 	private void Start()
 	{
-		mycamera = base.gameObject.GetComponent<Camera>();
+		mycamera = gameObject.GetComponent<Camera>();
 		suitScaleMethod();
 	}
 
