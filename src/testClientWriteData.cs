@@ -18,8 +18,8 @@ public class testClientWriteData : MonoBehaviour {
 
     void OnClick()
     {
-        TALRIVIASocket.Inst.Push<byte>((byte)1);
-        TALRIVIASocket.Inst.Push<ushort>((ushort)1);
+        TALRIVIASocket.Inst.Push<byte>(1);
+        TALRIVIASocket.Inst.Push<ushort>(1);
         TALRIVIASocket.Inst.Push<bool>(isTrue);
         TALRIVIASocket.Inst.SendMsg(2, 10);
     }

@@ -37,11 +37,11 @@ public class testLogin : MonoBehaviour
             TALRIVIASocket.Inst.Push<int>(0);
             TALRIVIASocket.Inst.Push<string>(accountName);
             TALRIVIASocket.Inst.Push<string>(Password);
-            TALRIVIASocket.Inst.Push<byte>((byte)1);
-            TALRIVIASocket.Inst.Push<byte>((byte)0);
+            TALRIVIASocket.Inst.Push<byte>(1);
+            TALRIVIASocket.Inst.Push<byte>(0);
             // The third byte is 1 here and paired with the access token; the other branch sends 0
             // with an empty string.
-            TALRIVIASocket.Inst.Push<byte>((byte)1);
+            TALRIVIASocket.Inst.Push<byte>(1);
             TALRIVIASocket.Inst.Push<string>(accesstoken);
             TALRIVIASocket.Inst.SendMsg(1, 1);
         }
@@ -53,9 +53,9 @@ public class testLogin : MonoBehaviour
             TALRIVIASocket.Inst.Push<int>(0);
             TALRIVIASocket.Inst.Push<string>(accountName);
             TALRIVIASocket.Inst.Push<string>(Password);
-            TALRIVIASocket.Inst.Push<byte>((byte)1);
-            TALRIVIASocket.Inst.Push<byte>((byte)0);
-            TALRIVIASocket.Inst.Push<byte>((byte)0);
+            TALRIVIASocket.Inst.Push<byte>(1);
+            TALRIVIASocket.Inst.Push<byte>(0);
+            TALRIVIASocket.Inst.Push<byte>(0);
             TALRIVIASocket.Inst.Push<string>(string.Empty);
             TALRIVIASocket.Inst.SendMsg(1, 1);
             readWrite.Instance.deleteFile(Application.persistentDataPath, "myNick");
