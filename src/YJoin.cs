@@ -37,10 +37,10 @@ public class YJoin : MonoBehaviour {
     bool[] hadSendPower;
 
     public static string RESQUEST_POWER_FILE;
-    bool[] hadRespusetPower;
+    bool[] hadRequestPower;
 
     public static string RESQUEST_GIFT_FILE;
-    bool[] hadRespuestGift;
+    bool[] hadRequestGift;
 
 
     string[] str;
@@ -74,7 +74,7 @@ public class YJoin : MonoBehaviour {
         NotificationsManager.Instance.AddListener(this, "GiftChangeState");
     }
 
-    IEnumerator DetetiveBtn() { // 判斷 Top的DecisionPromt結果
+    IEnumerator DetectButtons() { // 判斷 Top的DecisionPromt結果
         while (true) {
             //送出行動值按鈕
             if (isUpdate == true) {
@@ -83,7 +83,7 @@ public class YJoin : MonoBehaviour {
                     readWrite.Instance.deleteFile(Application.persistentDataPath, RESQUEST_POWER_FILE);
                     readWrite.Instance.deleteFile(Application.persistentDataPath, RESQUEST_GIFT_FILE);
                     playID_True.Clear(); playID_True_requestPower.Clear(); playID_True_requestGift.Clear();
-                    hadSendPower = new bool[250]; hadRespusetPower = new bool[250]; hadRespuestGift = new bool[250];
+                    hadSendPower = new bool[250]; hadRequestPower = new bool[250]; hadRequestGift = new bool[250];
                     isUpdate = false;
                     Debuger.Log("次日後全部歸零");
                 }
@@ -147,7 +147,7 @@ public class YJoin : MonoBehaviour {
 
         readFlag = true;
 
-        StartCoroutine(DetetiveBtn());
+        StartCoroutine(DetectButtons());
         {//讀取圖片
             UnityEngine.Object[] resources = Resources.LoadAll("Textures");
 
@@ -159,8 +159,8 @@ public class YJoin : MonoBehaviour {
         }
 
         hadSendPower = new bool[250];
-        hadRespusetPower = new bool[250];
-        hadRespuestGift = new bool[250];
+        hadRequestPower = new bool[250];
+        hadRequestGift = new bool[250];
 
 
         agree_index = 1;
@@ -207,10 +207,10 @@ public class YJoin : MonoBehaviour {
             str = (string[])readWrite.Instance.LoadFile(path, SEND_POWER_FILE).ToArray(typeof(string));
             for (int i = 0; i < str.Length; i++) {
                 Debuger.Log("str:" + str[i]);
-                uint str_arr_need = uint.Parse(str[i]);
-                playID_True.Add(str_arr_need);
-                Debuger.Log("******從本地讀出送好友能量資料有:" + str.Length + " 筆好友ID:" + str_arr_need);
-                DebugManager.Inst.AddDebug("從本地讀出送好友能量資料 :" + str_arr_need);
+                uint id = uint.Parse(str[i]);
+                playID_True.Add(id);
+                Debuger.Log("******從本地讀出送好友能量資料有:" + str.Length + " 筆好友ID:" + id);
+                DebugManager.Inst.AddDebug("從本地讀出送好友能量資料 :" + id);
             }
         }
     }
@@ -222,9 +222,9 @@ public class YJoin : MonoBehaviour {
             str = (string[])readWrite.Instance.LoadFile(path, RESQUEST_POWER_FILE).ToArray(typeof(string));
             for (int i = 0; i < str.Length; i++) {
 
-                uint str_arr_need = uint.Parse(str[i]);
-                playID_True_requestPower.Add(str_arr_need);
-                Debuger.Log("******從本地讀出請求能量資料有:" + str.Length + " 筆好友ID:" + str_arr_need);
+                uint id = uint.Parse(str[i]);
+                playID_True_requestPower.Add(id);
+                Debuger.Log("******從本地讀出請求能量資料有:" + str.Length + " 筆好友ID:" + id);
             }
         }
     }
@@ -236,9 +236,9 @@ public class YJoin : MonoBehaviour {
             str = (string[])readWrite.Instance.LoadFile(path, RESQUEST_GIFT_FILE).ToArray(typeof(string));
             for (int i = 0; i < str.Length; i++) {
 
-                uint str_arr_need = uint.Parse(str[i]);
-                playID_True_requestGift.Add(str_arr_need);
-                Debuger.Log("******從本地讀出請求包子資料有:" + str.Length + " 筆好友ID:" + str_arr_need);
+                uint id = uint.Parse(str[i]);
+                playID_True_requestGift.Add(id);
+                Debuger.Log("******從本地讀出請求包子資料有:" + str.Length + " 筆好友ID:" + id);
             }
         }
     }
@@ -287,8 +287,8 @@ public class YJoin : MonoBehaviour {
     #region 大頭貼
     void SortFriendList() {
         FrisListSort = new List<FriendsData>();
-        var ss = FriendsInfo.friendsDataList.OrderByDescending(item => item.Friend_MaxKun);
-        foreach (var item in ss) {
+        var sorted = FriendsInfo.friendsDataList.OrderByDescending(item => item.Friend_MaxKun);
+        foreach (var item in sorted) {
             FrisListSort.Add(item);
             Debuger.Log("Friend_MaxKun: " + item.Friend_MaxKun);
         }
@@ -371,28 +371,28 @@ public class YJoin : MonoBehaviour {
 
                     if (readWrite.Instance.LoadFile(Application.persistentDataPath, RESQUEST_POWER_FILE) != null) {
                         if (playID_True_requestPower.Where(element => element == FrisListSort[index].Friend_ID).Count() >= 1) {
-                            hadRespusetPower[index] = true;
-                            PMAL_requestPowerValue.arrayList.Add(hadRespusetPower[index]);
+                            hadRequestPower[index] = true;
+                            PMAL_requestPowerValue.arrayList.Add(hadRequestPower[index]);
                             Debuger.Log("yes");
                         } else {
-                            PMAL_requestPowerValue.arrayList.Add(hadRespusetPower[index]);
+                            PMAL_requestPowerValue.arrayList.Add(hadRequestPower[index]);
                             Debuger.Log("no");
                         }
                     } else {
-                        PMAL_requestPowerValue.arrayList.Add(hadRespusetPower[index]);
+                        PMAL_requestPowerValue.arrayList.Add(hadRequestPower[index]);
                     }
 
                     if (readWrite.Instance.LoadFile(Application.persistentDataPath, RESQUEST_GIFT_FILE) != null) {
                         if (playID_True_requestGift.Where(element => element == FrisListSort[index].Friend_ID).Count() >= 1) {
-                            hadRespuestGift[index] = true;
-                            PMAL_requestTicket.arrayList.Add(hadRespuestGift[index]);
+                            hadRequestGift[index] = true;
+                            PMAL_requestTicket.arrayList.Add(hadRequestGift[index]);
                             Debuger.Log("yes");
                         } else {
-                            PMAL_requestTicket.arrayList.Add(hadRespuestGift[index]);
+                            PMAL_requestTicket.arrayList.Add(hadRequestGift[index]);
                             Debuger.Log("no");
                         }
                     } else {
-                        PMAL_requestTicket.arrayList.Add(hadRespuestGift[index]);
+                        PMAL_requestTicket.arrayList.Add(hadRequestGift[index]);
                     }
 
                     PMAL_FriendMap.arrayList.Add(FrisListSort[index].Friend_MaxKun);
@@ -662,7 +662,7 @@ public class YJoin : MonoBehaviour {
         MonoSingleton<TALRIVIASocket>.Inst.Push<byte>((byte)mRequestPower_index);
         MonoSingleton<TALRIVIASocket>.Inst.Push<uint>(friendIDNum);
         MonoSingleton<TALRIVIASocket>.Inst.Push<ushort>(requestPower);
-        MonoSingleton<TALRIVIASocket>.Inst.Push<ushort>((ushort)0);
+        MonoSingleton<TALRIVIASocket>.Inst.Push<ushort>(0);
         MonoSingleton<TALRIVIASocket>.Inst.SendMsg(15, 9);
 
         playID_True_requestPower.Add(friendIDNum);
@@ -698,7 +698,7 @@ public class YJoin : MonoBehaviour {
         MonoSingleton<TALRIVIASocket>.Inst.Push<byte>((byte)sendPower_index);
         MonoSingleton<TALRIVIASocket>.Inst.Push<uint>(friendIDNum);
         MonoSingleton<TALRIVIASocket>.Inst.Push<ushort>(givePower);
-        MonoSingleton<TALRIVIASocket>.Inst.Push<ushort>((ushort)0);
+        MonoSingleton<TALRIVIASocket>.Inst.Push<ushort>(0);
         MonoSingleton<TALRIVIASocket>.Inst.SendMsg(15, 9);
 
         playID_True.Add(friendIDNum);
