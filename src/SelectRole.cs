@@ -15,7 +15,7 @@ public class SelectRole : FsmStateAction
         count = 0;
         TALRIVIAProtocol.SERVER_FLAG = 0;
         Debuger.Log("mRoleNo = " + mRoleNo.Value);
-        no = System.Convert.ToInt32(mRoleNo.Value);
+        no = mRoleNo.Value;
         for (int i = 0; i < ReadData.rolearray.Length; i++)
         {
             if (no == ReadData.rolearray[i].ClientNo)

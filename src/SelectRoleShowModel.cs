@@ -17,7 +17,7 @@ public class SelectRoleShowModel : FsmStateAction
         count = 0;
         TALRIVIAProtocol.SERVER_FLAG = 0;
 
-        no = System.Convert.ToInt32(mShowModelNo.Value);
+        no = mShowModelNo.Value;
         for (int i = 0; i < ReadData.showmodelarray.Length; i++)
         {
             if (no == ReadData.showmodelarray[i].ClientNo)
