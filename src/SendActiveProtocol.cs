@@ -1,8 +1,8 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 
-[TooltipAttribute("發送C16_1給SERVER更新活動---活動領獎")]
-[ActionCategoryAttribute("Active")]
+[Tooltip("發送C16_1給SERVER更新活動---活動領獎")]
+[ActionCategory("Active")]
 public class SendActiveProtocol : FsmStateAction
 {
 	public FsmInt ActId;
@@ -69,11 +69,11 @@ public class SendActiveProtocol : FsmStateAction
                         }
                         FunMacro.UpdateUserData();
 
-                        base.Fsm.Event("Yes");
+                        Fsm.Event("Yes");
                     }
                     else
                     {
-                        base.Fsm.Event("Not");
+                        Fsm.Event("Not");
                     }
                     i = ReadData.actiondataarray.Length;
 
