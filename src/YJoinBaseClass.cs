@@ -457,9 +457,8 @@ public class requestLevelInfoRecord : MonoBehaviour
   {
     int result = 0;
     string[] getres = levelname.Split(new char[] {'-'});
-    string resultString ="";
-    resultString = getres[0]+getres[1];
-    bool success = int.TryParse (resultString,out result);
+    string resultString = getres[0]+getres[1];
+    int.TryParse (resultString,out result);
     return result;
   }
   //==================-
@@ -476,7 +475,7 @@ public class requestLevelInfoRecord : MonoBehaviour
     }
     string resultString = stringbuilder.ToString();
     Debug.Log ("resultString: "+resultString);
-    bool success = int.TryParse(resultString,out result);
+    int.TryParse(resultString,out result);
     for (int j = 1;j<12;j++)
     {
       if (j*100 ==result)
