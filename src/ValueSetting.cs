@@ -102,10 +102,10 @@ public static class ValueSetting {
 	public static float WAIT_SERVER_OPEN_BOX_AWARD = 10;
 
 	public static readonly string mFilePath = "file/xml/TW/GoogleAnalytics_TW";
-	public static readonly string PROTERTY_ID = "propertyID";
+	public static readonly string PROPERTY_ID = "propertyID";
 	public static readonly string BUNDLE_ID = "bundleID";
 	public static readonly string APP_NAME = "appName";
-	public static readonly string APP_VBERSION = "appVersion";
+	public static readonly string APP_VERSION = "appVersion";
 	public static readonly string APP_LANGUAGE = "appLanguage";
 
 	public static readonly string INMOBI_APPID = string.Empty;
@@ -203,7 +203,7 @@ public static class ValueSetting {
 				Debuger.Log ("VALUE :" + xe2.InnerText);
 				switch (xe2.Name) {
 				case "android":
-					hashTable [PROTERTY_ID] = xe2.InnerText;
+					hashTable [PROPERTY_ID] = xe2.InnerText;
 					break;
 				case "ios":
 					break;
@@ -214,7 +214,7 @@ public static class ValueSetting {
 					hashTable [BUNDLE_ID] = xe2.InnerText;
 					break;
 				case "version":
-					hashTable [APP_VBERSION] = xe2.InnerText;
+					hashTable [APP_VERSION] = xe2.InnerText;
 					break;
 				case "language":
 					hashTable [APP_LANGUAGE] = xe2.InnerText;
