@@ -99,7 +99,7 @@ public class Load_Pic : MonoBehaviour{
 		while(nextFriendIndex<FriendsInfo.friendsDataList.Count){
 			if(TALRIVIAProtocol.AllFriendNub>0){
 				for(int i=nextFriendIndex;i<FriendsInfo.friendsDataList.Count;i++){
-					if(myLevelRecord.loginTypeNum==1){
+					if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.FB_Type){
 						#region FB平台
 						if(showFriends.dictName.ContainsKey(FriendsInfo.friendsDataList[i].Friend_FBID)){
 							Debuger.Log("己有FB頭像,跳過計算");
@@ -117,7 +117,7 @@ public class Load_Pic : MonoBehaviour{
 						}
 						#endregion
 					}
-					if(myLevelRecord.loginTypeNum==4){
+					if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.QQ_Type){
 						#region QQ平台
 						if(MyQQData.QQFriendList.Contains(FriendsInfo.friendsDataList[i].Friend_FBID)){
 							Debuger.Log("己有QQ頭像,跳過計算"+FriendsInfo.friendsDataList[i].Friend_FBID);
@@ -156,11 +156,11 @@ public class Load_Pic : MonoBehaviour{
 		while(true){
 			if(TALRIVIAProtocol.isSearchSuccess==true){
 				switchNum = 4;
-				if(myLevelRecord.loginTypeNum==1){
+				if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.FB_Type){
 					count_Coroutine+=1;
 					StartCoroutine(TextureCallBack(FriendsInfo.friendsSearchData[0].Friend_FBID,4));
 					break;
-				}else if(myLevelRecord.loginTypeNum==4){
+				}else if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.QQ_Type){
 					count_Coroutine+=1;
 					StartCoroutine(QQTextureCallBack(FriendsInfo.friendsSearchData[0].Friend_FBID,4));
 				}
@@ -190,11 +190,11 @@ public class Load_Pic : MonoBehaviour{
 					while(count_Coroutine>max_promotCoroutine){
 						yield return new WaitForSeconds(0.1f);
 					}
-					if(myLevelRecord.loginTypeNum==1){
+					if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.FB_Type){
 						count_Coroutine++;
 						StartCoroutine(TextureCallBack(FriendsInfo.friendsPromoteData[i].Friend_FBID,2));
 					}
-					if(myLevelRecord.loginTypeNum==4){
+					if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.QQ_Type){
 						count_Coroutine++;
 						StartCoroutine(QQTextureCallBack(FriendsInfo.friendsPromoteData[i].Friend_FBID,2));
 					}
@@ -215,11 +215,11 @@ public class Load_Pic : MonoBehaviour{
 			// Invitations have no cap: one download starts for every invited friend at once.
 			if(TALRIVIAProtocol.inviteFriendNum>0){
 				for(int i=0;i<TALRIVIAProtocol.inviteFriendNum;i++){
-					if(myLevelRecord.loginTypeNum==1){
+					if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.FB_Type){
 						count_Coroutine+=1;
 						StartCoroutine(TextureCallBack(FriendsInfo.friendsInviteData[i].Friend_FBID,3));
 					}
-					if(myLevelRecord.loginTypeNum==4){
+					if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.QQ_Type){
 						count_Coroutine+=1;
 						StartCoroutine(QQTextureCallBack(FriendsInfo.friendsInviteData[i].Friend_FBID,3));
 					}

@@ -35,7 +35,7 @@ public class FBLoginAction : FsmStateAction
 
 			var type = myLevelRecord.LoginType.FB_Type;
 			if(type == myLevelRecord.LoginType.FB_Type){
-				myLevelRecord.loginTypeNum = 1;
+				myLevelRecord.loginTypeNum = (int)myLevelRecord.LoginType.FB_Type;
 				Debuger.Log("登入模式是FB 代號:" + myLevelRecord.loginTypeNum);
 			}
 		}else{

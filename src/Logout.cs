@@ -103,7 +103,7 @@ public class Logout : FsmStateAction
 		PlayerPrefs.SetString("USER_ID", String.Empty);
 		PlayerPrefs.SetString("QQ_USER_ID", String.Empty);
 		PlayerPrefs.SetInt("APP_START", 0);//1.76 改為登出後 註解登入前的 崩潰登入
-		myLevelRecord.loginTypeNum = 0;
+		myLevelRecord.loginTypeNum = (int)myLevelRecord.LoginType.custom_Type;
 		PlayerPrefs.SetString("MyAccountName", String.Empty);
 		PlayerPrefs.SetString("MyPassword", String.Empty);
 		PlayerPrefsX.SetBool("firstTry", false);

@@ -86,7 +86,7 @@ public class MJoin : MonoBehaviour {
 							PMAL_FriendID.arrayList.Add(FriendsInfo.friendsMessageData[i].Friend_ID.ToString());
 							PMAL_FriendName.arrayList.Add(FriendsInfo.friendsMessageData[i].Friend_Name);
 							Texture2D tx = null;
-							if(myLevelRecord.loginTypeNum==1){//FB
+							if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.FB_Type){//FB
 								
 								Debuger.Log("@@@2FB好友指定第"+i+" "+FriendsInfo.friendsMessageData[i].Friend_ID);
 								
@@ -114,7 +114,7 @@ public class MJoin : MonoBehaviour {
 									PMAL_FriendPhoto.arrayList.Add(listTexture[rangeNum]);
 								}
 							}
-							if(myLevelRecord.loginTypeNum==4){//QQ
+							if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.QQ_Type){//QQ
 								
 								if(MyQQData.QQPic_Dict.TryGetValue(FriendsInfo.friendsMessageData[i].Friend_FBID, out tx)){
 									PMAL_FriendPhoto.arrayList.Add(MyQQData.QQPic_Dict[FriendsInfo.friendsMessageData[i].Friend_FBID]);

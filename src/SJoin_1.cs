@@ -118,7 +118,7 @@ public class SJoin_1 : MonoBehaviour {
 					// Login type 1 looks up photos in Load_Pic.myDict and type 4 in
 					// MyQQData.QQPic_Dict, both keyed by Friend_FBID. Other login types add no
 					// photo entry for the friend.
-					if(myLevelRecord.loginTypeNum == 1)	//FB貼圖
+					if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)	//FB貼圖
 					{
 						if(Load_Pic.myDict.TryGetValue(FriendsInfo.friendsPromoteData[i].Friend_FBID, out tx))	//有fb图片
 						{
@@ -134,7 +134,7 @@ public class SJoin_1 : MonoBehaviour {
 						}						
 					}
 					
-					if(myLevelRecord.loginTypeNum == 4)	//QQ貼圖
+					if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type)	//QQ貼圖
 					{
 						if(MyQQData.QQPic_Dict.TryGetValue(FriendsInfo.friendsPromoteData[i].Friend_FBID, out tx))
 						{

@@ -96,7 +96,7 @@ public class SJoin_2 : MonoBehaviour {
 								
 				// Only login types 1 and 4 add a photo: the stored picture when Friend_FBID has
 				// one, otherwise a random texture 0 to 13.
-				if(myLevelRecord.loginTypeNum == 1)	//FB
+				if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)	//FB
 				{			
 					if(Load_Pic.myDict.TryGetValue(FriendsInfo.friendsSearchData[0].Friend_FBID, out tx))	//有fb图片
 					{
@@ -109,7 +109,7 @@ public class SJoin_2 : MonoBehaviour {
 					}
 				}
 				
-				if(myLevelRecord.loginTypeNum == 4)	//QQ
+				if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type)	//QQ
 				{
 					if(MyQQData.QQPic_Dict.TryGetValue(FriendsInfo.friendsSearchData[0].Friend_FBID, out tx))
 					{

@@ -73,7 +73,7 @@ public class SetBunsFriendsPic : MonoBehaviour {
 					continue;
 				}
 				Texture2D foundTexture = null;
-				if(myLevelRecord.loginTypeNum == 1)
+				if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)
 				{
 				    if( showFriends.dictPic.TryGetValue(FriendsInfo.friendsDataList[i].Friend_FBID,out foundTexture))
 				    {
@@ -91,7 +91,7 @@ public class SetBunsFriendsPic : MonoBehaviour {
 	    			}
 				}
 				
-				if(myLevelRecord.loginTypeNum == 4)
+				if(myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type)
 				{
 					if( MyQQData.QQPic_Dict.TryGetValue(FriendsInfo.friendsDataList[i].Friend_FBID,out foundTexture))
 					{

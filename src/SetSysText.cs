@@ -23,7 +23,7 @@ public class SetSysText : FsmStateAction
 
         TextAsset tempFile;
 
-        if (myLevelRecord.loginTypeNum == 0 ||
+        if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.custom_Type ||
             !TALRIVIAProtocol.isConnectServer)
         {
             tempFile = Resources.Load("file/byte/MailboxStr_C") as TextAsset;

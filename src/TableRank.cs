@@ -69,7 +69,7 @@ public class TableRank : MonoBehaviour
 	private void checkConnected()
 	{
 		Debuger.Log("------------checkConnected");
-		if (myLevelRecord.loginTypeNum == 0 || !FunctionExtension.CheckNet() || !TALRIVIAProtocol.isConnectServer)
+		if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.custom_Type || !FunctionExtension.CheckNet() || !TALRIVIAProtocol.isConnectServer)
 		{
 			Debuger.Log("1.if");
 			StartCoroutine(showLevelRankExcute());
@@ -90,7 +90,7 @@ public class TableRank : MonoBehaviour
 		PMAL_Models.arrayList.Clear();
 		PMAL_photos.arrayList.Clear();
 		PMAL_getPowerValue.arrayList.Clear();
-		if (myLevelRecord.loginTypeNum == 0 || !FunctionExtension.CheckNet() || !TALRIVIAProtocol.isConnectServer)
+		if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.custom_Type || !FunctionExtension.CheckNet() || !TALRIVIAProtocol.isConnectServer)
 		{
 			Debuger.Log("2.if");
 			ValueSetting.RUN_LOCAL_RANK = false;
@@ -183,16 +183,16 @@ public class TableRank : MonoBehaviour
 							if (TALRIVIAProtocol.Other_playerID[k] == TALRIVIAProtocol.playerID)
 							{
 								Debuger.Log("PlayerID:" + TALRIVIAProtocol.playerID);
-								if (myLevelRecord.loginTypeNum == 1)
+								if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)
 								{
 									PMAL_photos.arrayList.Add(FBLoginAction.myOwnPic);
 								}
-								if (myLevelRecord.loginTypeNum == 0)
+								if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.custom_Type)
 								{
 									int rangeNum = UnityEngine.Random.Range(0, 14);
 									PMAL_photos.arrayList.Add(listTexture[rangeNum]);
 								}
-								if (myLevelRecord.loginTypeNum == 4)
+								if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type)
 								{
 									PMAL_photos.arrayList.Add(MyQQData.QQPic_Dict[ValueSetting.MyQQ.openId]);
 								}
@@ -200,7 +200,7 @@ public class TableRank : MonoBehaviour
 							else
 							{
 								Texture2D tx = null;
-								if (myLevelRecord.loginTypeNum == 1)
+								if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)
 								{
 									if (showFriends.dictPic.TryGetValue(FD.Friend_FBID, out tx))
 									{
@@ -218,7 +218,7 @@ public class TableRank : MonoBehaviour
 										PMAL_photos.arrayList.Add(listTexture[rangeNum]);
 									}
 								}
-								if (myLevelRecord.loginTypeNum == 4)
+								if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type)
 								{
 									Debuger.Log("得到的QQID號碼 = " + FD.Friend_FBID);
 									if (MyQQData.QQPic_Dict.TryGetValue(FD.Friend_FBID, out tx))

@@ -52,7 +52,7 @@ public class Table_friendsRank : MonoBehaviour
 				Debuger.Log("****顯示出大地圖頭像了parentName****" + parentName + " " + FriendsInfo.friendsDataList[i].Friend_Name);
 				PMAL_RankNames.arrayList.Add(FriendsInfo.friendsDataList[i].Friend_Name);
 				Texture2D tx = null;
-				if (myLevelRecord.loginTypeNum == 1)
+				if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type)
 				{
 					if (showFriends.dictPic.TryGetValue(FriendsInfo.friendsDataList[i].Friend_FBID, out tx))
 					{
@@ -68,7 +68,7 @@ public class Table_friendsRank : MonoBehaviour
 						PMAL_RankPhoto.arrayList.Add(listTexture[rangeNum]);
 					}
 				}
-				if (myLevelRecord.loginTypeNum == 4)
+				if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type)
 				{
 					if (MyQQData.QQPic_Dict.TryGetValue(FriendsInfo.friendsDataList[i].Friend_FBID, out tx))
 					{

@@ -323,11 +323,11 @@ public class YJoin : MonoBehaviour {
                     Debuger.Log("跑showfriendlist:" + index);
                     PMAL_FriendID.arrayList.Add(FrisListSort[index].Friend_ID.ToString());
 
-                    if (myLevelRecord.loginTypeNum == 1) {
+                    if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type) {
                         Debuger.Log("YJoin 朋友名字: " + FrisListSort[index].Friend_Name);
                         PMAL_FriendName.arrayList.Add(FrisListSort[index].Friend_Name);
                     }
-                    if (myLevelRecord.loginTypeNum == 4) {
+                    if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type) {
                         Debuger.Log("YJoin 朋友名字: " + FrisListSort[index].Friend_Name);
                         PMAL_FriendName.arrayList.Add(FrisListSort[index].Friend_Name);
                     }
@@ -336,7 +336,7 @@ public class YJoin : MonoBehaviour {
 
                     Texture2D pic = null;
 
-                    if (myLevelRecord.loginTypeNum == 1) {
+                    if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type) {
                         if (showFriends.dictPic.TryGetValue(FrisListSort[index].Friend_FBID, out pic)) {
                             PMAL_FriendPhoto.arrayList.Add(showFriends.dictPic[FrisListSort[index].Friend_FBID]);
                         } else if (Load_Pic.myDict.TryGetValue(FrisListSort[index].Friend_FBID, out pic)) {
@@ -347,7 +347,7 @@ public class YJoin : MonoBehaviour {
                         }
                     }
 
-                    if (myLevelRecord.loginTypeNum == 4) {
+                    if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.QQ_Type) {
                         if (MyQQData.QQPic_Dict.TryGetValue(FrisListSort[index].Friend_FBID, out pic)) {
                             PMAL_FriendPhoto.arrayList.Add(MyQQData.QQPic_Dict[FrisListSort[index].Friend_FBID]);
                         } else {
