@@ -29,7 +29,7 @@ public class DownloadAction : FsmStateAction
     public override void OnUpdate()
     {
         base.OnUpdate();
-        if (TALRIVIASocket.Inst.ConnectError != 0 && !isShow)
+        if (TALRIVIASocket.Inst.ConnectError != (int)EConnectError.None && !isShow)
         { 
             isShow = true;
         }

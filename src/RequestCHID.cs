@@ -10,7 +10,7 @@ public class RequestCHID : FsmStateAction
 
     public override void OnEnter()
     {
-        if (MonoSingleton<TALRIVIASocket>.Inst.ConnectError == 0)
+        if (MonoSingleton<TALRIVIASocket>.Inst.ConnectError == (int)EConnectError.None)
         {
             Debuger.Log("***************我要求的Action大地圖章節是:");
             int convertLevelnub = ConvertStringToInt(m_RequestStr.Value);

@@ -359,9 +359,9 @@ public   class TALRIVIAProtocol  : MonoBehaviour
                 
                 Debuger.Log("角色資料傳送完畢, 可以成功進入遊戲-3");
                 Debuger.Log("印出來 0 代表有連線: " + MonoSingleton<TALRIVIASocket>.Inst.ConnectError);
-                MonoSingleton<TALRIVIASocket>.Inst.ConnectError = 0;
+                MonoSingleton<TALRIVIASocket>.Inst.ConnectError = (int)EConnectError.None;
                 ValueSetting.SERVER_TO_LOCAL = false;
-                if (MonoSingleton<TALRIVIASocket>.Inst.ConnectError == 0 )
+                if (MonoSingleton<TALRIVIASocket>.Inst.ConnectError == (int)EConnectError.None )
                 {                    
                     canPlayGame = true;
                     Debuger.Log("目前狀態: " + canPlayGame);

@@ -58,7 +58,7 @@ public class TableRank : MonoBehaviour
 
 	private void showLevelRank()
 	{
-		if (this != null && MonoSingleton<TALRIVIASocket>.Inst.ConnectError == 0 && TALRIVIAProtocol.isGameLoginSuccess)
+		if (this != null && MonoSingleton<TALRIVIASocket>.Inst.ConnectError == (int)EConnectError.None && TALRIVIAProtocol.isGameLoginSuccess)
 		{
 			StartCoroutine(showLevelRankExcute());
 			Debuger.Log("**showLevelRank**");

@@ -25,7 +25,7 @@ public class afterRankFinish : FsmStateAction
     {
         if (myLevelRecord.loginTypeNum == (int)myLevelRecord.LoginType.FB_Type && FunctionExtension.CheckNet() || timeout < Time.time)
         {
-            if (TableRank.isShowRank && MonoSingleton<TALRIVIASocket>.Inst.ConnectError == 0)
+            if (TableRank.isShowRank && MonoSingleton<TALRIVIASocket>.Inst.ConnectError == (int)EConnectError.None)
             {
                 TableRank.isShowRank = false;
                 TALRIVIAProtocol.isEntryInfoLevel = false;

@@ -630,7 +630,7 @@ public class myLevelRecord : MonoBehaviour
 
 		if( isOnline )
 		{
-			if( TALRIVIASocket.Inst.ConnectError != 0 || !TALRIVIASocket.Inst.Connected)
+			if( TALRIVIASocket.Inst.ConnectError != (int)EConnectError.None || !TALRIVIASocket.Inst.Connected)
 			{
 				Debug.Log("現在斷線了!!!!!!!!!");
 				
