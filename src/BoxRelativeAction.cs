@@ -29,8 +29,8 @@ public class UpdateBoxAwardData : FsmStateAction{
 	}
 }
 
-[ActionCategoryAttribute("Box")]
-[TooltipAttribute("更新神秘箱資訊")]
+[ActionCategory("Box")]
+[Tooltip("更新神秘箱資訊")]
 public class UpdateBoxData : FsmStateAction
 {
 	public override void OnEnter()
@@ -71,8 +71,8 @@ public class UpdateBoxData : FsmStateAction
 	}
 }
 
-[ActionCategoryAttribute("Box")]
-[TooltipAttribute("開啟神秘箱")]
+[ActionCategory("Box")]
+[Tooltip("開啟神秘箱")]
 public class YesOpenBox : FsmStateAction
 {
 	// 計時用

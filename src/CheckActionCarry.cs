@@ -7,8 +7,8 @@ using HutongGames.PlayMaker;
 /// 挑選有達到標準的成就,存於要show的list
 /// </summary>
 /// 
-[ActionCategoryAttribute("Active")]
-[TooltipAttribute("驗證活動類別為1跟2是否可領取及設定成就資料")]
+[ActionCategory("Active")]
+[Tooltip("驗證活動類別為1跟2是否可領取及設定成就資料")]
 public class CheckActionCarry : FsmStateAction
 {
 	private System.Collections.Generic.List<int> TList;

@@ -5,8 +5,8 @@ using HutongGames.PlayMaker;
 using Facebook;
 
 #region TALRIVIAProtocol.cs Consumables 擴充action
-[TooltipAttribute("比對client與server帳號")]
-[ActionCategoryAttribute("zentarenAction")]
+[Tooltip("比對client與server帳號")]
+[ActionCategory("zentarenAction")]
 public class Checkclient : FsmStateAction
 {
 	private const float max_wait = 5;

@@ -7,8 +7,8 @@ using Facebook.MiniJSON;
 using System.Collections.Generic;
 
 #region TALRIVIAProtocol.cs callServer 擴充action
-[TooltipAttribute("FB 登 入")]
-[ActionCategoryAttribute("zentarenAction")]
+[Tooltip("FB 登 入")]
+[ActionCategory("zentarenAction")]
 public class FBLoginAction : FsmStateAction
 {
 	public static string UserName = string.Empty;
@@ -209,8 +209,8 @@ public class FBLoginAction : FsmStateAction
 
 #endregion
 #region FriendMessage
-[ActionCategoryAttribute("FriendMessage")]
-[TooltipAttribute("取出好友訊息第幾封訊息")]
+[ActionCategory("FriendMessage")]
+[Tooltip("取出好友訊息第幾封訊息")]
 public class GetFriendMessageIndex : FsmStateAction{
 	public FsmInt mMessageIndex;
 	public override void OnEnter(){

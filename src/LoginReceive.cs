@@ -1,8 +1,8 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 
-[TooltipAttribute("執行登入領獎")]
-[ActionCategoryAttribute("Active")]
+[Tooltip("執行登入領獎")]
+[ActionCategory("Active")]
 public class LoginReceive : FsmStateAction
 {
 	private int count;

@@ -6,8 +6,8 @@ using HutongGames.PlayMaker;
 /// 讀進來的資料string轉數字,並另外存,文字不beginValue,已另開他用
 /// </summary>
 /// 
-[ActionCategoryAttribute("Active")]
-[TooltipAttribute("設定活動資料")]
+[ActionCategory("Active")]
+[Tooltip("設定活動資料")]
 public class ReadAndSetActionData : FsmStateAction
 {
 

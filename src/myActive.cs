@@ -2,8 +2,8 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 
 #region TALRIVIAProtocol.cs 創角、封封包actions
-[TooltipAttribute("通知SERVER填滿能量")]
-[ActionCategoryAttribute("Extension")]
+[Tooltip("通知SERVER填滿能量")]
+[ActionCategory("Extension")]
 public class CallServerAllAction : FsmStateAction
 {
 
@@ -20,8 +20,8 @@ public class CallServerAllAction : FsmStateAction
 	}
 }
 
-[TooltipAttribute("通知SERVER更改進度")]
-[ActionCategoryAttribute("Extension")]
+[Tooltip("通知SERVER更改進度")]
+[ActionCategory("Extension")]
 public class CallServerLevelNub : FsmStateAction
 {
 	public FsmString mGoToLevelNub;
@@ -47,8 +47,8 @@ public class CallServerLevelNub : FsmStateAction
 	}
 }
 
-[ActionCategoryAttribute("zentarenAction")]
-[TooltipAttribute("創 角 結 果")]
+[ActionCategory("zentarenAction")]
+[Tooltip("創 角 結 果")]
 public class CreateNickNameResult : FsmStateAction
 {
 	public override void OnEnter()
