@@ -11,7 +11,7 @@ using HutongGames.PlayMaker;
 [Tooltip("驗證活動類別為1跟2是否可領取及設定成就資料")]
 public class CheckActionCarry : FsmStateAction
 {
-	private System.Collections.Generic.List<int> TList;
+	private System.Collections.Generic.List<int> listedTypes;
 
 	public CheckActionCarry()
 	{
@@ -25,7 +25,7 @@ public class CheckActionCarry : FsmStateAction
         Debuger.Log("--------------------------" + "CheckActionCarry");
 
 		ValueSetting.IS_UPDATETIME = true;
-		TList = new System.Collections.Generic.List<int>();
+		listedTypes = new System.Collections.Generic.List<int>();
 
 		for(int i = 0 ; i < ReadData.actiondataarray.Length; i++)
 		{
@@ -66,7 +66,7 @@ public class CheckActionCarry : FsmStateAction
         {
             var refName = proxies[i1].referenceName;
             proxies[i1].arrayList.Clear();
-            TList = new System.Collections.Generic.List<int>();
+            listedTypes = new System.Collections.Generic.List<int>();
             for (int j = 0; j < ReadData.achievementsarray.Length; j++)
             {
                 #region 記錄在ReceiveFinish的ActID不添加進去,表示此ActId已領取,並且聽說同Type只顯示一個
@@ -85,11 +85,11 @@ public class CheckActionCarry : FsmStateAction
                 #endregion
                 if (boolAdd)
                 {
-                    if (TList.Count > 0)
+                    if (listedTypes.Count > 0)
                     {
-                        for (int i = 0; i < TList.Count; i++)
+                        for (int i = 0; i < listedTypes.Count; i++)
                         {
-                            if (TList[i] == ReadData.achievementsarray[j].Type)
+                            if (listedTypes[i] == ReadData.achievementsarray[j].Type)
                             {
                                 boolAdd = false;
                                 break;
@@ -100,7 +100,7 @@ public class CheckActionCarry : FsmStateAction
                     {
                         if (ReadData.achievementsarray[j].Type != 8)
                         {
-                            TList.Add(ReadData.achievementsarray[j].Type);
+                            listedTypes.Add(ReadData.achievementsarray[j].Type);
                         }
 
                         switch (refName)

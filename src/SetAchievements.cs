@@ -5,12 +5,12 @@ using HutongGames.PlayMaker;
 [ActionCategory("Active")]
 [Tooltip("設定成就資料")]
 public class SetAchievements : FsmStateAction {
-	List<int> TList;
+	List<int> listedTypes;
 	
 	public SetAchievements(){}
 	public override void OnEnter(){
 		Debuger.Log("------------------SetAchievements");
-		TList = new List<int>();
+		listedTypes = new List<int>();
 		SetData();
 	}
 	/// <summary>
@@ -24,7 +24,7 @@ public class SetAchievements : FsmStateAction {
 			string name = var.referenceName.ToString ();
 			var.arrayList.Clear();
 
-			TList = new List<int>();
+			listedTypes = new List<int>();
 
 			for(int j = 0 ; j < ReadData.achievementsarray.Length ; j++)
 			{
@@ -43,11 +43,11 @@ public class SetAchievements : FsmStateAction {
 				
 				if(isAdd)
 				{
-					if(TList.Count > 0)
+					if(listedTypes.Count > 0)
 					{
-						for(int b = 0 ; b < TList.Count; b++)
+						for(int b = 0 ; b < listedTypes.Count; b++)
 						{
-							if(TList[b] == ReadData.achievementsarray[j].Type)
+							if(listedTypes[b] == ReadData.achievementsarray[j].Type)
 							{
 								isAdd = false;
 								break;
@@ -59,7 +59,7 @@ public class SetAchievements : FsmStateAction {
 					{
 						if(ReadData.achievementsarray[j].Type != 8)
 						{
-							TList.Add(ReadData.achievementsarray[j].Type);
+							listedTypes.Add(ReadData.achievementsarray[j].Type);
 						}
 
 						switch(name){

@@ -16,10 +16,10 @@ public class client_Login_FB
 	{
 		myLevelRecord.Current.ConnectGS();
 
-		float cnntime = Time.time + 6;
+		float deadline = Time.time + 6;
 		while ( myLevelRecord.Current.loginStatus != myLevelRecord.LoginStatus.Connected )
 		{
-			if ( cnntime < Time.time )
+			if ( deadline < Time.time )
 			{
 				myLevelRecord.Current.loginStatus = myLevelRecord.LoginStatus.Error;
 				yield break;
