@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using LitJson;
 using System.Collections.Generic;
+using LorletixSdk;
 
 public class NRMS : MonoSingleton<NRMS>
 {

@@ -8,7 +8,7 @@ using HutongGames.PlayMaker.Actions;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 using System.Text;
-using com.facebook.MiniJSON;
+using Facebook.MiniJSON;
 
 public   class TALRIVIAProtocol  : MonoBehaviour
 {

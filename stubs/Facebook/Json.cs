@@ -36,4 +36,3 @@ namespace Facebook.MiniJSON
 	}
 }
 
-namespace com.facebook.MiniJSON { internal static class Marker { } }
