@@ -2,8 +2,8 @@
  * Downloads friends' profile pictures from Facebook or QQ and caches them by friend ID, in myDict
  * or MyQQData.QQPic_Dict. The network is chosen by myLevelRecord.loginTypeNum: 1 means Facebook
  * and 4 means QQ. Four notification-driven routines each choose which friends to fetch: game
- * friends, promoted, invited or the search result. Each routine sets switchNum to its mode and
- * starts one download coroutine per friend with that mode, which decides the target, ready flag
+ * friends, promoted, invited or the search result. Each routine starts one download coroutine per
+ * friend with its own mode, which decides the target, ready flag
  * and notification the download counts toward when it finishes.
  * count_Coroutine counts downloads in flight and limits how many the friend and promote routines
  * start.
@@ -40,7 +40,6 @@ public class Load_Pic : MonoBehaviour{
 	Dictionary<int,Texture2D> listTexture = new Dictionary<int,Texture2D>();
 	public static Load_Pic current;
 	public int count_Coroutine;//計數器
-	private int switchNum;
 	/// <summary>
 	/// Number of pictures the game-friend list still expects. Friends whose picture is already held
 	/// are subtracted from it.
@@ -92,7 +91,6 @@ public class Load_Pic : MonoBehaviour{
 	IEnumerator myFriendsList(){
 		Debuger.Log("解出為:"+TALRIVIAProtocol.AllFriendNub+"  "+FriendsInfo.friendsDataList.Count);
 		myOtherNeedCount = TALRIVIAProtocol.AllFriendNub;
-		switchNum = 1;
 		nextFriendIndex = 0;
 		// Runs in passes 0.1 s apart until every friend index has been visited. While AllFriendNub
 		// is zero or less, nothing advances and the loop keeps polling.
@@ -155,7 +153,6 @@ public class Load_Pic : MonoBehaviour{
 		// result's picture and stops.
 		while(true){
 			if(TALRIVIAProtocol.isSearchSuccess==true){
-				switchNum = 4;
 				if(myLevelRecord.loginTypeNum==(int)myLevelRecord.LoginType.FB_Type){
 					count_Coroutine+=1;
 					StartCoroutine(TextureCallBack(FriendsInfo.friendsSearchData[0].Friend_FBID,4));
@@ -175,7 +172,6 @@ public class Load_Pic : MonoBehaviour{
 	#endregion
 	#region promoteDownload
 	IEnumerator promoteDownload(){
-		switchNum = 2;//設定現在執行"推薦"切換
 		// Caps the promoted list at three by writing back into the shared TALRIVIAProtocol value, which
 		// the download completion also uses as its target. Example: 5 promoted friends become 3
 		// downloads and a target of 3.
@@ -210,7 +206,6 @@ public class Load_Pic : MonoBehaviour{
 	#endregion
 	#region invitedDownload
 	IEnumerator invitedDownload(){
-		switchNum = 3;
 		while(true){
 			// Invitations have no cap: one download starts for every invited friend at once.
 			if(TALRIVIAProtocol.inviteFriendNum>0){
